@@ -1,0 +1,57 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class ItemRb : MonoBehaviour
+{
+	public Rigidbody rb;
+	
+	public Transform trans;
+	
+	public Transform rendTrans;
+	
+	public GameObject itemPrefab;
+	
+	private float lifespan = 1;
+	
+	public virtual void Update()
+	{
+		if (lifespan > 0)
+		{
+			lifespan -= Time.deltaTime;
+		}
+		else
+		{
+			GameObject item = (GameObject) GameObject.Instantiate(itemPrefab, trans.position, rendTrans.rotation);
+			RuntimeServices.SetProperty(item.GetComponent("Item"), "randomizeRotation", false);
+			RuntimeServices.SetProperty(item.GetComponent("Item"), "origin", UnityRuntimeServices.GetProperty(GetComponent("Item"), "origin"));
+			Transform itemTranHack = trans.parent;
+			Component item_trans_component = item.GetComponent("Item");
+			object item_trans_propValue = UnityRuntimeServices.GetProperty(item_trans_component, "trans");
+			RuntimeServices.SetProperty(item_trans_propValue, "parent", itemTranHack);
+			UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] {
+				new UnityRuntimeServices.MemberValueTypeChange(item_trans_component, "trans", item_trans_propValue)});
+			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(item.GetComponent("Item"), "itemId"), "donut"))
+			{
+				RuntimeServices.SetProperty(item.GetComponent("Donut"), "randomizeSprinkles", false);
+				{
+					object sprinklesObject = UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(item.GetComponent("Donut"), "sprinklesTrans"), "gameObject");
+					if (!(sprinklesObject is UnityEngine.Object))
+					{
+						sprinklesObject = RuntimeServices.Coerce(sprinklesObject, typeof(UnityEngine.Object));
+					}
+					Destroy((UnityEngine.Object) sprinklesObject);
+				}
+				UnityRuntimeServices.Invoke(GetComponent("Donut"), "CopySprinkles", new object[] {
+					item}, typeof(MonoBehaviour));
+			}
+			Destroy(gameObject);
+		}
+	}
+	
+	public virtual void Main()
+	{
+	}
+}
