@@ -7,25 +7,25 @@ public class ControlPrompts : MonoBehaviour
 	public int playerId;
 
 	private bool confirmMove;
-	private bool confirmAim;
-	private bool confirmAimBazooka;
-	private bool confirmShoot;
-	private bool confirmEnterCar;
-	private bool confirmExitCar;
+	public bool confirmAim;
+	public bool confirmAimBazooka;
+	public bool confirmShoot;
+	public bool confirmEnterCar;
+	public bool confirmExitCar;
 	private bool confirmDriveForward;
 	private bool confirmDriveReverse;
 	private bool confirmShareHealth;
 	private bool confirmDepositSouls;
 
 	private bool showMove = true;
-	private bool showAim = true;
-	private bool showAimBazooka;
-	private bool showShoot;
-	private bool showSwitchWeapon = true;
-	private bool showEnterCar;
-	private bool showExitCar;
-	private bool showDriveForward;
-	private bool showDriveReverse;
+	public bool showAim = true;
+	public bool showAimBazooka;
+	public bool showShoot;
+	public bool showSwitchWeapon = true;
+	public bool showEnterCar;
+	public bool showExitCar;
+	public bool showDriveForward;
+	public bool showDriveReverse;
 	private bool showShareHealth;
 	private bool showDepositSouls;
 
@@ -68,7 +68,7 @@ public class ControlPrompts : MonoBehaviour
 	public GameObject[] promptObjects;
 
 	private float moveAmount = 1;
-	private float driveAmount = 1;
+	public float driveAmount = 1;
 	private int fadeSpeed = 5;
 
 	public string buttonStart;

@@ -28,15 +28,15 @@ public class PlayerHealth : MonoBehaviour
 	public GameObject corpse;
 	public GameObject soul;
 	
-	private string time = "day";
+	public string time = "day";
 
-	private bool nearBoss;
-	private bool canDepositSouls;
+	public bool nearBoss;
+	public bool canDepositSouls;
 	
 	// health
 	
-	private float health = 300;
-	private float healthMax = 300; // max health player can have, scales upwards based on friends they have
+	public float health = 300;
+	public float healthMax = 300; // max health player can have, scales upwards based on friends they have
 	private float healMultiplier = 1; // healing rate
 	private int hungerRate = 1; // hunger rate
 	private float dayMultiplier = 1; // how fast health depletes during the day
@@ -44,8 +44,8 @@ public class PlayerHealth : MonoBehaviour
 	private bool lonely;
 	private int lonelyDistance = 1250; // distance from friends when player becomes lonely
 	private int lonelyMultiplier = 30; // how fast health depletes when player is lonely (scales with # of friends lost)
-	private bool dead;
-	private int shrineMultiplier = 1;
+	public bool dead;
+	public int shrineMultiplier = 1;
 
 	public GameObject hearts;
 		
@@ -116,8 +116,8 @@ public class PlayerHealth : MonoBehaviour
 	
 	// misc
 	
-	private bool attackedByEye;
-	private bool immuneToCars;
+	public bool attackedByEye;
+	public bool immuneToCars;
 	private float immuneTimer = 1f;
 	private float immuneTimerMax = 1f;
 	

@@ -30,7 +30,7 @@ public class RocketCrystal : MonoBehaviour
 
 	public Transform sparkles;
 
-	private Vector3 target;
+	public Vector3 target;
 
 	private float followTargetTimer = 0.125f;
 

@@ -8,7 +8,7 @@ public class SearchTrigger : MonoBehaviour
 {
 	public string type = string.Empty;
 
-	private GameObject receiver;
+	public GameObject receiver;
 
 	public virtual void OnTriggerEnter(Collider other)
 	{

@@ -19,7 +19,7 @@ public class WorldGenerator : MonoBehaviour
 	public float speed;
 	private int speedMax;
 	private float speedUpRate;
-	private bool shifting;
+	public bool shifting;
 	private float shiftingResetTimer;
 	private GameObject tilePrefab;
 	public GameObject tile0;

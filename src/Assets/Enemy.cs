@@ -13,7 +13,7 @@ public class Enemy : MonoBehaviour
 	public UnityEngine.AI.NavMeshAgent nav;
 	public Transform spawnPoint;
 	Vector3 spawnPosition;
-	float spawnDistance;
+	public float spawnDistance;
 	Vector3 lowerPosition;
 	public Transform viewPoint;
 	float accel;
@@ -39,15 +39,15 @@ public class Enemy : MonoBehaviour
 	Transform nearestPlayer;
 	float nearestPlayerDistance = 1000.0f;
 	public GameObject target;
-	Transform targetTrans;
-	float targetDistance = 1000.0f;
+	public Transform targetTrans;
+	public float targetDistance = 1000.0f;
 	Vector3 targetPosition;
 	Vector3 targetHorizontalPosition;
 	public bool seeTarget;
 	bool hearTarget;
 	Quaternion lookTarget;
-	bool targetOverride;
-	Transform targetCar;
+	public bool targetOverride;
+	public Transform targetCar;
 	bool targetInCar;
 	public float seePlayerDistance = 250.0f;
 	public float seeOtherDistance = 50.0f;
@@ -70,9 +70,9 @@ public class Enemy : MonoBehaviour
 	RaycastHit hitHear3; 
 	public LayerMask maskHear;
 	public GameObject listenTrigger;
-	bool idle = true;
+	public bool idle = true;
 	bool gazing;
-	bool attacking;
+	public bool attacking;
 	bool noLookingAllowed;
 	public float moveForce = 100.0f;
 	public float turnSpeed = 10.0f;
@@ -111,11 +111,11 @@ public class Enemy : MonoBehaviour
 	int audioDistance = 250;
 	int fxDistance = 1000;
 	public GameObject[] sibling;
-	GameObject car;
+	public GameObject car;
 	public Transform seatTrans;
 	Vector3 seatPosition;
 	bool goingToCar;
-	bool inCar;
+	public bool inCar;
 	public GameObject itemDrop;
 	float listenTimer = 5.0f;
 	
@@ -392,7 +392,7 @@ public class Enemy : MonoBehaviour
 			GameObject newItemDrop;
 			if(itemDrop != null){
 				newItemDrop = (GameObject) Instantiate(itemDrop, trans.position + new Vector3(0, -4, 0), trans.rotation);
-				newItemDrop.GetComponent<Item>().ammo = this.GetComponent<EnemyCyborgAnimation>().ammoRayGun;
+				newItemDrop.GetComponent<Item>().ammo = (int)this.GetComponent<EnemyCyborgAnimation>().ammoRayGun;
 			}
 		}
 		if(player1Distance < audioDistance || player2Distance < audioDistance || player3Distance < audioDistance){

@@ -27,7 +27,7 @@ public class Item : MonoBehaviour {
 	public GameObject rbPrefab;
 	private Rigidbody newRbRb;
 	
-	private bool randomizeRotation = true;
+	public bool randomizeRotation = true;
 	
 	public void Start (){
 		if (randomizeRotation == true){
@@ -46,7 +46,7 @@ public class Item : MonoBehaviour {
 		Destroy(gameObject);
 	}
 	
-	private int ammo = 100;
+	public int ammo = 100;
 	
 	private AudioSource aud;
 	

@@ -21,7 +21,7 @@ public class EnemyCyborgCar : MonoBehaviour
 	public Transform refArmDriveR;
 	private bool entering;
 	private bool exiting;
-	private bool inCar;
+	public bool inCar;
 	private bool seated;
 	private bool switching;
 	private bool driverSeat;
@@ -29,7 +29,7 @@ public class EnemyCyborgCar : MonoBehaviour
 	private bool cameraLockedToCar;
 	private bool driving;
 	private bool drivingFast;
-	private GameObject car;
+	public GameObject car;
 	private Transform carTrans;
 	private Rigidbody carRb;
 	private Collider carColl;

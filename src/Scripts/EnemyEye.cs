@@ -25,7 +25,7 @@ public class EnemyEye : MonoBehaviour
 
 	public GameObject beam3;
 
-	private bool attacking;
+	public bool attacking;
 
 	private float attackRate;
 

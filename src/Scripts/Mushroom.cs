@@ -18,7 +18,7 @@ public class Mushroom : MonoBehaviour
 	private float dayLength;
 	private float nightLength;
 	public GameObject fairyPrefab;
-	private bool fairy;
+	public bool fairy;
 	public AudioClip audioDestroy;
 	private AudioSource aud;
 	private int audioDistance = 25;

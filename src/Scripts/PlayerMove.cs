@@ -19,12 +19,12 @@ public class PlayerMove : MonoBehaviour {
 	public GameObject manager;
 	public GameObject carManager;
 	private bool walking;
-	private bool walkingForward;
+	public bool walkingForward;
 	private int moveForce = 25000;
-	private float turnSpeed = 100f;
-	private int turnSpeedDefault = 100;
-	private int turnSpeedBazooka = 25;
-	private float bazookaAngle;
+	public float turnSpeed = 100f;
+	public int turnSpeedDefault = 100;
+	public int turnSpeedBazooka = 25;
+	public float bazookaAngle;
 	private float bazookaAngleMax = 37.5f;
 	private float bazookaAngleMin = -37.5f;
 	public bool buttonADown;

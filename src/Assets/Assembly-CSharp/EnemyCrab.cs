@@ -53,9 +53,9 @@ public class EnemyCrab : MonoBehaviour
 	public Transform armR1;
 	public Transform armR2;
 	
-	private bool attacking = false;
-	private float attackTimer = 2.5f;
-	private float attackTimerMax = 2.5f;
+	public bool attacking = false;
+	public float attackTimer = 2.5f;
+	public float attackTimerMax = 2.5f;
 	
 	public Transform shooter0;
 	public Transform shooterL1;

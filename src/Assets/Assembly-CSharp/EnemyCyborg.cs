@@ -40,7 +40,7 @@ public class EnemyCyborg : MonoBehaviour
 		
 		if (behavior == "idle")
 		{
-			if (GetComponent<Enemy>().alert == true)
+			if (GetComponent<Enemy>().idle == false)
 			{
 				if (GetComponent<Enemy>().attacking == true)
 				{
@@ -54,7 +54,7 @@ public class EnemyCyborg : MonoBehaviour
 		}
 		else if (behavior == "attacking")
 		{
-			if (GetComponent<Enemy>().alert == false)
+			if (GetComponent<Enemy>().idle == true)
 			{
 				behavior = "idle";
 			}
@@ -68,7 +68,7 @@ public class EnemyCyborg : MonoBehaviour
 		}
 		else if (behavior == "chasing")
 		{
-			if (GetComponent<Enemy>().alert == false)
+			if (GetComponent<Enemy>().idle == true)
 			{
 				behavior = "idle";
 			}
@@ -80,7 +80,7 @@ public class EnemyCyborg : MonoBehaviour
 					{
 						if (GetComponent<EnemyCyborgCar>().car != null)
 						{
-							GetComponent<Enemy>().targetCar = GetComponent<EnemyCyborgCar>().car;
+							GetComponent<Enemy>().targetCar = GetComponent<EnemyCyborgCar>().car.transform;
 							GetComponent<Enemy>().targetOverride = true;
 						}
 						else

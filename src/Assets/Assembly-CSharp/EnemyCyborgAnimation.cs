@@ -49,7 +49,7 @@ public class EnemyCyborgAnimation : MonoBehaviour
 	private float wavesOffset;
 	private float wavesOffsetSpeed = -0.25f;
 	
-	private float ammoRayGun = 100f;
+	public float ammoRayGun = 100f;
 	
 	private AudioSource aud;
 	public AudioClip audioShootRayGun;

@@ -41,23 +41,23 @@ public class Bomb : UnityEngine.MonoBehaviour
 	{
 		aud = UnityEngine.GameObject.Find("AudioManager").GetComponent<UnityEngine.AudioSource>();
 		UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().coll, true);
-		if (player.GetComponent<PlayerMove>().inCar == true)
+		if (player.GetComponent<PlayerCar>().inCar == true)
 		{
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[0], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[1], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[2], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[3], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[4], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[5], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[6], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[7], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[8], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[9], true);
-			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerMove>().car.GetComponent<Car>().detailsColl[10], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[0], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[1], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[2], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[3], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[4], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[5], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[6], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[7], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[8], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[9], true);
+			UnityEngine.Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[10], true);
 		}
 		rb.AddTorque(-trans.right * tossTorque, UnityEngine.ForceMode.VelocityChange);
 		rb.AddForce(UnityEngine.Vector3.up * tossForce, UnityEngine.ForceMode.VelocityChange);
-		if (player.GetComponent<PlayerMove>().running == false)
+		if (player.GetComponent<PlayerMove>().walkingForward == false)
 		{
 			rb.AddForce(-trans.forward * tossForce, UnityEngine.ForceMode.VelocityChange);
 		}
@@ -124,9 +124,9 @@ public class Bomb : UnityEngine.MonoBehaviour
 
 	public virtual void OnCollisionStay(UnityEngine.Collision other)
 	{
-		if (other.transform.parent != null && other.transform.parent.name == "CarDetail" && player.GetComponent<PlayerMove>().car.GetComponent<Car>().rb.velocity.magnitude >= 12.5f)
+		if (other.transform.parent != null && other.transform.parent.name == "CarDetail" && player.GetComponent<PlayerCar>().car.GetComponent<Car>().rb.velocity.magnitude >= 12.5f)
 		{
-			player.GetComponent<PlayerMove>().car.GetComponent<Car>().HitMine();
+			player.GetComponent<PlayerCar>().car.GetComponent<Car>().PassengerDamage();
 			Explode();
 		}
 	}

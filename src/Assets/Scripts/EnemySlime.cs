@@ -23,7 +23,7 @@ public class EnemySlime : MonoBehaviour
     private float fallSpeedRate;
     public float jumpHeight;
     public float fallHeight;
-    private bool attacking;
+    public bool attacking;
     private float attackRate;
     public GameObject deathFxDay;
     public GameObject deathFxNight;

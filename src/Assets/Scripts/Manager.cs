@@ -83,7 +83,7 @@ public class Manager : MonoBehaviour
 	int resurrectCost3 = 1;
 	int fadeSpeed = 1;
 
-	int souls;
+	public int souls;
 	public Text soulsText;
 	bool player1Depositing;
 	bool player2Depositing;
@@ -124,9 +124,9 @@ public class Manager : MonoBehaviour
 	public Sprite imageX;
 
 	// Snacks
-	bool dropSnacks1;
-	bool dropSnacks2;
-	bool dropSnacks3;
+	public bool dropSnacks1;
+	public bool dropSnacks2;
+	public bool dropSnacks3;
 
 	// Sounds
 	AudioSource aud;

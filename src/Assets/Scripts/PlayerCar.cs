@@ -14,20 +14,20 @@ public class PlayerCar : MonoBehaviour
 	public Transform refArmR0;
 	public Transform refArmDriveL;
 	public Transform refArmDriveR;
-	private bool entering;
-	private bool exiting;
-	private bool inCar;
-	private bool seated;
-	private bool switching;
-	private bool driverSeat;
-	private bool steering;
-	private bool cameraLockedToCar;
-	private bool driving;
-	private bool drivingFast;
+	public bool entering;
+	public bool exiting;
+	public bool inCar;
+	public bool seated;
+	public bool switching;
+	public bool driverSeat;
+	public bool steering;
+	public bool cameraLockedToCar;
+	public bool driving;
+	public bool drivingFast;
 	public GameObject car;
 	private Transform carTrans;
 	private Rigidbody carRb;
-	private Collider carColl;
+	public Collider carColl;
 	private float enterDistance = 5.0f;
 	private float enterAngle = 30.0f;
 	private float enterSpeed = 25.0f;
@@ -47,7 +47,7 @@ public class PlayerCar : MonoBehaviour
 	private RaycastHit hitExit3;
 	private RaycastHit hitExit4;
 	public LayerMask exitMask;
-	private bool exitable = true;
+	public bool exitable = true;
 	private Transform door1;
 	private Transform door2;
 	private Transform door3;
@@ -60,11 +60,11 @@ public class PlayerCar : MonoBehaviour
 	private float door2Angle;
 	private float door3Angle;
 	private float door4Angle;
-	private Transform seatPoint;
-	private Transform seatPoint1;
-	private Transform seatPoint2;
-	private Transform seatPoint3;
-	private Transform seatPoint4;
+	public Transform seatPoint;
+	public Transform seatPoint1;
+	public Transform seatPoint2;
+	public Transform seatPoint3;
+	public Transform seatPoint4;
 	private float seat1Angle;
 	private float seat2Angle;
 	private float seat3Angle;
@@ -199,7 +199,7 @@ public class PlayerCar : MonoBehaviour
 					}
 				}
 			}
-			if (((this.targetSeat != null) && (this.GetComponent<PlayerWeapons>().aimingWeapon == false) && (this.GetComponent<PlayerHealing>().mutuallyHealable == false)))
+			if (((this.targetSeat != null) && (this.GetComponent<PlayerWeapons>().aimingWeapon == false) && (this.GetComponent<PlayerHealing>().healable == false)))
 			{
 				this.GetComponent<ControlPrompts>().showEnterCar = true;
 			}

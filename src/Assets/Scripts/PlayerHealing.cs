@@ -7,9 +7,9 @@ using UnityScript.Lang;
 public class PlayerHealing : MonoBehaviour
 {
     public GameObject manager;
-    private bool healable;
-    private bool healing;
-    private Transform targetTrans;
+    public bool healable;
+    public bool healing;
+    public Transform targetTrans;
     private float kissDistance;
     public ParticleSystem healFxHearts;
     public ParticleSystem healFxSparkles;

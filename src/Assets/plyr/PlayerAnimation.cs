@@ -9,7 +9,7 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
 
     private int limbSpeed = 5;
 
-    private bool walking;
+    public bool walking;
 
     private bool inCar;
 

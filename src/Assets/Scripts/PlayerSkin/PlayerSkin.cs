@@ -15,7 +15,7 @@ public class PlayerSkin : MonoBehaviour
     public GameObject[] rends4;//bullets
     public GameObject[] rends5;//snacks
     public GameObject[] rends6;//ray guns;
-    int skin;
+    public int skin;
     public virtual void Start()
     {
         DeactivateSkins();

@@ -8,7 +8,7 @@ public class Glow : MonoBehaviour
 {
     private string currentMat;
     private Material previousMat;
-    private Material targetMat;
+    public Material targetMat;
     public GameObject nightLightObject;
     public Light nightLight;
     private float nightLightSpeed;

@@ -9,10 +9,10 @@ using UnityEngine;
 	public Rigidbody rb;
 	public Collider coll;
 	
-	GameObject passenger1;
-	GameObject passenger2;
-	GameObject passenger3;
-	GameObject passenger4;
+	public GameObject passenger1;
+	public GameObject passenger2;
+	public GameObject passenger3;
+	public GameObject passenger4;
 	
 	GameObject manager;
 	GameObject worldGenerator;
@@ -29,11 +29,11 @@ using UnityEngine;
 	
 	GameObject carManager;
 	
-	bool beingDriven;
-	bool beingSteered;
-	bool direction = true;
-	float driveForce;
-	int driveTorque = 2500;
+	public bool beingDriven;
+	public bool beingSteered;
+	public bool direction = true;
+	public float driveForce;
+	public int driveTorque = 2500;
 	int driveTorqueDefault = 2500;
 	float acceleration = 1000;
 	float acceleration1 = 1000;
@@ -73,7 +73,7 @@ using UnityEngine;
 	public Transform steeringWheelPoint;
 	
 	float wheelSpeed = 3.6f;
-	int steeringDirection;
+	public int steeringDirection;
 	public Transform wheelRefDefault;
 	public Transform wheelRefLeft;
 	public Transform wheelRefRight;
@@ -89,7 +89,7 @@ using UnityEngine;
 	public ParticleSystem dustFront;
 	ParticleSystem dustBackGhost;
 	ParticleSystem dustFrontGhost;
-	bool drivingForward;
+	public bool drivingForward;
 	
 	GameObject detailCollider;
 	Transform detailColliderTrans;
@@ -130,7 +130,7 @@ using UnityEngine;
 	float lerpTimer;
 	float lerpSpeed = 0.001f;
 	
-	float fuel = 100;
+	public float fuel = 100;
 	public Transform fuelBar;
 	public Renderer fuelBarRend;
 	public Material fuelGreen;
