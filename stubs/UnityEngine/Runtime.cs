@@ -73,8 +73,8 @@ namespace UnityEngine
         static System.Random generator = new System.Random(0);
         public static void InitState(int seed) => generator = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
-        public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
-        public static float value => (float)generator.NextDouble();
+        public static float Range(float min, float max) => min + value * (max - min);
+        public static float value => generator.Next(0, 1 << 24) / (float)((1 << 24) - 1);
 
         public static Vector3 onUnitSphere
         {
