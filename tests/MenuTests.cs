@@ -282,6 +282,29 @@ public class MenuTests : MenuScene
     }
 
     [Fact]
+    public void OptionsConfirmPressesAButtonRowByLateBindingAndBackLeaves()
+    {
+        Pad(1, 2, "playstation");
+        var row = Make<MenuButton>("Back", b => { b.gameStartAudio = null; b.activateObjects = new[] { Hidden("Shown") }; });
+        var previous = Hidden("Previous");
+        var options = Make<MenuOptions>(setup: o =>
+        {
+            o.playerId = 1;
+            o.buttons = new[] { row.gameObject };
+            o.buttonTexts = Many<Text>(1);
+            o.previousMenu = new[] { previous };
+            o.currentMenu = new[] { o.gameObject };
+        });
+        Step("2StickY", -1);
+        Press("2Button0");
+        Assert.True(row.activateObjects[0].activeSelf);
+        Assert.True(Played(row.aud, row.audioSelect));
+        Press("2Button1");
+        Assert.True(previous.activeSelf);
+        Assert.False(options.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void GlowAndShadowFlippersStopAtTheirEndsAndTheMusicSliderSetsBothMixers()
     {
         PlayerPrefs.SetInt("VolumeMusic", 0);
@@ -599,7 +622,7 @@ public class CardTests : MenuScene
 public class AmbienceTests : MenuScene
 {
     [Fact]
-    public void ScenerySrollsAndWrapsTrailsSwingOutfitsFaceForwardAndTheCursorHides()
+    public void SceneryScrollsAndWrapsTrailsSwingOutfitsFaceForwardAndTheCursorHides()
     {
         Cursor.visible = true;
         Cursor.lockState = CursorLockMode.None;
