@@ -219,7 +219,7 @@ public class ControlPrompts : MonoBehaviour
 		if (confirmMove == false && moveAmount < 0)
 			confirmMove = true;
 		//FADE OUT OR IN
-		if (confirmMove == confirm || !showMove)
+		if (confirmMove == confirm && style == "temporary" || !showMove)
 		{
 			if (imageMove.color.a > 0)
 			{

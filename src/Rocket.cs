@@ -39,14 +39,14 @@ public class Rocket : MonoBehaviour
 			coll,
 			(Collider)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerMove"), "coll"), typeof(Collider))
 		);
-		if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerMove"), "seated"), true))
+		if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerCar"), "seated"), true))
 		{
-			Physics.IgnoreCollision(coll, (Collider)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerMove"), "carDetail1"), typeof(Collider)));
-			Physics.IgnoreCollision(coll, (Collider)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerMove"), "carDetail2"), typeof(Collider)));
-			Physics.IgnoreCollision(coll, (Collider)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerMove"), "carDetail3"), typeof(Collider)));
-			Physics.IgnoreCollision(coll, (Collider)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerMove"), "carDetail4"), typeof(Collider)));
-			Physics.IgnoreCollision(coll, (Collider)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerMove"), "carDetail5"), typeof(Collider)));
-			Physics.IgnoreCollision(coll, (Collider)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(player.GetComponent("PlayerMove"), "carDetail6"), typeof(Collider)));
+			Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[0]);
+			Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[1]);
+			Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[2]);
+			Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[3]);
+			Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[4]);
+			Physics.IgnoreCollision(coll, player.GetComponent<PlayerCar>().car.GetComponent<Car>().detailsColl[5]);
 		}
 		rb.AddForce(trans.up * launchForce, ForceMode.VelocityChange);
 	}

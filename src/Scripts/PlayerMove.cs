@@ -303,27 +303,8 @@ public class PlayerMove : MonoBehaviour {
 		{
 			UnityRuntimeServices.Invoke(manager.GetComponent("Manager"), "DepositSouls", new object[1]{playerId}, typeof(MonoBehaviour));
 		}
-		else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "mutuallyHealable"), true))
+		else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healable"), true))
 		{
-			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "readyForHealing"), false))
-			{
-				if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healingPlayer"), player1))
-				{
-					UnityRuntimeServices.Invoke(GetComponent("PlayerHealing"), "ReadyForHealing", new object[0]{  }, typeof(MonoBehaviour));
-				}
-				else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healingPlayer"), player2))
-				{
-					UnityRuntimeServices.Invoke(GetComponent("PlayerHealing"), "ReadyForHealing", new object[0]{  }, typeof(MonoBehaviour));
-				}
-				else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healingPlayer"), player3))
-				{
-					UnityRuntimeServices.Invoke(GetComponent("PlayerHealing"), "ReadyForHealing", new object[0]{  }, typeof(MonoBehaviour));
-				}
-			}
-			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healingPlayer"), "GetComponent", new object[1]{"PlayerMove"}, typeof(MonoBehaviour)), "buttonBDown"), true))
-			{
-				UnityRuntimeServices.Invoke(GetComponent("PlayerHealing"), "StartHealing", new object[0]{  }, typeof(MonoBehaviour));
-			}
 		}
 		else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerWeapons"), "aimingWeapon"), true))
 		{

@@ -394,7 +394,7 @@ public class PlayerWeapons : MonoBehaviour
 					}
 					else
 					{
-						hitShoot.transform.gameObject.GetComponent<EnemySlime>().Split();
+						StartCoroutine(hitShoot.transform.gameObject.GetComponent<EnemySlime>().Split());
 					}
 				}
 				
@@ -462,7 +462,7 @@ public class PlayerWeapons : MonoBehaviour
 				
 				if(hitShoot.transform.gameObject.GetComponent("VendingMachine"))
 				{
-					hitShoot.transform.gameObject.GetComponent<VendingMachine>().Break();
+					StartCoroutine(hitShoot.transform.gameObject.GetComponent<VendingMachine>().Break());
 				}
 				
 				if(hitShoot.transform.gameObject.GetComponent("Tv"))
