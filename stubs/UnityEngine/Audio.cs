@@ -1,5 +1,6 @@
 // Stand-in for Unity's audio: nothing is heard. An AudioSource plays for its clip's length (in unscaled
-// time, as sound does) or until stopped; PlayOneShot calls are recorded; mixers keep named floats.
+// time, as sound does) or until stopped (a clone plays from its awakening when playOnAwake and it has a
+// clip); PlayOneShot calls are recorded; mixers keep named floats.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -16,6 +17,7 @@ namespace UnityEngine
         public float volume = 1;
         public float pitch = 1;
         public bool loop;
+        public bool playOnAwake = true;
         public AudioMixerGroup outputAudioMixerGroup;
         /// <summary>Each PlayOneShot call, in order, for the host to read.</summary>
         [System.NonSerialized] public readonly List<(AudioClip clip, float volume)> oneShots = new List<(AudioClip, float)>();

@@ -90,6 +90,7 @@ namespace UnityEngine
         internal static void Awaken(Component c)
         {
             if (c is MonoBehaviour b && b.gameObject.inScene && b.isActiveAndEnabled) Enable(b);
+            else if (c is AudioSource a && a.playOnAwake && a.clip != null && a.gameObject.inScene && a.isActiveAndEnabled) a.Play();
         }
 
         static void Enable(MonoBehaviour b)
