@@ -307,14 +307,21 @@ public class PlayerTests : SceneTest
         Engine.Frame(0.02f);
         Assert.False(eye);
 
-        UnityEngine.Random.InitState(1);
-        Assert.NotEqual(0, UnityEngine.Random.Range(0, 4));
-        UnityEngine.Random.InitState(1);
-        var vm = Make<VendingMachine>("Vending", v => { v.trans = v.transform; v.coll = v.gameObject.AddComponent<BoxCollider>(); v.transform.position = new Vector3(0, 0, 5); });
-        vm.rend.enabled = true;
+        int seed = 0;                                  // a seed whose machine is not already broken at Start
+        do UnityEngine.Random.InitState(++seed); while (UnityEngine.Random.Range(0, 4) == 0);
+        UnityEngine.Random.InitState(seed);
+        var vm = Hidden("Vending").AddComponent<VendingMachine>();
+        vm.trans = vm.transform;
+        vm.trans.position = new Vector3(0, 0, 5);
+        vm.coll = vm.gameObject.AddComponent<BoxCollider>();
+        Fill(vm);
+        vm.gameObject.SetActive(true);
+        vm.glassBroken.SetActive(false);
         vm.itemColl.enabled = false;
         Engine.Frame(0.02f);
+        Assert.True(vm.gameObject.activeSelf, "seed " + seed);
         w.Shoot();
+        Assert.Equal(1, w.ammoGun);
         Assert.True(vm.glassBroken.activeSelf && !vm.lights.activeSelf);
         Assert.False(vm.rend.enabled || vm.coll.enabled);
         Assert.Single(GameObject.Find("AudioManager").GetComponent<AudioSource>().oneShots);
@@ -345,6 +352,7 @@ public class PlayerTests : SceneTest
         var target = new GameObject("Target");
         target.AddComponent<BoxCollider>();
         target.transform.position = new Vector3(0, 1.5f, 20);
+        w.ammoGun = 0;
         w.GetAmmo("bomb", 1);
         w.GetAmmo("bazooka", 1);
 
@@ -540,7 +548,7 @@ public class PlayerTests : SceneTest
         foreach (int id in new[] { 1, 2 }) { On<PlayerMove>(id); On<PlayerHealing>(id); }
         Make<HealingManager>(setup: m => { for (int i = 1; i <= 3; i++) { Set(m, "player" + i, p[i]); Set(m, "player" + i + "Trans", p[i].transform); } });
         var heal1 = Of<PlayerHealing>(1);
-        Engine.Frame(0.02f);
+        Engine.Frame(0.02f); Engine.Frame(0.02f);
         Assert.True(heal1.healable);
         Assert.Equal(true, Get(Of<ControlPrompts>(1), "showShareHealth"));
 
