@@ -130,7 +130,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [NonSerialized] bool isEnabled = true;
+        bool isEnabled = true;
         public bool enabled
         {
             get => isEnabled;

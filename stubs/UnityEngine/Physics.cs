@@ -145,11 +145,12 @@ namespace UnityEngine
             return found;
         }
 
-        // Where a ray first meets a box (t 0 when it starts inside), and the face's normal.
+        // Where a ray first meets a box from outside, and the face's normal; as in Unity, a box that holds
+        // the ray's origin is not hit.
         static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float tHit, out Vector3 normal)
         {
             float tMin = 0, tMax = float.PositiveInfinity;
-            normal = -d;
+            normal = Vector3.zero;
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, mins = { min.x, min.y, min.z }, maxs = { max.x, max.y, max.z };
             tHit = 0;
             for (int i = 0; i < 3; i++)
@@ -171,7 +172,7 @@ namespace UnityEngine
                 if (tMin > tMax) return false;
             }
             tHit = tMin;
-            return true;
+            return normal != Vector3.zero;
         }
 
         static float Distance(Vector3 p, (Vector3 min, Vector3 max) b)
