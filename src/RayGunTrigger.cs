@@ -13,7 +13,7 @@ public class RayGunTrigger : MonoBehaviour
 		if (other.transform.gameObject.GetComponent("PlayerHealth") && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(other.transform.gameObject.GetComponent("PlayerHealth"), "health"), 0)))
 		{
 			UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("PlayerHealth"), "Damage", new object[] { 0, true }, typeof(MonoBehaviour));
-			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(other.transform.gameObject.GetComponent("PlayerHealth"), "aiming"), true))
+			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(other.transform.gameObject.GetComponent("PlayerWeapons"), "aiming"), true))
 				UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(other.transform.gameObject.GetComponent("PlayerHealth"), "damageOverlay"), "SetActive", new object[] { true }, typeof(MonoBehaviour));
 			else
 				UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(other.transform.gameObject.GetComponent("PlayerHealth"), "damageOverlay"), "SetActive", new object[] { false }, typeof(MonoBehaviour));

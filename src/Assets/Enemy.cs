@@ -375,17 +375,17 @@ public class Enemy : MonoBehaviour
 			GameObject snack;
 			if(dropSnacks1 == true && UnityEngine.Random.Range(0, 2) == 0){
 				snack = Instantiate(deathSnack1, new Vector3(trans.position.x, 0, trans.position.z), trans.rotation) as GameObject;
-				snack.GetComponent<Item>().BumpDelay();
+				snack.GetComponent<Item>().StartCoroutine(snack.GetComponent<Item>().BumpDelay());
 			}
 			GameObject snack2;
 			if(dropSnacks2 == true && UnityEngine.Random.Range(0, 2) == 0){
 				snack2 = Instantiate(deathSnack2, new Vector3(trans.position.x, 0, trans.position.z), trans.rotation) as GameObject;
-				snack2.GetComponent<Item>().BumpDelay();
+				snack2.GetComponent<Item>().StartCoroutine(snack2.GetComponent<Item>().BumpDelay());
 			}
 			GameObject snack3;
 			if(dropSnacks3 == true && UnityEngine.Random.Range(0, 2) == 0){
 				snack3 = Instantiate(deathSnack3, new Vector3(trans.position.x, 0, trans.position.z), trans.rotation) as GameObject;
-				snack3.GetComponent<Item>().BumpDelay();
+				snack3.GetComponent<Item>().StartCoroutine(snack3.GetComponent<Item>().BumpDelay());
 			}
 			if(weaponAlertTrigger != null) Instantiate(weaponAlertTrigger, trans.position, trans.rotation);
 			if(deathFx != null) Instantiate(deathFx, trans.position, trans.rotation);

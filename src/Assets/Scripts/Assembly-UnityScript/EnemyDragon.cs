@@ -321,8 +321,8 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
             UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Windmill"), "Explode", new object[]{}, typeof(UnityEngine.MonoBehaviour));
         else if (other.transform.gameObject.GetComponent("Billboard"))
             UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Billboard"), "Explode", new object[]{}, typeof(UnityEngine.MonoBehaviour));
-        else if (other.transform.gameObject.GetComponent("Tree"))
-            UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Tree"), "Explode", new object[]{}, typeof(UnityEngine.MonoBehaviour));
+        else if (other.transform.gameObject.GetComponent("TreeScript"))
+            UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("TreeScript"), "Explode", new object[]{}, typeof(UnityEngine.MonoBehaviour));
         else if (other.transform.gameObject.GetComponent("Tent"))
             UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Tent"), "Explode", new object[]{}, typeof(UnityEngine.MonoBehaviour));
         else if (other.transform.gameObject.GetComponent("Barrel"))

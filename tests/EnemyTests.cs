@@ -1,0 +1,301 @@
+using System;
+using Random = UnityEngine.Random;
+using System.Linq;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+// Enemies: "Canvas" (Manager with the three players, DayNight), "AudioManager", and each creature built as
+// the game joins it: Enemy plus its species script, a NavMeshAgent and a ListenTrigger child.
+public abstract class EnemyScene : SceneTest
+{
+    protected readonly GameObject[] players = new GameObject[3];
+    protected readonly Manager manager;
+    protected readonly DayNight dayNight;
+    protected readonly AudioSource aud;
+
+    protected EnemyScene()
+    {
+        var canvas = Hidden("Canvas");
+        manager = canvas.AddComponent<Manager>();
+        dayNight = canvas.AddComponent<DayNight>();
+        manager.enabled = dayNight.enabled = false;
+        dayNight.instructions = Hidden("Instructions");
+        for (int i = 0; i < 3; i++) players[i] = Player(i + 1, new Vector3(5000 + 1000 * i, 0, 0));
+        (manager.player1, manager.player2, manager.player3) = (players[0], players[1], players[2]);
+        (manager.player1Trans, manager.player2Trans, manager.player3Trans) = (players[0].transform, players[1].transform, players[2].transform);
+        canvas.SetActive(true);
+        aud = new GameObject("AudioManager").AddComponent<AudioSource>();
+    }
+
+    static GameObject Player(int id, Vector3 at)
+    {
+        var p = Hidden("Player" + id);
+        p.transform.position = at;
+        p.AddComponent<BoxCollider>().size = Vector3.one * 2;
+        foreach (var b in new MonoBehaviour[] { p.AddComponent<PlayerHealth>(), p.AddComponent<PlayerCar>(), p.AddComponent<PlayerWeapons>(), p.AddComponent<PlayerMove>() }) b.enabled = false;
+        p.GetComponent<PlayerHealth>().damageOverlay = Hidden("DamageOverlay");
+        p.GetComponent<PlayerMove>().playerId = id;
+        p.SetActive(true);
+        return p;
+    }
+
+    protected PlayerHealth Health(int i) => players[i].GetComponent<PlayerHealth>();
+
+    protected static Transform Child(GameObject parent, string name, Vector3 local = default)
+    {
+        var t = new GameObject(name).transform;
+        t.parent = parent.transform;
+        t.localPosition = local;
+        return t;
+    }
+
+    /// <summary>A prefab tagged with its name, so that its clones can be counted.</summary>
+    protected static GameObject Prefab(string name) => Engine.Prefab(new GameObject(name) { tag = name });
+
+    /// <summary>A creature: Enemy, its species scripts (filled), a NavMeshAgent, rend, view point and listen
+    /// trigger children, a spawn point where it stands. Inactive until the caller activates it.</summary>
+    protected static Enemy Creature(string name, Vector3 at, params Type[] species)
+    {
+        var go = Hidden(name);
+        go.transform.position = at;
+        var e = go.AddComponent<Enemy>();
+        e.trans = go.transform;
+        e.rb = go.AddComponent<Rigidbody>();
+        e.nav = go.AddComponent<NavMeshAgent>();
+        e.nav.stoppingDistance = 25;
+        e.rendTrans = Child(go, "Rend");
+        e.viewPoint = Child(go, "View");
+        e.spawnPoint = new GameObject(name + "Spawn").transform;
+        e.spawnPoint.position = at;
+        e.listenTrigger = Child(go, "ListenTrigger").gameObject;
+        e.listenTrigger.AddComponent<ListenTrigger>().enemy = go;
+        e.maskSee = e.maskHear = e.maskAttack = -1;
+        foreach (var clip in new[] { "audioExplode1", "audioExplode2", "audioExplode3", "audioDie1", "audioDie2", "audioDie3" })
+            typeof(Enemy).GetField(clip).SetValue(e, new AudioClip { name = clip, length = 1 });
+        foreach (var t in species) Fill(go.AddComponent(t));
+        return e;
+    }
+
+    protected static T Live<T>(Enemy e) where T : Component
+    {
+        e.gameObject.SetActive(true);
+        return e.GetComponent<T>();
+    }
+
+    protected static GameObject[] Clones(string tag) => GameObject.FindGameObjectsWithTag(tag);
+}
+
+public class EnemySenseTests : EnemyScene
+{
+    internal static Enemy Eye(Vector3 at)
+    {
+        var e = Creature("Eye", at, typeof(EnemyEye));
+        var eye = e.GetComponent<EnemyEye>();
+        eye.trans = e.trans;
+        eye.laserTrans = eye.laser.transform;
+        return e;
+    }
+
+    [Fact]
+    public void SpotsChasesSlowsNearThenGivesUpBehindAWallAndGoesHome()
+    {
+        var e = Eye(new Vector3(0, 0, 200));
+        e.attackDistance = 0;
+        e.sibling = Enumerable.Range(0, 5).Select(i => Hidden("Sibling" + i)).ToArray();
+        foreach (var s in e.sibling) s.AddComponent<Enemy>().sibling = new GameObject[0];
+        var busy = new GameObject("Busy");
+        e.sibling[4].GetComponent<Enemy>().target = busy;
+        players[0].transform.position = new Vector3(0, 0, 300);
+        Live<Enemy>(e);
+
+        Engine.Frame(0.02f);
+        Assert.Same(players[0], e.target);
+        Assert.False(e.idle);
+        Assert.All(e.sibling.Take(4), s => Assert.Same(players[0], s.GetComponent<Enemy>().target));
+        Assert.Same(busy, e.sibling[4].GetComponent<Enemy>().target);
+        Engine.Frame(0.02f);
+        Assert.Equal(players[0].transform.position, e.nav.destination);
+        Assert.Equal(8, e.nav.acceleration);
+        players[0].transform.position = new Vector3(0, 0, 215);
+        Engine.Run(0.04f);
+        Assert.Equal(e.decel, e.nav.acceleration);
+
+        players[0].transform.position = new Vector3(0, 0, 100);
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        wall.size = new Vector3(50, 50, 1);
+        wall.transform.position = new Vector3(0, 0, 150);
+        Engine.Frame(0.02f);
+        Engine.Frame(0.02f);
+        Assert.False(e.seeTarget);
+        Engine.Run(6);
+        Assert.Same(players[0], e.target);
+        Engine.Run(0.6f);
+        Assert.Null(e.target);
+        Assert.True(e.idle);
+        Assert.Same(e.spawnPoint, e.targetTrans);
+        Engine.Frame(0.02f);
+        Assert.Equal(new Vector3(0, 0, 200), e.nav.destination);
+    }
+
+    [Fact]
+    public void APlayerOutsideTheFovIsUnseenAndOneBehindIsHeardOnlyWithinHearing()
+    {
+        var e = Eye(new Vector3(0, 0, 200));
+        e.attackDistance = 0;
+        players[0].transform.position = new Vector3(0, 0, 170);
+        players[1].transform.position = new Vector3(100, 0, 300);
+        Live<Enemy>(e);
+        Engine.Run(0.1f);
+        Assert.Null(e.target);
+        players[0].transform.position = new Vector3(0, 0, 180);
+        Engine.Frame(0.02f);
+        Assert.Same(players[0], e.target);
+    }
+
+    [Fact]
+    public void AFastCarOrACyborgIsHeardAnAlertCallsIdleEnemiesAndSearchesHandCyborgsACarOrAPlayer()
+    {
+        var e = Eye(new Vector3(0, 0, 200));
+        var listen = e.listenTrigger.GetComponent<ListenTrigger>();
+        listen.hearMovingCar = listen.hearCyborg = true;
+        var car = Hidden("Car").AddComponent<Car>();
+        car.rb = car.gameObject.AddComponent<Rigidbody>();
+        var carColl = car.gameObject.AddComponent<BoxCollider>();
+        car.rb.velocity = new Vector3(0, 0, 40);
+        listen.OnTriggerStay(carColl);
+        Assert.Null(e.target);
+        car.rb.velocity = new Vector3(0, 0, 50);
+        listen.OnTriggerStay(carColl);
+        Assert.Same(car.gameObject, e.target);
+        var cyborg = Creature("Cyborg", Vector3.zero, typeof(EnemyCyborg), typeof(EnemyCyborgCar));
+        var cyborgColl = cyborg.gameObject.AddComponent<CapsuleCollider>();
+        cyborg.GetComponent<EnemyCyborgCar>().car = null;
+        listen.OnTriggerStay(cyborgColl);
+        Assert.Same(cyborg.gameObject, e.target);
+
+        var alert = Make<AlertTrigger>("AlertTrigger");
+        var idle = Eye(new Vector3(0, 0, 300));
+        alert.OnTriggerEnter(idle.gameObject.AddComponent<SphereCollider>());
+        alert.OnTriggerEnter(cyborgColl);
+        Assert.Same(alert.gameObject, idle.target);
+        Assert.Null(cyborg.target);
+        Engine.Run(1.1f);
+        Assert.False(alert.coll.enabled);
+        Engine.Run(10);
+        Assert.False(alert);
+
+        var search = Make<SearchTrigger>(setup: s => { s.receiver = cyborg.gameObject; s.type = "car to cyborg"; });
+        search.OnTriggerEnter(carColl);
+        Assert.Null(cyborg.GetComponent<EnemyCyborgCar>().car);
+        car.cyborgCar = true;
+        search.OnTriggerEnter(carColl);
+        Assert.Same(car.gameObject, cyborg.GetComponent<EnemyCyborgCar>().car);
+        search.type = "target to cyborg";
+        search.OnTriggerEnter(players[2].GetComponent<Collider>());
+        Assert.Same(players[2], cyborg.target);
+    }
+
+    [Fact]
+    public void TheEyesLaserReachesTheAimingPlayerHurtsThemAndTakesTheirColour()
+    {
+        var e = Eye(new Vector3(0, 0, 100));
+        e.nav.speed = 0;
+        players[0].transform.position = new Vector3(0, 0, 130);
+        players[0].GetComponent<PlayerWeapons>().aiming = true;
+        Live<Enemy>(e);
+        Engine.Run(0.1f);
+        var eye = e.GetComponent<EnemyEye>();
+        Assert.True(eye.attacking && eye.laser.activeSelf && eye.irisAttack.activeSelf && eye.beam1.activeSelf);
+        Assert.False(eye.beam0.activeSelf || eye.irisDefault.activeSelf);
+        Assert.Equal(29, eye.laserTrans.localScale.z, 3);
+        Assert.True(Health(0).attackedByEye && Health(0).damageOverlay.activeSelf);
+        Assert.InRange(Health(0).health, 300 - 12.5f * 0.1f - 0.01f, 300 - 12.5f * 0.06f);
+
+        players[0].transform.position = new Vector3(5, 0, 130);   // seen but off the laser's line: it stops
+        Engine.Frame(0.02f);
+        Assert.False(eye.attacking || eye.laser.activeSelf);
+        Assert.Equal(1, eye.laserTrans.localScale.z);
+    }
+}
+
+public class EnemyDeathTests : EnemyScene
+{
+    static GameObject Snack(string name)
+    {
+        var rb = new GameObject(name + "Rb") { tag = name + "Rb" };
+        var itemRb = rb.AddComponent<ItemRb>();
+        (itemRb.rb, itemRb.trans, itemRb.rendTrans) = (rb.AddComponent<Rigidbody>(), rb.transform, Child(rb, "Rend"));
+        var rbItem = rb.AddComponent<Item>();
+        (rbItem.trans, rbItem.rendTrans) = (rb.transform, itemRb.rendTrans);
+        Engine.Prefab(rb);
+        var snack = Item(name);
+        snack.GetComponent<Item>().rbPrefab = rb;
+        return snack;
+    }
+
+    static GameObject Item(string name)
+    {
+        var go = new GameObject(name) { tag = name };
+        var item = go.AddComponent<Item>();
+        (item.trans, item.rendTrans, item.origin) = (go.transform, Child(go, "Rend"), new GameObject("Origin").transform);
+        return Engine.Prefab(go);
+    }
+
+    [Fact]
+    public void ADyingEyeNearAPlayerExplodesDropsTheSnacksTheOutfitsAllowAndIsRemoved()
+    {
+        Random.InitState(2);
+        var e = EnemySenseTests.Eye(new Vector3(0, 0, 100));
+        players[0].transform.position = new Vector3(0, 0, -100);
+        manager.dropSnacks1 = manager.dropSnacks3 = true;
+        (e.deathSnack1, e.deathSnack2, e.deathSnack3) = (Snack("Snack1"), Snack("Snack2"), Snack("Snack3"));
+        (e.deathExplosion, e.deathFx, e.weaponAlertTrigger) = (Prefab("Explosion"), Prefab("DeathFx"), Prefab("Alert"));
+        Live<Enemy>(e);
+        Engine.Frame(0.02f);
+        e.Die();
+        foreach (var tag in new[] { "Explosion", "DeathFx", "Alert", "Snack1", "Snack3" }) Assert.Single(Clones(tag));
+        Assert.Empty(Clones("Snack2"));
+        Assert.Equal(new Vector3(0, 0, 100), Clones("Explosion")[0].transform.position);
+        Assert.Equal(new[] { 0.05f, 0.2f }, aud.oneShots.Select(s => s.volume));
+        Assert.StartsWith("audioExplode", aud.oneShots[0].clip.name);
+        Assert.StartsWith("audioDie", aud.oneShots[1].clip.name);
+        Engine.Run(0.06f);
+        Assert.False(e);
+        Assert.Empty(Clones("Snack1"));
+        Assert.Single(Clones("Snack1Rb"));
+        Assert.Single(Clones("Snack3Rb"));
+    }
+
+    [Fact]
+    public void ABlastedCyborgDiesAfterAQuarterSecondDroppingItsAmmoAndOneFarAwayDiesUnseenAndUnheard()
+    {
+        var e = Creature("Cyborg", new Vector3(0, 0, 100), typeof(EnemyCyborgAnimation));
+        e.GetComponent<EnemyCyborgAnimation>().enabled = false;
+        e.GetComponent<EnemyCyborgAnimation>().ammoRayGun = 40;
+        e.itemDrop = Item("RayGunAmmo");
+        players[0].transform.position = new Vector3(0, 0, -100);
+        Live<Enemy>(e);
+        Engine.Frame(0.02f);
+        e.DieDelay();
+        Engine.Run(0.2f);
+        Assert.True(e);
+        Engine.Run(0.1f);
+        Assert.False(e);
+        var drop = Assert.Single(Clones("RayGunAmmo"));
+        Assert.Equal(40, drop.GetComponent<Item>().ammo);
+        Assert.Equal(new Vector3(0, -4, 100), drop.transform.position);
+        Assert.Equal(2, aud.oneShots.Count);
+
+        var far = EnemySenseTests.Eye(new Vector3(0, 0, -3000));
+        far.deathExplosion = Prefab("Explosion");
+        Live<Enemy>(far);
+        Engine.Frame(0.02f);
+        far.Die();
+        Engine.Frame(0.02f);
+        Assert.False(far);
+        Assert.Empty(Clones("Explosion"));
+        Assert.Equal(2, aud.oneShots.Count);
+    }
+}
