@@ -299,3 +299,149 @@ public class EnemyDeathTests : EnemyScene
         Assert.Equal(2, aud.oneShots.Count);
     }
 }
+
+public class EnemySpeciesTests : EnemyScene
+{
+    static AudioClip Clip(string name) => new AudioClip { name = name, length = 1 };
+
+    static GameObject Crystal(string name)
+    {
+        var go = new GameObject(name) { tag = name, layer = 10 };
+        var c = go.AddComponent<RocketCrystal>();
+        (c.trans, c.rb, c.coll) = (go.transform, go.AddComponent<Rigidbody>(), go.AddComponent<SphereCollider>());
+        (c.trail, c.sparkles, c.explosion, c.weaponAlertTrigger) = (Child(go, "Trail"), Child(go, "Sparkles"), Prefab("Blast"), Prefab("Alert"));
+        (c.audioPoof, c.audioExplode1, c.audioExplode2, c.audioExplode3) = (Clip("poof"), Clip("boom"), Clip("boom"), Clip("boom"));
+        return Engine.Prefab(go);
+    }
+
+    [Fact]
+    public void ACrabFiresFiveCrystalsEveryTwoAndAHalfSecondsAtItsTarget()
+    {
+        var e = Creature("Crab", new Vector3(0, 0, 100), typeof(EnemyCrab), typeof(Glow));
+        var crab = e.GetComponent<EnemyCrab>();
+        (crab.trans, crab.rocketDay, crab.rocketNight) = (e.trans, Crystal("CrystalDay"), Crystal("CrystalNight"));
+        e.GetComponent<Glow>().enabled = false;
+        e.maskSee = ~(1 << 10);   // crystals don't block the crab's view
+        players[0].transform.position = new Vector3(0, 0, 140);
+        Live<Enemy>(e);
+        Engine.Run(0.04f);
+        Assert.True(crab.attacking);
+        Engine.Run(2.4f);
+        Assert.Empty(Clones("CrystalDay"));
+        Engine.Run(0.2f);
+        var volley = Clones("CrystalDay");
+        Assert.Equal(5, volley.Length);
+        Assert.All(volley, c => Assert.Equal(new Vector3(0, 0, 140), c.GetComponent<RocketCrystal>().target));
+        Assert.True(Physics.GetIgnoreCollision(crab.coll, volley[0].GetComponent<RocketCrystal>().coll));
+        Assert.Equal(6, crab.poof0A.emitted);
+        Assert.Single(aud.oneShots, s => s.clip == crab.audioAttack && s.volume == 0.1f);
+        Engine.Run(2.6f);
+        Assert.Equal(10, Clones("CrystalDay").Length + Clones("Blast").Length);
+    }
+
+    [Fact]
+    public void ACrystalFliesStraightThenHomesAndHurtsAPlayerOrKillsAnEnemyOnContact()
+    {
+        var prefab = Crystal("Crystal");
+        players[0].transform.position = new Vector3(0, 0, 150);
+        var c = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.Euler(0, 90, 0)).GetComponent<RocketCrystal>();
+        c.target = new Vector3(0, 0, 200);
+        Engine.Run(0.1f);
+        Assert.Equal(Vector3.right, c.rb.velocity.normalized);
+        Engine.Run(3);
+        Assert.True(Vector3.Angle(c.trans.forward, c.target - c.trans.position) < 30);
+
+        c.trans.position = new Vector3(0, 0, 140);
+        c.OnCollisionEnter(new Collision(players[0].GetComponent<Collider>()));
+        Assert.Equal(200, Health(0).health);
+        Engine.Frame(0.02f);
+        Assert.False(c);
+        Assert.Single(Clones("Blast"));
+        Assert.Single(Clones("Alert"));
+        Assert.Contains(aud.oneShots, s => s.clip.name == "poof");
+
+        var eye = EnemySenseTests.Eye(new Vector3(0, 0, 300));
+        Live<Enemy>(eye);
+        var c2 = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity).GetComponent<RocketCrystal>();
+        Engine.Frame(0.02f);
+        c2.OnCollisionEnter(new Collision(eye.gameObject.AddComponent<SphereCollider>()));
+        Engine.Frame(0.02f);
+        Assert.False(eye);
+    }
+
+    static Enemy Slime(string name, Vector3 at, int size)
+    {
+        var e = Creature(name, at, typeof(EnemySlime));
+        e.gameObject.tag = name;
+        var s = e.GetComponent<EnemySlime>();
+        (s.trans, s.rb, s.coll, s.rendTrans, s.size, s.jumpHeight, s.eyes) = (e.trans, e.rb, e.gameObject.AddComponent<SphereCollider>(), e.rendTrans, size, 2, new Transform[0]);
+        s.slimeTrigger = Child(e.gameObject, "SlimeTrigger").gameObject;
+        s.slimeTrigger.AddComponent<EnemySlimeTrigger>().slime = e.gameObject;
+        e.gameObject.AddComponent<EnemySlimeCollider>().slime = e.gameObject;
+        (s.fuseFx, s.splitFx) = (Prefab("FuseFx"), Prefab("SplitFx"));
+        return e;
+    }
+
+    static GameObject SlimePrefab(string name, int size)
+    {
+        var go = Engine.Prefab(Slime(name, Vector3.zero, size).gameObject);
+        go.SetActive(true);
+        return go;
+    }
+
+    [Fact]
+    public void ASlimeHopsAfterFiveToSevenAndAHalfSecondsAndLands()
+    {
+        Random.InitState(1);
+        var e = Slime("Slime", new Vector3(0, 0, 50), 1);
+        var s = e.GetComponent<EnemySlime>();
+        players[0].transform.position = new Vector3(0, 0, 40);
+        Live<Enemy>(e);
+        Engine.Run(4.9f);
+        Assert.DoesNotContain(aud.oneShots, a => a.clip == s.audioJump);
+        Engine.Run(2.7f);
+        Assert.Equal(new[] { s.audioJump, s.audioLand }, aud.oneShots.Select(a => a.clip));
+        Assert.Equal(Vector3.one, s.rendTrans.localScale);
+        Assert.True(s.slimeTrigger.activeSelf && s.trail.emissionEnabled);
+    }
+
+    [Fact]
+    public void TwoEqualSlimesMergeOnlyAfterTheirFirstSecondAndAHitSlimeSplitsInTwoHalves()
+    {
+        var a = Slime("SlimeA", new Vector3(0, 0, 50), 1);
+        var b = Slime("SlimeB", new Vector3(1, 0, 50), 1);
+        var big = Slime("SlimeC", new Vector3(3, 0, 50), 2);
+        a.GetComponent<EnemySlime>().slime2 = SlimePrefab("Slime2", 2);
+        foreach (var s in new[] { a, b, big }) Live<Enemy>(s);
+        var trigger = a.GetComponent<EnemySlime>().slimeTrigger.GetComponent<EnemySlimeTrigger>();
+        Engine.Frame(0.02f);
+        trigger.OnTriggerEnter(b.GetComponent<Collider>());
+        Engine.Run(1.1f);
+        Assert.Empty(Clones("Slime2"));
+        trigger.OnTriggerEnter(big.GetComponent<Collider>());
+        trigger.OnTriggerEnter(b.GetComponent<Collider>());
+        Engine.Run(0.3f);
+        Assert.False(a || b);
+        Assert.True(big);
+        Assert.Single(Clones("Slime2"));
+        Assert.Single(Clones("FuseFx"));
+
+        var split = big.GetComponent<EnemySlime>();
+        split.slime1 = SlimePrefab("Slime1", 1);
+        big.target = players[0];
+        split.StartCoroutine(split.Split());
+        Engine.Run(0.1f);
+        Assert.False(big);
+        var halves = Clones("Slime1");
+        Assert.Equal(2, halves.Length);
+        Assert.All(halves, h => Assert.Same(players[0], h.GetComponent<Enemy>().target));
+        Assert.Single(Clones("SplitFx"));
+
+        split = Slime("SlimeD", Vector3.zero, 1).GetComponent<EnemySlime>();
+        split.Night();
+        Assert.Same(split.deathFxNight, split.GetComponent<Enemy>().deathFx);
+        Assert.Same(split.fuseFxNight, split.fuseFx);
+        split.Day();
+        Assert.Same(split.splitFxDay, split.splitFx);
+    }
+}
