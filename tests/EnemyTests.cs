@@ -445,3 +445,152 @@ public class EnemySpeciesTests : EnemyScene
         Assert.Same(split.splitFxDay, split.splitFx);
     }
 }
+
+public class EnemyWorldTests : EnemyScene
+{
+    static Enemy Fairy(string name, Vector3 at)
+    {
+        var e = Creature(name, at, typeof(EnemyFairy));
+        e.gameObject.tag = name;
+        var f = e.GetComponent<EnemyFairy>();
+        (f.trans, f.rendTrans, f.rb, f.nav) = (e.trans, e.rendTrans, e.rb, e.nav);
+        return e;
+    }
+
+    GameObject MushroomPrefab()
+    {
+        var go = new GameObject("Mushroom") { tag = "Mushroom" };
+        var m = go.AddComponent<Mushroom>();
+        Fill(m);
+        m.trans = go.transform;
+        m.destroyParticles = Child(go, "Particles").gameObject;
+        m.destroyParticlesTrans = m.destroyParticles.transform;
+        m.destroyLight = Child(go, "Light").gameObject;
+        m.destroyParticles.SetActive(false);
+        m.destroyLight.SetActive(false);
+        var fairy = Fairy("RisingFairy", Vector3.zero).gameObject;
+        Engine.Prefab(fairy).SetActive(true);
+        m.fairyPrefab = fairy;
+        return Engine.Prefab(go);
+    }
+
+    [Fact]
+    public void ByDayAFairySinksIntoAMushroomWhichAtNightRisesIntoAFairy()
+    {
+        dayNight.timer = 3;
+        var e = Fairy("Fairy", new Vector3(0, 4, 100));
+        e.hover = true;
+        e.GetComponent<EnemyFairy>().mushroomPrefab = MushroomPrefab();
+        players[0].transform.position = new Vector3(0, 0, -50);
+        Live<Enemy>(e);
+        Engine.Run(1);
+        Assert.InRange(e.rendTrans.localPosition.y, -1.01f, -0.9f);
+        Assert.False(e.hover || e.GetComponent<EnemyFairy>().coll.enabled);
+        Engine.Run(1.7f);
+        Assert.False(e);
+        var mushroom = Assert.Single(Clones("Mushroom")).GetComponent<Mushroom>();
+        Assert.True(mushroom.fairy);
+        Assert.Equal(new Vector3(0, 0, 100), mushroom.transform.position);
+
+        dayNight.time = "night";
+        Engine.Run(3.2f);
+        Assert.False(mushroom);
+        var risen = Assert.Single(Clones("RisingFairy")).GetComponent<EnemyFairy>();
+        Assert.Equal(new Vector3(0, 4, 100), risen.transform.position);
+        Assert.True(risen.rb.isKinematic);
+        Engine.Run(2.7f);
+        Assert.Equal(0, risen.rendTrans.localPosition.y);
+        Assert.Equal(25, risen.nav.speed);
+        Assert.False(risen.rb.isKinematic);
+    }
+
+    [Fact]
+    public void FarFromPlayersTheChangeIsInstantAndABurstMushroomLightsUpAtNightNearAPlayer()
+    {
+        dayNight.timer = 0.05f;
+        var e = Fairy("Fairy", new Vector3(0, 4, -3000));
+        e.GetComponent<EnemyFairy>().mushroomPrefab = MushroomPrefab();
+        Live<Enemy>(e);
+        Engine.Run(0.04f);
+        Assert.False(e);
+        var mushroom = Assert.Single(Clones("Mushroom")).GetComponent<Mushroom>();
+        (dayNight.time, dayNight.timer) = ("night", 300);
+        Engine.Run(0.1f);
+        Assert.False(mushroom);
+        var risen = Assert.Single(Clones("RisingFairy")).GetComponent<EnemyFairy>();
+        Assert.Equal(25, risen.nav.speed);
+
+        mushroom = Make<Mushroom>("Shroom", m => { m.trans = m.transform; m.destroyLight.SetActive(false); m.destroyParticles.SetActive(false); m.destroyParticlesTrans.parent = m.transform; });
+        players[0].transform.position = new Vector3(0, 0, 10);
+        Engine.Frame(0.02f);
+        mushroom.Explode();
+        Assert.True(mushroom.destroyLight.activeSelf && mushroom.destroyParticles.activeSelf);
+        Assert.Null(mushroom.destroyParticlesTrans.parent);
+        Assert.Single(aud.oneShots, s => s.clip == mushroom.audioDestroy);
+        Engine.Frame(0.02f);
+        Assert.False(mushroom);
+
+        var cloud = Make<FairyCloud>(setup: c => c.coll = c.gameObject.AddComponent<SphereCollider>());
+        ((SphereCollider)cloud.coll).radius = 5;
+        Engine.Run(10.5f);
+        Assert.InRange(((SphereCollider)cloud.coll).radius, 3, 4);
+        Assert.False(cloud.fx1.emissionEnabled || cloud.fx2.emissionEnabled);
+        Engine.Run(2);
+        Assert.False(cloud.coll.enabled);
+        Engine.Run(9);
+        Assert.False(cloud);
+    }
+
+    EnemyDragon Dragon(Vector3 at) => Make<EnemyDragon>("Dragon", d =>
+    {
+        (d.trans, d.rb) = (d.transform, d.gameObject.AddComponent<Rigidbody>());
+        d.transform.position = at;
+        foreach (var f in typeof(EnemyDragon).GetFields().Where(f => f.FieldType == typeof(float[]))) f.SetValue(d, new float[] { 10, 20, 30 });
+    });
+
+    [Fact]
+    public void TheSeaDragonThrustsTurnsReversesAtTheEdgeOrAWallAndCyclesPoses()
+    {
+        Random.InitState(4);
+        var d = Dragon(new Vector3(0, 0, 2000));
+        d.rb.isKinematic = true;   // held in place while its poses cycle
+        Engine.Run(1);
+        Assert.True(d.rb.velocity.z > 40);
+        Assert.NotEqual(0, d.rb.angularVelocity.y);
+        Assert.Equal("neutral", UnityScript.Lang.UnityRuntimeServices.GetProperty(d, "mode"));
+        Engine.Run(19.1f);
+        Assert.Equal("attack", UnityScript.Lang.UnityRuntimeServices.GetProperty(d, "mode"));
+
+        d.trans.position = new Vector3(0, 0, 2401);
+        d.trans.rotation = Quaternion.identity;
+        Engine.Frame(0.02f);
+        Assert.Equal(new Vector3(0, 0, -100), d.rb.velocity);
+        Assert.True(d.dustFront.emissionEnabled);
+        Assert.False(d.dustBack.emissionEnabled);
+
+        var other = Dragon(Vector3.zero);
+        Engine.Frame(0.02f);
+        other.trans.rotation = Quaternion.identity;
+        other.OnCollisionEnter(new Collision(new GameObject("Walls").AddComponent<BoxCollider>()));
+        Assert.Equal(new Vector3(0, 0, -100), other.rb.velocity);
+    }
+
+    [Fact]
+    public void TheDragonExplodesTreesAndMushroomsRemovesBugsAndKillsEnemies()
+    {
+        new GameObject("Doom");
+        var d = Dragon(Vector3.zero);
+        var tree = Make<TreeScript>("Tree", t => { t.trans = t.transform; t.destroyPrefab = Prefab("TreeBits"); });
+        var shroom = Make<Mushroom>("Shroom", m => m.trans = m.transform);
+        var bug = Hidden("Bug");
+        bug.AddComponent<Bug>();
+        var eye = EnemySenseTests.Eye(new Vector3(0, 0, 50));
+        Live<Enemy>(eye);
+        Engine.Frame(0.02f);
+        foreach (var c in new Component[] { tree, shroom, bug.transform, eye })
+            d.OnCollisionEnter(new Collision(c.gameObject.AddComponent<BoxCollider>()));
+        Engine.Frame(0.02f);
+        Assert.False(tree || shroom || bug || eye);
+        Assert.Single(Clones("TreeBits"));
+    }
+}
