@@ -594,3 +594,197 @@ public class EnemyWorldTests : EnemyScene
         Assert.Single(Clones("TreeBits"));
     }
 }
+
+public class EnemyLooksTests : EnemyScene
+{
+    static Glow Glowing(GameObject go)
+    {
+        var g = go.AddComponent<Glow>();
+        Fill(g);
+        g.trans = go.transform;
+        g.rends = new Renderer[] { new GameObject("Body").AddComponent<MeshRenderer>() };
+        g.particles = new ParticleSystemRenderer[0];
+        g.matNight.color = new Color(0, 0, 1, 1);
+        g.nightLightIntensity = 2;
+        g.nightLightObject.SetActive(false);
+        return g;
+    }
+
+    [Fact]
+    public void MaterialsLerpToNightNearAPlayerAndSwitchAtOnceFarAway()
+    {
+        dayNight.timer = 1;
+        var near = Hidden("Near");
+        var far = Hidden("Far");
+        far.transform.position = new Vector3(0, 0, -4000);
+        var g = Glowing(near);
+        var f = Glowing(far);
+        players[0].transform.position = new Vector3(0, 0, -100);
+        near.SetActive(true);
+        far.SetActive(true);
+        Engine.Frame(0.02f);
+        Assert.Same(g.matDay, g.rends[0].sharedMaterial);
+        Assert.Equal(0, g.nightLight.intensity);
+        Engine.Run(10);
+        Assert.Equal("night", g.time);
+        Assert.InRange(g.rends[0].sharedMaterial.color.r, 0.3f, 0.7f);
+        Assert.True(g.nightLightObject.activeSelf && g.nightLight.intensity > 0);
+        Assert.Same(f.matNight, f.rends[0].sharedMaterial);
+        Engine.Run(12);
+        Assert.Same(g.matNight, g.rends[0].sharedMaterial);
+        Assert.Equal(2, g.nightLight.intensity);
+    }
+
+    [Fact]
+    public void ACreatureFarFromEveryPlayerIsSwitchedOffAndBackOnWithItsClockCarried()
+    {
+        dayNight.timer = 1;
+        var agent = Hidden("Agent");
+        agent.transform.position = new Vector3(0, 0, 100);
+        var g = Glowing(agent);
+        var lod = Child(agent, "Lod").gameObject.AddComponent<AgentLod>();
+        (lod.trans, lod.agentObject, lod.agentTrans) = (lod.transform, agent, agent.transform);
+        agent.SetActive(true);
+        Engine.Frame(0.02f);
+        players[0].transform.position = new Vector3(0, 0, -3000);
+        Engine.Frame(0.02f);
+        Assert.False(agent.activeSelf);
+        Assert.Same(lod.transform, agent.transform.parent);
+        Engine.Run(1.2f);
+        players[0].transform.position = Vector3.zero;
+        Engine.Frame(0.02f);
+        Assert.True(agent.activeSelf);
+        Assert.Same(agent.transform, lod.transform.parent);
+        Assert.Equal("night", g.time);
+        Assert.Same(g.matNight, g.rends[0].sharedMaterial);
+    }
+
+    [Fact]
+    public void OnAWorldShiftAnAgentOnFootMovesFiveThousandBackAndOneInACarStays()
+    {
+        Agent MakeAgent(bool inCar)
+        {
+            var e = Creature("Walker", new Vector3(100, 0, 50));
+            e.inCar = inCar;
+            var a = e.gameObject.AddComponent<Agent>();
+            (a.trans, a.colls, a.selfPrefab) = (e.trans, new Collider[] { e.gameObject.AddComponent<BoxCollider>() }, Prefab("Self"));
+            return a;
+        }
+        var walker = MakeAgent(false);
+        var rider = MakeAgent(true);
+        foreach (var a in new[] { walker, rider }) { a.Shift1(); a.Shift2(); }
+        Engine.Frame(0.02f);
+        Assert.False(walker);
+        Assert.Equal(new Vector3(-4900, 0, 50), Assert.Single(Clones("Self")).transform.position);
+        Assert.True(rider && rider.colls[0].enabled);
+    }
+
+    [Fact]
+    public void BugsWanderAndTickFoamScrollsDamageZonesHurtOnFootPlayersAndTheBossZoneMarksThem()
+    {
+        var bug = Make<Bug>("Bug", b =>
+        {
+            (b.trans, b.rb, b.rendTrans) = (b.transform, b.gameObject.AddComponent<Rigidbody>(), Child(b.gameObject, "Rend"));
+            b.transform.position = new Vector3(0, 0, 200);
+        });
+        var foam = Make<Foam>(setup: f => f.rend.sharedMaterial = new Material());
+        Engine.Run(0.18f);
+        Assert.Equal(Quaternion.Euler(-90, 135, 0), bug.legL1.localRotation);
+        Assert.True(bug.rb.velocity.z > 0);
+        Engine.Run(3);
+        Assert.True(bug.rendTrans.forward.z < 0);
+        Assert.InRange(foam.rend.material.GetTextureOffset("_MainTex").x, -0.017f, -0.015f);
+        Assert.InRange(foam.rend.material.GetFloat("_Cutoff"), 0.8f, 0.87f);
+
+        var zone = Make<DamageTrigger>();
+        players[1].GetComponent<PlayerCar>().inCar = true;
+        foreach (var p in players.Take(2)) zone.SendMessage("OnTriggerEnter", p.GetComponent<Collider>());
+        Assert.Equal(290, Health(0).health);
+        Assert.Equal(300, Health(1).health);
+        zone.continuous = true;
+        Engine.Frame(0.1f);
+        zone.SendMessage("OnTriggerStay", players[1].GetComponent<Collider>());
+        Assert.Equal(299, Health(1).health, 3);
+
+        var boss = Make<BossTrigger>();
+        boss.OnTriggerEnter(players[2].GetComponent<Collider>());
+        Assert.True(Health(2).nearBoss);
+        boss.OnTriggerExit(players[2].GetComponent<Collider>());
+        Assert.False(Health(2).nearBoss);
+    }
+}
+
+public class EnemyCyborgTests : EnemyScene
+{
+    static GameObject CarPrefab()
+    {
+        var go = new GameObject("CyborgCar") { tag = "CyborgCar" };
+        var car = go.AddComponent<Car>();
+        (car.trans, car.rb, car.coll) = (go.transform, go.AddComponent<Rigidbody>(), go.AddComponent<BoxCollider>());
+        foreach (var f in typeof(Car).GetFields().Where(f => f.FieldType == typeof(Transform) && f.GetValue(car) == null))
+            f.SetValue(car, Child(go, f.Name));
+        return Engine.Prefab(go);
+    }
+
+    static GameObject CyborgPrefab()
+    {
+        var e = Creature("Cyborg", Vector3.zero, typeof(EnemyCyborg), typeof(EnemyCyborgCar), typeof(EnemyCyborgAnimation));
+        e.gameObject.tag = "Cyborg";
+        var c = e.GetComponent<EnemyCyborgCar>();
+        (c.car, c.trans, c.rb, c.nav, c.coll) = (null, e.trans, e.rb, e.nav, e.gameObject.AddComponent<CapsuleCollider>());
+        e.gameObject.layer = 9;   // the cyborgs' own bodies don't block their view
+        e.maskSee = e.maskHear = e.maskAttack = ~(1 << 9);
+        var a = e.GetComponent<EnemyCyborgAnimation>();
+        (a.trans, a.nav, a.rayGunWaves.sharedMaterial) = (e.trans, e.nav, new Material());
+        e.GetComponent<EnemyCyborg>().trans = e.trans;
+        Engine.Prefab(e.gameObject).SetActive(true);
+        return e.gameObject;
+    }
+
+    [Fact]
+    public void AGroupSpawnsACyborgCarAndThreeSeatedCyborgsWhoseRayGunsShowAndDrainWhileAttacking()
+    {
+        manager.audioRayGun = new GameObject("RayGunAudio").AddComponent<AudioSource>();
+        var group = Make<CyborgGroup>("Group", g => { (g.carPrefab, g.enemyPrefab) = (CarPrefab(), CyborgPrefab()); g.carPoint.position = new Vector3(0, 0, 100); });
+        Engine.Frame(0.02f);
+        var car = Assert.Single(Clones("CyborgCar")).GetComponent<Car>();
+        car.enabled = false;
+        Assert.True(car.cyborgCar);
+        var cyborgs = Clones("Cyborg").Select(c => c.GetComponent<Enemy>()).ToArray();
+        Assert.Equal(new[] { car.seatPoint1, car.seatPoint2, car.seatPoint3 }, cyborgs.Select(c => c.seatTrans));
+        Assert.All(cyborgs, c => Assert.Same(car.gameObject, c.car));
+        Assert.False(group);
+
+        var first = cyborgs[0];
+        var gun = first.GetComponent<EnemyCyborgAnimation>();
+        players[0].transform.position = new Vector3(0, 0, -300);
+        Engine.Frame(0.02f);
+        Assert.False(gun.rayGun.activeSelf);
+        float ammo = gun.ammoRayGun;
+        players[0].transform.position = new Vector3(0, 0, 20);   // heard, then seen and shot
+        Engine.Run(1);
+        Assert.True(first.attacking && gun.rayGun.activeSelf && gun.rayGunFx.activeSelf);
+        Assert.InRange(gun.ammoRayGun, ammo - 5, ammo - 2);   // 5 a second once the gun fires
+        Assert.Equal(3, aud.oneShots.Count(s => s.clip == gun.audioShootRayGun));   // once for each of the three
+        Assert.Equal(0.15f, manager.audioRayGun.volume);
+    }
+
+    [Fact]
+    public void APlayerInTheRayGunBeamLosesHealthAndSeesTheOverlayWhenAimingAndEnemiesInItDie()
+    {
+        var beam = Make<RayGunTrigger>();
+        Engine.Frame(0.1f);
+        players[0].GetComponent<PlayerWeapons>().aiming = true;
+        beam.OnTriggerStay(players[0].GetComponent<Collider>());
+        beam.OnTriggerStay(players[1].GetComponent<Collider>());
+        Assert.Equal(297.5f, Health(0).health, 3);
+        Assert.True(Health(0).damageOverlay.activeSelf);
+        Assert.False(Health(1).damageOverlay.activeSelf);
+        var eye = EnemySenseTests.Eye(new Vector3(0, 0, 50));
+        Live<Enemy>(eye);
+        Engine.Frame(0.02f);
+        beam.OnTriggerStay(eye.gameObject.AddComponent<SphereCollider>());
+        Engine.Frame(0.02f);
+        Assert.False(eye);
+    }
+}
