@@ -130,7 +130,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [NonSerialized] bool isEnabled = true;
+        bool isEnabled = true;   // serialized: Instantiate keeps it
         public bool enabled
         {
             get => isEnabled;
