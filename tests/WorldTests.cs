@@ -136,4 +136,65 @@ public class WorldShiftTests : WorldScene
         Engine.Run(1.1f, 0.1f);
         Assert.Equal("TileB(Clone)", w.tile4.name);                  // phase 2 after phase 1's length
     }
+
+    [Fact]
+    public void TileCheckersReparentToTheTileUnderThemWithTheirParts()
+    {
+        var w = World(Players(0, 0, 0), new GameObject("Doom"));
+        w.enabled = false;
+        TileChecker Checker(string name, float x, Transform parent, params Type[] off)
+        {
+            var go = At(Off(name, true, off), x);
+            go.transform.parent = parent;
+            var c = go.AddComponent<TileChecker>();
+            c.trans = go.transform;
+            return c;
+        }
+        var enemy = Checker("Enemy", 3000, null, typeof(Enemy)).GetComponent<Enemy>();
+        enemy.spawnPoint = new GameObject("SpawnPoint").transform;
+        var driver = Checker("Driver", 8000, w.tile1.transform, typeof(Enemy)).GetComponent<Enemy>();
+        driver.inCar = true;
+        var car = Checker("Car", 8000, w.tile1.transform, typeof(Car)).GetComponent<Car>();
+        car.trans = car.transform;
+        car.ghostFxPrefab = Engine.Prefab(new GameObject("GhostFx"));
+        car.ghostFxPrefab.AddComponent<CarEffects>();
+        car.SpawnGhostFx();
+
+        Engine.Frame(0.1f);
+        Assert.Same(w.tile1.transform, enemy.transform.parent);
+        Assert.Same(w.tile1.transform, enemy.spawnPoint.parent);
+        Assert.Same(w.tile1.transform, driver.transform.parent);     // an enemy in a car is left to the car
+        Assert.Same(w.tile2.transform, car.transform.parent);
+        Assert.Same(w.tile2.transform, GameObject.Find("GhostFx(Clone)").transform.parent);
+    }
+
+    [Fact]
+    public void TheDoomChasesSpeedingUpWithOverlaysSoundAndMoons()
+    {
+        var p = Players(1700, 2000, 2500);
+        var doom = new GameObject("Doom");
+        var w = World(p, doom);
+        Engine.Frame(0.1f);
+        float d = doom.transform.position.x;
+        Assert.Equal(200 * 0.125f * 0.1f, d, 4);
+        Assert.True(w.audioDoom.isPlaying);
+        Assert.Equal(0.375f - (1700 - (d + 1500)) * 0.000625f, w.audioDoom.volume, 4);
+        Assert.Equal(0, w.doomOverlay1.color.a);
+        Assert.Equal(new Vector3(2500 + 500, 62.5f, 0), w.moon3.position);
+
+        p[0].transform.position = new Vector3(300, 0, 0);
+        Engine.Frame(0.1f);
+        d = doom.transform.position.x;
+        Assert.Equal(0.75f - (300 - (d + 250)) * 0.00375f, w.doomOverlay1.color.a, 4);
+        Assert.Equal(0, w.doomOverlay2.color.a);
+        Assert.Equal(0.375f, w.audioDoom.volume);                    // the nearest player is within 1500
+
+        w.speed = 599.99f;
+        Engine.Run(0.3f, 0.1f);
+        Assert.Equal(600, w.speed);
+        foreach (var player in p) player.SetActive(false);
+        Engine.Frame(0.1f);
+        Assert.False(w.audioDoom.isPlaying);
+        Assert.Equal(0, w.audioDoom.volume);
+    }
 }
