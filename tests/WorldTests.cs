@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Random = UnityEngine.Random;
 
 // The world: the endless shift, the doom, tile population, day and night, shrines, items and small effects.
 public abstract class WorldScene : SceneTest
@@ -42,6 +43,15 @@ public abstract class WorldScene : SceneTest
         canvas.GetComponent<DayNight>().instructions = Hidden("Instructions");
         return canvas;
     }
+
+    /// <summary>A prefab with the given components, disabled (clones keep them disabled).</summary>
+    protected static GameObject Template(string name, params Type[] off)
+    {
+        var go = Off(name, true, off);
+        return Engine.Prefab(go);
+    }
+
+    protected static int[] Ints(params int[] v) => v;
 
     protected static AudioSource AudioManager() => new GameObject("AudioManager").AddComponent<AudioSource>();
 
@@ -196,5 +206,173 @@ public class WorldShiftTests : WorldScene
         Engine.Frame(0.1f);
         Assert.False(w.audioDoom.isPlaying);
         Assert.Equal(0, w.audioDoom.volume);
+    }
+}
+
+public class PopulateTests : WorldScene
+{
+    static Transform[] Kids(GameObject go, string name) => go.transform.Cast<Transform>().Where(t => t.name == name).ToArray();
+
+    [Fact]
+    public void ATileGetsAGroundAndItsPrefabsOnTheGround()
+    {
+        Random.InitState(1);
+        Ground();
+        var tile = Make<Procgen>("Tile", g =>
+        {
+            (g.id, g.trans, g.spawnRange) = ("tile", g.transform, 400);
+            g.groundPrefabs = Enumerable.Range(0, 12).Select(i => Template("Ground" + i)).ToArray();
+            (g.prefabs1, g.amounts1, g.probabilities1) = (new[] { Template("Rock") }, Ints(3), Ints(100));
+            g.prefabs2 = new[] { Template("Eye", typeof(EnemyEye)), Template("Fairy", typeof(EnemyFairy)), Template("Slime", typeof(EnemySlime)), Template("Van", typeof(Car)) };
+            (g.amounts2, g.probabilities2) = (Ints(1, 1, 1, 1), Ints(100, 100, 100, 100));
+            (g.prefabs3, g.amounts3, g.probabilities3) = (new[] { Template("Never") }, Ints(5), Ints(0));
+        }).gameObject;
+        Engine.Frame(0.1f);
+        Assert.Single(tile.transform.Cast<Transform>(), t => t.name.StartsWith("Ground"));
+        var rocks = Kids(tile, "Rock(Clone)");
+        Assert.Equal(3, rocks.Length);
+        Assert.All(rocks, r => Assert.Equal(0, r.position.y, 4));
+        Assert.All(rocks, r => Assert.True(Mathf.Abs(r.position.x) <= 400 && Mathf.Abs(r.position.z) <= 400));
+        Assert.All(rocks, r => Assert.Equal(Vector3.up, r.up));
+        Assert.NotEqual(rocks[0].rotation, rocks[1].rotation);
+        foreach (var (n, y) in new[] { ("Eye", 4), ("Fairy", 4), ("Van", 4), ("Slime", 0.5f) })
+            Assert.Equal(y, Kids(tile, n + "(Clone)").Single().position.y, 4);
+        Assert.Empty(Kids(tile, "Never(Clone)"));
+    }
+
+    [Fact]
+    public void TheSeaSpawnsOnTheSeaColliderAndLandOnlyOnGround()
+    {
+        Procgen Tile(string id, float x) => Make<Procgen>("Tile", g =>
+        {
+            (g.id, g.trans, g.spawnRange) = (id, At(g.gameObject, x).transform, 100);
+            (g.prefabs1, g.amounts1, g.probabilities1) = (new[] { Template("Buoy") }, Ints(2), Ints(100));
+        });
+        Ground("SeaCollider");
+        Ground("Rock", 5000);
+        var sea = Tile("sea", 0).gameObject;
+        var land = Tile("land", 5000).gameObject;
+        Engine.Frame(0.1f);
+        Assert.Equal(2, Kids(sea, "Buoy(Clone)").Length);
+        Assert.All(Kids(sea, "Buoy(Clone)"), b => Assert.True(Mathf.Abs(b.position.z) <= 50));
+        Assert.Empty(Kids(land, "Buoy(Clone)"));
+    }
+
+    [Fact]
+    public void ASpawnerNeedsGroundUnderAllFourCornersAndSpawnChecksRemoveOverlaps()
+    {
+        var tile = new GameObject("Tile");
+        Ground(size: 20);
+        Spawner Spawner(float x) => Make<Spawner>("Spawner", s =>
+        {
+            s.trans = s.transform;
+            s.transform.parent = tile.transform;
+            At(s.gameObject, x);
+            s.prefabs = new[] { Template("Hut") };
+            s.checkCorners = true;
+            s.umbrella.SetActive(false);
+            var c = new[] { s.corner1, s.corner2, s.corner3, s.corner4 };
+            for (int i = 0; i < 4; i++) c[i].position = new Vector3(x + (i < 2 ? -2 : 2), 10, i % 2 == 0 ? -2 : 2);
+        });
+        var spawners = new[] { Spawner(0), Spawner(9) };           // the second's two corners hang over the edge
+        GameObject Prop(float x)
+        {
+            var prop = At(new GameObject("Prop"), x);
+            prop.AddComponent<BoxCollider>();
+            Make<SpawnCheck>("Check", c => { c.parentObject = prop; c.transform.SetParent(prop.transform, false); });
+            return prop;
+        }
+        var blocked = Prop(100);
+        At(new GameObject("Rock"), 101).AddComponent<BoxCollider>();
+        var clear = Prop(200);
+
+        Engine.Frame(0.1f);
+        Assert.Equal(0, Kids(tile, "Hut(Clone)").Single().position.x);
+        Assert.All(spawners, s => Assert.True(s.umbrella.activeSelf));
+        Engine.Run(0.3f, 0.1f);
+        Assert.True(blocked);
+        Engine.Run(0.2f, 0.1f);
+        Assert.False(blocked);
+        Assert.True(clear && clear.transform.Find("Check"));
+        Engine.Run(0.6f, 0.1f);
+        Assert.True(clear);
+        Assert.Null(clear.transform.Find("Check"));
+    }
+
+    [Fact]
+    public void ItemSpawnersSpawnAtTheirChanceWithTheCloneNameFixes()
+    {
+        Random.InitState(3);
+        var tile = new GameObject("Tile");
+        void Spawner(string prefab, int chance) => Make<ItemSpawner>("ItemSpawner", s =>
+        {
+            (s.trans, s.spawnChance) = (s.transform, chance);
+            s.transform.parent = tile.transform;
+            s.transform.rotation = Quaternion.Euler(0, 30, 0);
+            s.prefabs = new[] { Template(prefab, typeof(Item)) };
+        });
+        foreach (var n in new[] { "Soul", "EnemyEye", "EnemySlime1", "Soda" }) Spawner(n, 100);
+        Spawner("Burger", 0);
+        Engine.Frame(0.1f);
+        var soul = Kids(tile, "Soul(Clone)").Single();
+        Assert.False(soul.GetComponent<Item>().randomizeRotation);
+        Assert.Equal(Quaternion.Euler(0, 30, 0), soul.rotation);
+        Assert.Equal(4.2f, Kids(tile, "EnemyEye(Clone)").Single().position.y, 4);
+        Assert.Equal(0.7f, Kids(tile, "EnemySlime1(Clone)").Single().position.y, 4);
+        Assert.NotEqual(Quaternion.Euler(0, 30, 0), Kids(tile, "Soda(Clone)").Single().rotation);
+        Assert.Empty(Kids(tile, "Burger(Clone)"));
+    }
+
+    [Fact]
+    public void ALakeGetsSunkenThingsApartEachShowingOneModel()
+    {
+        Random.InitState(2);
+        var tile = new GameObject("Tile");
+        var thing = new GameObject("SunkenThing");
+        var s = thing.AddComponent<SunkenThing>();
+        var r = Enumerable.Range(1, 4).Select(i => Child(thing, "Model" + i)).ToArray();
+        foreach (var m in r) m.SetActive(false);
+        (s.rend1, s.rend2, s.rend3, s.rend4) = (r[0], r[1], r[2], r[3]);
+        Engine.Prefab(thing);
+        Make<LakeSpawner>("Lake", l =>
+        {
+            (l.trans, l.sunkenThingPrefab) = (l.transform, thing);
+            l.transform.parent = tile.transform;
+            l.sunkenThingPivot.localScale = Vector3.one * 1000;
+            l.sunkenThingPoint.SetParent(l.sunkenThingPivot, false);
+        });
+        Engine.Run(0.2f, 0.1f);
+        var things = Kids(tile, "SunkenThing(Clone)");
+        Assert.InRange(things.Length, 2, 3);
+        foreach (var a in things)
+        {
+            Assert.Single(a.Cast<Transform>(), m => m.gameObject.activeSelf);
+            Assert.All(things.Where(b => b != a), b => Assert.True(Vector3.Distance(a.position, b.position) > 100));
+        }
+    }
+
+    [Fact]
+    public void ATentShowsOneModelAndSpreadsItemSpawnersAtItsPoints()
+    {
+        Random.InitState(1);
+        Canvas(Players(0, 0, 0));
+        AudioManager();
+        var tent = Make<Tent>("Tent", t =>
+        {
+            t.trans = t.transform;
+            t.rend1.SetActive(false);
+            t.rend2.SetActive(false);
+            t.itemSpawner = Template("ItemSpawner");
+            t.itemPoint1.SetParent(t.trans, false);
+            t.itemPoint2.SetParent(t.trans, false);
+            t.itemPoint1.localPosition = new Vector3(0, 0, 5);
+        });
+        Engine.Frame(0.1f);
+        Assert.True(tent.rend1.activeSelf ^ tent.rend2.activeSelf);
+        var spawned = new[] { tent.itemPoint1, tent.itemPoint2 }.SelectMany(p => p.Cast<Transform>()).ToArray();
+        Assert.NotEmpty(spawned);
+        Assert.All(spawned, i => Assert.Equal(i.parent.position, i.position));
+        Assert.All(spawned, i => Assert.Equal("ItemSpawner(Clone)", i.name));
+        Assert.InRange(tent.itemPoint1.localPosition.x, -2.5f, 2.5f);
     }
 }
