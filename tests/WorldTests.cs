@@ -376,3 +376,97 @@ public class PopulateTests : WorldScene
         Assert.InRange(tent.itemPoint1.localPosition.x, -2.5f, 2.5f);
     }
 }
+
+public class DayNightTests : WorldScene
+{
+    static float Until(Func<bool> done)
+    {
+        float t = 0;
+        for (; !done(); t += 0.1f)
+        {
+            Assert.True(t < 1000, "never happened");
+            Engine.Frame(0.1f);
+        }
+        return t;
+    }
+
+    static DayNight MakeDayNight(GameObject[] p, float dayMinutes, float nightMinutes)
+    {
+        var dn = Canvas(p).GetComponent<DayNight>();
+        Fill(dn);
+        (dn.player1, dn.player2, dn.player3) = (p[0], p[1], p[2]);
+        (dn.dayMinutes, dn.nightMinutes) = (dayMinutes, nightMinutes);
+        foreach (var r in new[] { dn.skyGradient1, dn.skyGradient2, dn.skyGradient3, dn.skyCeiling1, dn.skyCeiling2, dn.skyCeiling3 }) r.sharedMaterial = new Material();
+        (dn.skyGradientNight.color, dn.skyCeilingNight.color) = (Color.black, Color.black);
+        (dn.camColorDay, dn.camColorNight, dn.fogColorDay, dn.fogColorNight) = (Color.white, Color.black, Color.white, Color.red);
+        dn.enabled = true;
+        return dn;
+    }
+
+    static Building MakeBuilding() => Make<Building>("Building", b =>
+    {
+        GameObject[] Lights(string n, int count, bool on) => Enumerable.Range(0, count).Select(i => { var l = new GameObject(n + i); l.SetActive(on); return l; }).ToArray();
+        (b.ceilingLight, b.ceilingDark, b.neonLight) = (Lights("Ceiling", 2, false), Lights("CeilingDark", 2, true), Lights("Neon", 1, false));
+        (b.lampLight, b.lampDark) = (Lights("Lamp", 1, false), Lights("LampDark", 1, true));
+    });
+
+    [Fact]
+    public void NightFallsAndDawnComesWithSkyHudPlayersBloomMoonsAndBuildings()
+    {
+        Random.InitState(1);
+        var p = Players(0, 0, 0);
+        var dn = MakeDayNight(p, 2, 2);                                  // each longer than the 1000-step fade
+        dn.daysPerMoonCycle = 2;
+        var bloom = dn.GetComponent<DayNightBloom>();
+        var b = MakeBuilding();
+        var lights = b.ceilingLight.Concat(b.neonLight).Concat(b.lampLight).ToArray();
+
+        float day = Until(() => dn.time == "night");
+        Assert.InRange(day, 119.9f, 120.3f);
+        Assert.Equal("night", bloom.time);
+        Assert.Equal(360f / 2 / 240 * day, Quaternion.Angle(Quaternion.identity, dn.moonRend1.localRotation), 0);
+        Engine.Run(4, 0.1f);
+        Assert.All(lights, l => Assert.False(l.activeSelf));          // buildings light up 5 s into the night
+        Engine.Run(1.5f, 0.1f);
+        Assert.All(lights, l => Assert.True(l.activeSelf));
+        Assert.All(b.ceilingDark, l => Assert.False(l.activeSelf));
+        bool flickered = false;
+        for (int i = 0; i < 300; i++) { Engine.Frame(0.1f); flickered |= lights.Any(l => !l.activeSelf); }
+        Assert.True(flickered);
+        Assert.Equal("day", p[0].GetComponent<PlayerHealth>().time);   // still fading: 1000 steps
+        Assert.InRange(dn.skyCam1.backgroundColor.r, 0.1f, 0.9f);
+
+        Until(() => p[0].GetComponent<PlayerHealth>().time == "night");
+        Assert.All(p, x => Assert.Equal("night", x.GetComponent<PlayerHealth>().time));
+        Assert.Equal("NIGHT 1", dn.dayCounter.text);
+        Assert.Same(dn.skyGradientNight, dn.skyGradient2.sharedMaterial);
+        Assert.Equal(Color.black, dn.skyCam3.backgroundColor);
+        Assert.Equal(Color.red, RenderSettings.fogColor);
+        Assert.Equal((0.625f, 0.3125f), (dn.sun.intensity, dn.sun.shadowStrength));
+
+        Until(() => dn.time == "day");
+        Assert.Equal("day", bloom.time);
+        Assert.All(lights, l => Assert.False(l.activeSelf));          // dark at dawn
+        Assert.All(b.ceilingDark.Concat(b.lampDark), l => Assert.True(l.activeSelf));
+        Until(() => p[2].GetComponent<PlayerHealth>().time == "day");
+        Assert.Equal("DAY 2", dn.dayCounter.text);
+        Assert.Same(dn.skyCeilingDay, dn.skyCeiling1.sharedMaterial);
+        Assert.Equal(Color.white, RenderSettings.fogColor);
+    }
+
+    [Fact]
+    public void BuildingsWaitWhileTheInstructionsShowAndBloomIsLeftAloneAtLowGlow()
+    {
+        PlayerPrefs.SetInt("GlowQuality", 0);
+        var dn = MakeDayNight(Players(0, 0, 0), 0.01f, 1);
+        UnityEngine.Object.Destroy(dn.GetComponent<DayNightBloom>());
+        dn.instructions.SetActive(true);
+        var b = MakeBuilding();
+        Engine.Run(10, 0.1f);
+        Assert.Equal("night", dn.time);
+        Assert.All(b.ceilingLight, l => Assert.False(l.activeSelf));
+        dn.instructions.SetActive(false);
+        Engine.Run(6.2f, 0.1f);                                          // its own clock: night 0.6 s on, lights 5 s later
+        Assert.All(b.ceilingLight, l => Assert.True(l.activeSelf));
+    }
+}
