@@ -32,7 +32,7 @@ public abstract class WorldScene : SceneTest
 
     /// <summary>Three players (health, car seat, weapons, collider) at the given x.</summary>
     protected static GameObject[] Players(float x1, float x2, float x3) =>
-        new[] { x1, x2, x3 }.Select((x, i) => At(Off("Player" + (i + 1), true, typeof(PlayerHealth), typeof(PlayerCar), typeof(PlayerWeapons), typeof(CapsuleCollider)), x)).ToArray();
+        new[] { x1, x2, x3 }.Select((x, i) => At(Off("Player" + (i + 1), true, typeof(PlayerHealth), typeof(PlayerCar), typeof(PlayerWeapons), typeof(ControlPrompts), typeof(CapsuleCollider)), x)).ToArray();
 
     /// <summary>"Canvas" with Manager, DayNight and DayNightBloom (not running) pointing at the players.</summary>
     protected static GameObject Canvas(GameObject[] p)
@@ -468,5 +468,318 @@ public class DayNightTests : WorldScene
         dn.instructions.SetActive(false);
         Engine.Run(6.2f, 0.1f);                                          // its own clock: night 0.6 s on, lights 5 s later
         Assert.All(b.ceilingLight, l => Assert.True(l.activeSelf));
+    }
+}
+
+public class ShrineTests : WorldScene
+{
+    static Shrine MakeShrine(GameObject[] p, float doomX, string time = "night")
+    {
+        var dn = Canvas(p).GetComponent<DayNight>();
+        (dn.time, dn.timer, dn.dayLength, dn.nightLength) = (time, 100, 200, 200);
+        At(new GameObject("Doom"), doomX);
+        return Make<Shrine>("Shrine", s =>
+        {
+            s.trans = At(s.gameObject, 1000).transform;
+            s.fireLight = Enumerable.Range(0, 12).Select(i => Hidden("FireLight" + i)).ToArray();
+            s.fireFlames = Enumerable.Range(0, 12).Select(i => new GameObject("Flame" + i).AddComponent<ParticleSystem>()).ToArray();
+            (s.forcefieldTrans, s.bossTrans) = (s.forcefield.transform, s.boss.transform);
+            s.forcefieldTrans.localScale = Vector3.one * 0.1f;
+            s.bossTrans.localPosition = new Vector3(0, -12.5f, 0);
+            foreach (var go in new[] { s.forcefield, s.smallForcefield, s.boss, s.fire, s.trackerTrigger, s.shrineAudio }) go.SetActive(false);
+        });
+    }
+
+    [Fact]
+    public void AtNightANearShrineShieldsAndSummonsItsBossAndItsTrackerAlertsCars()
+    {
+        var p = Players(1050, -10000, -10000);
+        var s = MakeShrine(p, 0);
+        Engine.Frame(0.1f);
+        Assert.True(s.fire.activeSelf && s.forcefield.activeSelf && s.smallForcefield.activeSelf && s.shrineAudio.activeSelf);
+        Assert.Equal(0.2f, s.forcefieldTrans.localScale.y, 4);
+        Assert.All(s.fireFlames.Take(8), f => Assert.True(f.isPlaying));
+        Assert.All(s.fireLight, l => Assert.True(l.activeSelf));
+        Assert.True(s.boss.activeSelf);
+        Assert.Equal(-12.5f + 0.625f, s.bossTrans.localPosition.y, 4);
+        Engine.Run(2, 0.1f);
+        Assert.Equal(1, s.forcefieldTrans.localScale.y);
+        Assert.Equal(0, s.bossTrans.localPosition.y, 3);
+
+        var health = p[0].GetComponent<PlayerHealth>();
+        s.SendMessage("OnTriggerEnter", p[0].GetComponent<Collider>());
+        Assert.Equal(0, health.shrineMultiplier);
+        s.SendMessage("OnTriggerExit", p[0].GetComponent<Collider>());
+        Assert.Equal(1, health.shrineMultiplier);
+
+        p[0].transform.position = new Vector3(1200, 0, 0);              // beyond twice the boss distance
+        Engine.Run(2.5f, 0.1f);
+        Assert.False(s.boss.activeSelf);
+        Assert.Equal(-12.5f, s.bossTrans.localPosition.y);
+        Assert.All(s.fireFlames.Skip(8), f => Assert.False(f.isPlaying));
+        Assert.True(s.forcefield.activeSelf);                            // still within 1500
+
+        var pulses = 0;
+        for (int i = 0; i < 60; i++) { bool was = s.trackerTrigger.activeSelf; Engine.Frame(0.1f); if (!was && s.trackerTrigger.activeSelf) pulses++; }
+        Assert.Equal(2, pulses);                                         // on 0.1 s every 3 s
+        var tracker = Make<ShrineTrackerTrigger>("Tracker", t => t.trans = s.trans);
+        var car = Off("Car", true, typeof(Car), typeof(BoxCollider));
+        car.GetComponent<Car>().trans = car.transform;
+        tracker.SendMessage("OnTriggerStay", car.GetComponent<Collider>());
+        Assert.Same(s.trans, typeof(Car).GetField("shrine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(car.GetComponent<Car>()));
+    }
+
+    [Fact]
+    public void NoShieldByDayNorNearTheDoomNorFarFromPlayersNorWhileTheInstructionsShow()
+    {
+        Shrine Run(string time, float doomX, float playerX, bool instructions = false)
+        {
+            Engine.Reset();
+            var s = MakeShrine(Players(playerX, -10000, -10000), doomX, time);
+            GameObject.Find("Canvas").GetComponent<DayNight>().instructions.SetActive(instructions);
+            s.fire.SetActive(instructions);
+            Engine.Run(1, 0.1f);
+            return s;
+        }
+        foreach (var s in new[] { Run("day", 0, 1000), Run("night", 500, 1000), Run("night", 0, 3000), Run("night", 0, 1000, true) })
+        {
+            Assert.False(s.forcefield.activeSelf);
+            Assert.False(s.boss.activeSelf);
+            Assert.False(s.fireFlames[0].isPlaying);
+        }
+        Assert.True(Run("night", 500, 1000).fire.activeSelf);             // the fire burns near players
+        Assert.False(Run("night", 0, 3000).fire.activeSelf);
+    }
+}
+
+public class ItemTests : WorldScene
+{
+    static GameObject ItemTree(string name, string id)
+    {
+        var go = Hidden(name);
+        go.tag = name;
+        var i = go.AddComponent<Item>();
+        (i.itemId, i.trans, i.ammo) = (id, go.transform, 40);
+        (i.rendTrans, i.origin) = (Child(go, "Rend").transform, Child(go, "Origin").transform);
+        i.fx = Child(go, "Fx");
+        i.fxTrans = i.fx.transform;
+        i.fx.SetActive(false);
+        (i.audioGet, i.audioHit) = (new AudioClip { name = "get" }, new AudioClip { name = "hit" });
+        var d = go.AddComponent<Donut>();
+        d.donutTrans = Child(go, "Donut").transform;
+        d.sprinklesTrans = Child(d.donutTrans.gameObject, "Sprinkles").transform;
+        go.SetActive(true);
+        return go;
+    }
+
+    /// <summary>An item prefab and its physics copy (kinematic: the stand-in has no drag to stop it).</summary>
+    static GameObject ItemPrefab(string id)
+    {
+        var item = Engine.Prefab(ItemTree("Item", id));
+        var rb = ItemTree("ItemRb", id);
+        var r = rb.AddComponent<ItemRb>();
+        (r.trans, r.rendTrans, r.itemPrefab) = (rb.transform, rb.GetComponent<Item>().rendTrans, item);
+        r.rb = rb.AddComponent<Rigidbody>();
+        r.rb.isKinematic = true;
+        item.GetComponent<Item>().rbPrefab = Engine.Prefab(rb);
+        return item;
+    }
+
+    static Item Place(GameObject prefab, Transform parent, float x = 5)
+    {
+        var go = UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0, 0), Quaternion.identity);
+        go.transform.parent = parent;
+        return go.GetComponent<Item>();
+    }
+
+    [Fact]
+    public void APlayerOnFootTakesItemsForHealthAmmoSoulsAndSongs()
+    {
+        var aud = AudioManager();
+        var p = Players(0, 0, 0)[0];
+        var (h, w) = (p.GetComponent<PlayerHealth>(), p.GetComponent<PlayerWeapons>());
+        Fill(w);
+        h.manager = Canvas(new[] { p, p, p });
+        h.manager.GetComponent<Manager>().soulsText = h.manager.AddComponent<Text>();
+        var music = h.manager.AddComponent<MusicManager>();
+        music.enabled = false;
+        music.prefabs = new[] { Template("Track") };
+        var tile = new GameObject("Tile");
+        var items = new[] { "soda", "pill", "donut", "burger", "gun", "bomb", "bazooka", "raygun", "soul", "song" }
+            .ToDictionary(id => id, id => Place(ItemPrefab(id), tile.transform));
+        Engine.Frame(0.1f);
+        void Take(string id) { items[id].SendMessage("OnTriggerEnter", p.GetComponent<Collider>()); Engine.Frame(0.1f); Assert.False(items[id]); }
+
+        foreach (var (id, heal) in new[] { ("soda", 50), ("pill", 100), ("donut", 200), ("burger", 300) })
+        {
+            (h.health, h.healthMax) = (100, 1000);
+            Take(id);
+            Assert.Equal(100 + heal, h.health);
+        }
+        foreach (var id in new[] { "gun", "bomb", "bazooka", "raygun" }) Take(id);
+        Assert.Equal((3 + 6, 3, 3, 40), (w.ammoGun, w.ammoBomb, w.ammoBazooka, w.ammoRayGun));
+        var fx = items["soul"].fx;
+        Take("soul");
+        Assert.Equal("1 SOUL COLLECTED", h.manager.GetComponent<Manager>().soulsText.text);
+        Assert.True(fx.activeSelf && fx.transform.parent == null);
+        Take("song");
+        Assert.Equal(1, PlayerPrefs.GetInt("tracks"));
+        Assert.Equal("Music", GameObject.Find("Music").name);
+        Assert.Equal(new[] { 0.2f, 0.2f, 0.2f, 0.2f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f }, aud.oneShots.Select(o => o.volume));
+        Assert.All(aud.oneShots, o => Assert.Equal("get", o.clip.name));
+    }
+
+    [Fact]
+    public void ItemsStayForSeatedPlayersFullBarsAndPhysicsCopiesSpinAndVanishFarAway()
+    {
+        var aud = AudioManager();
+        var p = Players(0, 0, 0);
+        p[0].GetComponent<PlayerCar>().seated = true;
+        p[1].GetComponent<PlayerWeapons>().ammoGun = 24;
+        var tile = new GameObject("Tile");
+        var (soda, gun, soul) = (Place(ItemPrefab("soda"), tile.transform), Place(ItemPrefab("gun"), tile.transform), Place(ItemPrefab("soul"), tile.transform));
+        var copy = Place(ItemPrefab("soda").GetComponent<Item>().rbPrefab, tile.transform);
+        copy.GetComponent<ItemRb>().enabled = false;
+        Engine.Frame(0.1f);
+        soda.SendMessage("OnTriggerEnter", p[0].GetComponent<Collider>());   // seated
+        soda.SendMessage("OnTriggerEnter", p[1].GetComponent<Collider>());   // full health
+        gun.SendMessage("OnTriggerEnter", p[1].GetComponent<Collider>());    // full ammo
+        copy.SendMessage("OnTriggerEnter", p[2].GetComponent<Collider>());   // a physics copy
+        Engine.Frame(0.1f);
+        Assert.True(soda && gun && copy);
+        Assert.Empty(aud.oneShots);
+
+        var before = (soda.rendTrans.rotation, soul.rendTrans.rotation);
+        Engine.Frame(0.1f);
+        Assert.Equal(20, Quaternion.Angle(before.Item1, soda.rendTrans.rotation), 2);
+        Assert.Equal(before.Item2, soul.rendTrans.rotation);
+        soda.transform.position = new Vector3(5 + 250.5f, 0, 0);
+        Engine.Frame(0.1f);
+        Assert.False(soda);
+        Assert.True(soul);
+    }
+
+    [Fact]
+    public void ACarKnocksAnItemIntoAFlungCopyThatSettlesWhereItLies()
+    {
+        var aud = AudioManager();
+        Random.InitState(0);
+        var tile = At(new GameObject("Tile"), 10);
+        var item = Place(ItemPrefab("donut"), tile.transform);
+        var sprinkles = item.GetComponent<Donut>().sprinklesTrans;
+        Engine.Frame(0.1f);
+        var origin = item.origin;
+        var car = Off("Car", true, typeof(Car), typeof(BoxCollider)).GetComponent<Car>();
+        car.transform.rotation = Quaternion.Euler(0, 90, 0);
+        car.drivingForward = true;
+        car.passenger1 = Off("Player1", false, typeof(PlayerCar));
+        item.SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
+        Engine.Frame(0.1f);
+        Assert.False(item);
+        var copy = GameObject.FindGameObjectsWithTag("ItemRb").Single();
+        Assert.Same(tile.transform, copy.transform.parent);
+        var v = copy.GetComponent<Rigidbody>().velocity;
+        Assert.Equal((250, 0, 125), (v.x, v.y, Mathf.Abs(v.z)), new ApproxTuple());
+        Assert.Same(origin, copy.GetComponent<Item>().origin);
+        Assert.Same(copy.GetComponent<Donut>().donutTrans, sprinkles.parent);
+        Assert.Equal(("hit", 0.2f), (aud.oneShots.Single().clip.name, aud.oneShots.Single().volume));
+
+        Engine.Run(1.1f, 0.1f);
+        Assert.False(copy);
+        var settled = GameObject.FindGameObjectsWithTag("Item").Single();
+        Assert.Equal(new Vector3(5, 0, 0), settled.transform.position);
+        Assert.Same(tile.transform, settled.transform.parent);
+        Assert.Same(origin, settled.GetComponent<Item>().origin);
+        Assert.False(settled.GetComponent<Item>().randomizeRotation);
+        Assert.Same(settled.GetComponent<Donut>().donutTrans, sprinkles.parent);
+        Assert.Single(settled.GetComponent<Donut>().donutTrans.Cast<Transform>());
+    }
+
+    [Fact]
+    public void ABreakingCrateDropsItemsThatAFrameLaterAreFlungARandomWay()
+    {
+        Canvas(Players(0, 0, 0));
+        AudioManager();
+        Random.InitState(5);
+        var prefab = ItemPrefab("soda");
+        Make<Crate>("Crate", c =>
+        {
+            c.trans = At(c.gameObject, 0, 3).transform;
+            (c.items, c.randomItems) = (new[] { prefab }, new GameObject[6]);
+            c.destroyParticles.SetActive(false);
+        });
+        Engine.Frame(0.1f);
+        Assert.Equal(6, GameObject.FindGameObjectsWithTag("Item").Length);
+        Engine.Run(0.3f, 0.1f);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Item"));
+        var velocities = GameObject.FindGameObjectsWithTag("ItemRb").Select(c => c.GetComponent<Rigidbody>().velocity).ToArray();
+        Assert.Equal(6, velocities.Length);
+        Assert.All(velocities, v => Assert.True(v.y == 0 && Mathf.Abs(v.x) <= 50 && Mathf.Abs(v.z) <= 50));
+        Assert.True(velocities.Distinct().Count() > 1);
+    }
+
+    class ApproxTuple : System.Collections.Generic.IEqualityComparer<(float, float, float)>
+    {
+        public bool Equals((float, float, float) a, (float, float, float) b) => Mathf.Abs(a.Item1 - b.Item1) + Mathf.Abs(a.Item2 - b.Item2) + Mathf.Abs(a.Item3 - b.Item3) < 1e-3f;
+        public int GetHashCode((float, float, float) t) => 0;
+    }
+}
+
+public class FloorsAndEffectsTests : WorldScene
+{
+    [Fact]
+    public void FloorsLiftWhatEntersAndSlimeSinksBombsAndTumbleweeds()
+    {
+        var floor = Make<IndoorTrigger>("Floor");
+        foreach (var (type, inside, outside) in new[] { (typeof(PlayerWeapons), 4.15f, 4f), (typeof(Bug), 0.2f, 0f), (typeof(EnemyEye), 4.2f, 4f), (typeof(EnemySlime), 0.7f, 0.5f) })
+        {
+            var c = At(Off(type.Name, false, type, typeof(BoxCollider)), 3, 1, 7).GetComponent<Collider>();
+            floor.SendMessage("OnTriggerEnter", c);
+            Assert.Equal(new Vector3(3, inside, 7), c.transform.position);
+            floor.SendMessage("OnTriggerExit", c);
+            Assert.Equal(new Vector3(3, outside, 7), c.transform.position);
+        }
+        var slime = Make<SlimeTrigger>("Slime");
+        var bomb = Off("Bomb", false, typeof(Bomb), typeof(SphereCollider), typeof(Rigidbody)).GetComponent<Bomb>();
+        var weed = Off("Tumbleweed", false, typeof(Tumbleweed), typeof(SphereCollider), typeof(Rigidbody)).GetComponent<Tumbleweed>();
+        (bomb.coll, bomb.rb, weed.coll, weed.rb) = (bomb.GetComponent<Collider>(), bomb.GetComponent<Rigidbody>(), weed.GetComponent<Collider>(), weed.GetComponent<Rigidbody>());
+        bomb.rb.velocity = weed.rb.velocity = new Vector3(1, -10, 1);
+        slime.SendMessage("OnTriggerEnter", bomb.coll);
+        slime.SendMessage("OnTriggerEnter", weed.coll);
+        foreach (var (coll, rb) in new[] { (bomb.coll, bomb.rb), (weed.coll, weed.rb) })
+        {
+            Assert.False(coll.enabled);
+            Assert.Equal((new Vector3(1, -1, 1), 10f), (rb.velocity, rb.drag));
+        }
+    }
+
+    [Fact]
+    public void SoundsFadeWithDistancePickupsBobAndEffectsEnd()
+    {
+        var p = Players(0, 500, 500);
+        Canvas(p);
+        var sound = Make<DistanceAudio>("Sound", d => d.trans = At(d.gameObject, 40).transform);
+        var bob = Make<Hover>("Pickup");
+        var effect = Make<Lifespan>("Effect", l => l.lifespan = 0.5f);
+        var glow = Make<LightLifespan>("Glow", l => l.lightLight.intensity = 5);
+        var clip = Make<AudioLifespan>("Clip", a => { a.aud.clip = new AudioClip { length = 0.75f }; a.aud.Play(); });
+
+        Engine.Frame(0.1f);
+        Assert.Equal(0.5f * (100 - 40) / 100, sound.aud.volume, 4);
+        Assert.Equal(5 - 10 * 0.1f, glow.lightLight.intensity, 4);
+        p[0].transform.position = new Vector3(200, 0, 0);
+        Engine.Frame(0.1f);
+        Assert.Equal(0, sound.aud.volume);
+        float low = 0, high = 0;
+        for (int i = 0; i < 20; i++)
+        {
+            Engine.Frame(0.1f);
+            (low, high) = (Mathf.Min(low, bob.rendTrans.localPosition.y), Mathf.Max(high, bob.rendTrans.localPosition.y));
+        }
+        Assert.InRange(low, -0.07f, -0.05f);
+        Assert.InRange(high, 0.05f, 0.07f);
+        Assert.False(effect);
+        Assert.True(glow.lightLight.intensity <= 0);
+        Assert.False(clip);
     }
 }
