@@ -52,17 +52,17 @@ public class Crate : MonoBehaviour
 		destroyParticles.SetActive(true);
 		destroyParticlesTrans.parent=null;
 		var instItem = Instantiate (randomItems [0], new Vector3 (trans.position.x, 0, trans.position.z), trans.rotation);
-		instItem.GetComponent<Item>().BumpDelay();
+		instItem.GetComponent<Item>().StartCoroutine(instItem.GetComponent<Item>().BumpDelay());
 		var instItem1 = Instantiate (randomItems [1], new Vector3 (trans.position.x, 0, trans.position.z), trans.rotation);
-		instItem1.GetComponent<Item>().BumpDelay();
+		instItem1.GetComponent<Item>().StartCoroutine(instItem1.GetComponent<Item>().BumpDelay());
 		var instItem2 = Instantiate (randomItems [2], new Vector3 (trans.position.x, 0, trans.position.z), trans.rotation);
-		instItem2.GetComponent<Item>().BumpDelay();
+		instItem2.GetComponent<Item>().StartCoroutine(instItem2.GetComponent<Item>().BumpDelay());
 		var instItem3 = Instantiate (randomItems [3], new Vector3 (trans.position.x, 0, trans.position.z), trans.rotation);
-		instItem3.GetComponent<Item>().BumpDelay();
+		instItem3.GetComponent<Item>().StartCoroutine(instItem3.GetComponent<Item>().BumpDelay());
 		var instItem4 = Instantiate (randomItems [4], new Vector3 (trans.position.x, 0, trans.position.z), trans.rotation);
-		instItem4.GetComponent<Item>().BumpDelay();
+		instItem4.GetComponent<Item>().StartCoroutine(instItem4.GetComponent<Item>().BumpDelay());
 		var instItem5 = Instantiate (randomItems [5], new Vector3 (trans.position.x, 0, trans.position.z), trans.rotation);
-		instItem5.GetComponent<Item>().BumpDelay();
+		instItem5.GetComponent<Item>().StartCoroutine(instItem5.GetComponent<Item>().BumpDelay());
 		DestroyAudio();
 		Destroy (gameObject);
 	}

@@ -1,0 +1,243 @@
+using System;
+using System.Linq;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using Xunit;
+using Random = UnityEngine.Random;
+
+/// <summary>The level's shared part: "Canvas" (Manager with three players, DayNight), "AudioManager", "Doom".
+/// Its scripts are disabled; the players' scripts too, but each player can take damage and die.</summary>
+public abstract class PropScene : SceneTest
+{
+    protected readonly Manager manager;
+    protected readonly DayNight dayNight;
+    protected readonly AudioSource aud;
+    protected readonly Transform doom;
+    protected readonly GameObject[] players;
+
+    protected PropScene()
+    {
+        var canvas = new GameObject("Canvas");
+        manager = Add<Manager>(canvas, m => m.enabled = false);
+        dayNight = Add<DayNight>(canvas, d => { d.enabled = false; d.timer = d.dayLength = d.nightLength = 10; d.instructions.SetActive(false); });
+        aud = new GameObject("AudioManager").AddComponent<AudioSource>();
+        doom = new GameObject("Doom").transform;
+        var corpse = Prefab<Corpse>("Corpse", c => c.rends0 = Enumerable.Range(0, 6).Select(i => Hidden("Skin" + i)).ToArray()).gameObject;
+        var soul = Prefab<Item>("Soul", i => i.enabled = false).gameObject;
+        players = Enumerable.Range(1, 3).Select(id => Player(id, canvas, corpse, soul)).ToArray();
+        manager.player1 = players[0]; manager.player2 = players[1]; manager.player3 = players[2];
+        manager.player1Trans = players[0].transform; manager.player2Trans = players[1].transform; manager.player3Trans = players[2].transform;
+    }
+
+    // Far from the props (2000, 4000, 6000 along z); a test moves player 1 near.
+    static GameObject Player(int id, GameObject canvas, GameObject corpse, GameObject soul)
+    {
+        var go = new GameObject("Player" + id);
+        go.transform.position = new Vector3(0, 0, 2000 * id);
+        var coll = go.AddComponent<CapsuleCollider>();
+        foreach (var t in new[] { typeof(PlayerWeapons), typeof(PlayerCar), typeof(PlayerMove), typeof(PlayerAnimation), typeof(ControlPrompts), typeof(PlayerHealing), typeof(PlayerSkin), typeof(PlayerHealth) })
+            Add(go, t, c => ((MonoBehaviour)c).enabled = false);
+        go.GetComponent<PlayerMove>().coll = coll;
+        var health = go.GetComponent<PlayerHealth>();
+        health.playerId = id; health.manager = canvas; health.corpse = corpse; health.soul = soul;
+        return go;
+    }
+
+    protected Transform P1 => players[0].transform;
+    protected PlayerHealth Health(int i) => players[i].GetComponent<PlayerHealth>();
+
+    /// <summary>Adds a component with its `trans` pointing at its own transform and the other engine fields filled.</summary>
+    protected static Component Add(GameObject go, Type type, Action<Component> setup = null)
+    {
+        bool active = go.activeSelf;
+        go.SetActive(false);
+        var c = go.AddComponent(type);
+        var trans = type.GetField("trans");
+        if (trans?.FieldType == typeof(Transform)) trans.SetValue(c, go.transform);
+        Fill(c);
+        setup?.Invoke(c);
+        go.SetActive(active);
+        return c;
+    }
+    protected static T Add<T>(GameObject go, Action<T> setup = null) where T : Component => (T)Add(go, typeof(T), c => setup?.Invoke((T)c));
+
+    protected static T Prop<T>(Vector3 at, Action<T> setup = null) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.transform.position = at;
+        return Add(go, setup);
+    }
+
+    protected static T Prefab<T>(string name, Action<T> setup = null) where T : Component => Add(Engine.Prefab(new GameObject(name)), setup);
+
+    /// <summary>A plain prefab whose clones carry the tag, to be counted.</summary>
+    protected static GameObject Tagged(string tag) => Engine.Prefab(new GameObject(tag) { tag = tag });
+    protected static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
+
+    protected static Collider Body(GameObject go) => go.GetComponent<Collider>() ?? go.AddComponent<BoxCollider>();
+    protected static Collider Body<T>(string name = null) where T : Component
+    {
+        var go = Hidden(name ?? typeof(T).Name);
+        go.AddComponent<T>();
+        go.SetActive(true);
+        return go.AddComponent<BoxCollider>();
+    }
+
+    protected static AudioClip[] Clips(AudioSource a) => a.oneShots.Select(s => s.clip).ToArray();
+}
+
+public class SmashTests : PropScene
+{
+    [Fact]
+    public void SmashedSceneryLeavesDebrisInPlaceUnderItsParentAndASoundScaledByTheNearestPlayer()
+    {
+        Random.InitState(3);
+        var tile = new GameObject("Tile").transform;
+        tile.position = new Vector3(10, 0, 0);
+        var turn = Quaternion.Euler(0, 30, 0);
+        P1.position = new Vector3(10, 0, 40);                 // 40 away: 0.1 * (100 - 40) / 100
+        players[1].transform.position = new Vector3(10, 0, 90);
+        T Smashable<T>() where T : Component
+        {
+            var c = Prop<T>(tile.position, s => s.GetType().GetField("destroyPrefab")?.SetValue(s, Tagged("Debris")));
+            c.transform.rotation = turn;
+            c.transform.parent = tile;
+            return c;
+        }
+        var tree = Smashable<TreeScript>();
+        var mill = Smashable<Windmill>();
+        var thing = Smashable<Destructible>();
+        var ufo = Smashable<Ufo>();
+        var board = Smashable<Billboard>();
+        board.imagesDay = new[] { new Material { name = "Day0" }, new Material { name = "Day1" } };
+        board.imagesNight = new[] { new Material { name = "Night0" }, new Material { name = "Night1" } };
+        board.destroyPrefab = Prefab<Billboard>("BillboardDebris", b => b.destroyed = true).gameObject;
+        board.destroyPrefab.tag = "Debris";
+        var car = Smashable<CrashedCar>();
+        car.colors = new[] { new Material() };
+        car.explosion = Tagged("Boom");
+        Engine.Frame(0.02f);
+
+        tree.Explode(); mill.Explode(); thing.Explode(); ufo.Explode(); board.Explode(); board.Explode(); car.Explode();
+        Engine.Frame(0.02f);
+        var debris = GameObject.FindGameObjectsWithTag("Debris");
+        Assert.Equal(5, debris.Length);                        // the billboard breaks once
+        Assert.All(debris, d => Assert.Equal(tile.position, d.transform.position));
+        Assert.All(debris, d => Assert.True(turn == d.transform.rotation, d.transform.rotation.eulerAngles.ToString()));
+        Assert.Equal(4, debris.Count(d => d.transform.parent == tile));   // the ufo's debris lies loose
+        Assert.Equal(1, Count("Boom"));
+        Assert.False(tree || mill || thing || ufo || board || car);
+        Assert.Equal(5, aud.oneShots.Count);
+        Assert.All(aud.oneShots, s => Assert.Equal(0.06f, s.volume, 4));
+        Assert.Equal(new[] { tree.audioDestroy, mill.audioDestroy, thing.audioDestroy, ufo.audioDestroy, board.audioDestroy }, Clips(aud));
+        Assert.Contains(thing.audioDestroy, new[] { thing.audioDestroy1, thing.audioDestroy2, thing.audioDestroy3 });
+        var kept = debris.Select(d => d.GetComponent<Billboard>()).Single(b => b);
+        Assert.StartsWith("Day", kept.imageDay1.sharedMaterial.name);
+        Assert.Equal(kept.imageDay1.sharedMaterial.name.Replace("Day", "Night"), kept.imageNight2.sharedMaterial.name);
+    }
+
+    [Fact]
+    public void SmashedFarFromEveryPlayerIsSilentAndDebrisPiecesFlyOutwardAndUp()
+    {
+        var debris = Prefab<Destroyed>("Debris", d =>
+        {
+            d.explosionPoint = d.transform;
+            d.rb = new[] { new Vector3(1, 0, 0), new Vector3(0, 0, -1) }.Select(at =>
+            {
+                var piece = new GameObject("Piece");
+                piece.transform.parent = d.transform;
+                piece.transform.localPosition = at;
+                return piece.AddComponent<Rigidbody>();
+            }).ToArray();
+        }).gameObject;
+        var tree = Prop<TreeScript>(new Vector3(0, 0, 0), t => t.destroyPrefab = debris);
+        Engine.Frame(0.02f);
+        tree.Explode();
+        Engine.Frame(0.02f);
+        Assert.Empty(aud.oneShots);
+        var pieces = GameObject.Find("Debris(Clone)").GetComponent<Destroyed>().rb;
+        Assert.True(pieces[0].velocity.x > 4 && pieces[0].velocity.y > 9);
+        Assert.True(pieces[1].velocity.z < -4 && pieces[1].velocity.y > 9);
+        Assert.NotEqual(Vector3.zero, pieces[0].angularVelocity);
+    }
+}
+
+public class BreakableTests : PropScene
+{
+    public BreakableTests() { P1.position = new Vector3(0, 0, 40); }
+
+    Tv MakeTv() => Prop<Tv>(Vector3.zero, t => t.glassBroken.SetActive(false));
+
+    VendingMachine MakeMachine() => Prop<VendingMachine>(Vector3.zero, v =>
+    {
+        v.glassBroken.SetActive(false); v.buttonsBroken.SetActive(false); v.itemColl.enabled = false;
+    });
+
+    [Fact]
+    public void BrokenTvShowsGlassAndGoesDarkWithASound()
+    {
+        Random.InitState(0);
+        var tv = MakeTv();
+        Engine.Frame(0.02f);
+        Assert.True(tv.gameObject.activeSelf);
+        tv.Break();
+        Assert.True(tv.glassBroken.activeSelf);
+        Assert.False(tv.lights.activeSelf || tv.gameObject.activeSelf);
+        Assert.Equal(0.04f, aud.oneShots.Single().volume, 4);     // 0.2 * (50 - 40) / 50
+    }
+
+    [Fact]
+    public void BrokenVendingMachineFreesItsItemAfterAShortDelay()
+    {
+        Random.InitState(0);
+        var vm = MakeMachine();
+        Engine.Frame(0.02f);
+        vm.StartCoroutine(vm.Break());
+        Assert.True(vm.glassBroken.activeSelf && vm.buttonsBroken.activeSelf);
+        Assert.False(vm.rend.enabled || vm.coll.enabled || vm.lights.activeSelf);
+        Assert.Equal(0.04f, aud.oneShots.Single().volume, 4);
+        Engine.Run(0.5f);
+        Assert.False(vm.itemColl.enabled);
+        Engine.Run(0.2f);
+        Assert.True(vm.itemColl.enabled);                         // 30 frames later
+    }
+
+    [Fact]
+    public void SomeTvsAndMachinesStartBroken()
+    {
+        Random.InitState(14);                                     // a TV's first roll of 8 is 0
+        var tv = MakeTv();
+        Engine.Frame(0.02f);
+        Assert.True(tv.glassBroken.activeSelf);
+        Assert.False(tv.gameObject.activeSelf || tv.lights.activeSelf);
+
+        Random.InitState(1);                                      // a machine's first roll of 4 is 0
+        var vm = MakeMachine();
+        Engine.Frame(0.02f);
+        Assert.True(vm.glassBroken.activeSelf && vm.buttonsBroken.activeSelf);
+        Assert.False(vm.gameObject.activeSelf || vm.item.activeSelf || vm.lights.activeSelf);
+        Assert.Empty(aud.oneShots);
+    }
+
+    [Fact]
+    public void LampPicksItsLightsByShadowQualityAndBreaksOnce()
+    {
+        Lamp MakeLamp() => Prop<Lamp>(Vector3.zero, l => { l.lights.SetActive(false); l.lightRendBroken.SetActive(false); });
+        var full = MakeLamp();
+        Engine.Frame(0.02f);
+        PlayerPrefs.SetInt("ShadowQuality", 0);
+        var low = MakeLamp();
+        Engine.Frame(0.02f);
+        Assert.True(full.lights.activeSelf);
+        Assert.False(full.lightsLow.activeSelf);
+        Assert.True(low.lightsLow.activeSelf);
+        Assert.False(low.lights.activeSelf);
+
+        full.Break();
+        Assert.False(full.lights.activeSelf || full.lightRendDefault.activeSelf || full.lightShadeDefault.activeSelf || full.darkRendDefault.activeSelf);
+        Assert.True(full.lightRendBroken.activeSelf && full.lightShadeBroken.activeSelf && full.darkRendBroken.activeSelf);
+        full.lightRendDefault.SetActive(true);
+        full.Break();
+        Assert.True(full.lightRendDefault.activeSelf);
+    }
+}
