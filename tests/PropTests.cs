@@ -77,9 +77,8 @@ public abstract class PropScene : SceneTest
     protected static Collider Body(GameObject go) => go.GetComponent<Collider>() ?? go.AddComponent<BoxCollider>();
     protected static Collider Body<T>(string name = null) where T : Component
     {
-        var go = Hidden(name ?? typeof(T).Name);
+        var go = Hidden(name ?? typeof(T).Name);      // found by GetComponent, runs nothing
         go.AddComponent<T>();
-        go.SetActive(true);
         return go.AddComponent<BoxCollider>();
     }
 
@@ -239,5 +238,140 @@ public class BreakableTests : PropScene
         full.lightRendDefault.SetActive(true);
         full.Break();
         Assert.True(full.lightRendDefault.activeSelf);
+    }
+}
+
+public class ExplosiveTests : PropScene
+{
+    T Explosive<T>(Vector3 at) where T : Component => Prop<T>(at, c =>
+    {
+        foreach (var (field, tag) in new[] { ("explosion", "Boom"), ("weaponAlertTrigger", "Alert"), ("alertTrigger", "Alert") })
+            typeof(T).GetField(field)?.SetValue(c, Tagged(tag));
+    });
+
+    Bomb Toss(Vector3 at)
+    {
+        var prefab = Explosive<Bomb>(Vector3.zero).gameObject;
+        Engine.Prefab(prefab);
+        var b = prefab.GetComponent<Bomb>();
+        b.rb = prefab.AddComponent<Rigidbody>();
+        b.coll = prefab.AddComponent<SphereCollider>();
+        var bomb = UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity).GetComponent<Bomb>();
+        RuntimeServices.SetProperty(bomb, "player", players[0]);
+        return bomb;
+    }
+
+    [Fact]
+    public void BarrelExplodesOnceNearAPlayerAndAlertsWeapons()
+    {
+        P1.position = new Vector3(0, 0, 100);
+        var barrel = Explosive<Barrel>(Vector3.zero);
+        barrel.transform.rotation = Quaternion.Euler(0, 0, 80);
+        Engine.Frame(0.02f);
+        Assert.True(barrel.transform.rotation == Quaternion.identity);
+        barrel.Explode();
+        barrel.Explode();
+        Engine.Frame(0.02f);
+        Assert.False(barrel);
+        Assert.Equal(1, Count("Boom"));
+        Assert.Equal(1, Count("Alert"));
+        Assert.Equal((barrel.audioExplode, 0.1f), aud.oneShots.Single());
+    }
+
+    [Fact]
+    public void MineTouchingAPlayerExplodesAndKillsThem()
+    {
+        P1.position = new Vector3(0, 4, 10);
+        var mine = Explosive<Mine>(Vector3.zero);
+        Engine.Frame(0.02f);
+        mine.OnCollisionEnter(new Collision(P1.GetComponent<Collider>()));
+        Engine.Frame(0.02f);
+        Assert.False(mine);
+        Assert.Equal(1, Count("Boom"));
+        Assert.Equal(mine.audioExplode, aud.oneShots[0].clip);
+        Assert.True(Health(0).dead);
+        Assert.False(players[0].activeSelf);
+        Assert.True(manager.deathOverlay1.gameObject.activeSelf);
+        Assert.Equal(200, Health(1).healthMax);
+    }
+
+    [Fact]
+    public void BombFuseBurnsDownAndExplodesAtZero()
+    {
+        P1.position = new Vector3(0, 0, 10);
+        var bomb = Toss(Vector3.zero);
+        Engine.Run(1);
+        Assert.Equal(1 - 0.375f, bomb.fuse.localScale.z, 3);
+        Assert.True(bomb);
+        Engine.Run(1.6f);
+        Assert.True(bomb);
+        Engine.Run(0.1f);
+        Assert.False(bomb);
+        Assert.Equal(1, Count("Boom"));
+        Assert.Equal(1, Count("Alert"));
+        Assert.Equal((bomb.audioExplode, 0.1f), aud.oneShots.Single());
+    }
+
+    [Fact]
+    public void BombGoesOffEarlyOnEnemiesBouncesOffOthersAndSinksSilentlyInSlime()
+    {
+        var hit = Toss(Vector3.zero);
+        var seen = Toss(Vector3.zero);
+        var sunk = Toss(Vector3.zero);
+        var trigger = Prop<BombTrigger>(Vector3.zero, t => t.parentObject = seen.gameObject);
+        Engine.Frame(0.02f);
+        hit.OnCollisionEnter(new Collision(Body<PlayerHealth>("Rock")));   // fast: a bounce
+        trigger.OnTriggerEnter(Body<Tumbleweed>());
+        Assert.Equal(new[] { hit.audioBounce }, Clips(aud));
+        hit.OnCollisionEnter(new Collision(Body<Enemy>()));
+        trigger.OnTriggerEnter(Body<EnemySlime>());
+        new GameObject("Slime").AddComponent<SlimeTrigger>().OnTriggerEnter(sunk.coll);
+        Engine.Frame(0.02f);
+        Assert.False(hit || seen);
+        Assert.Equal(2, Count("Boom"));
+        Assert.False(sunk.coll.enabled);
+        Assert.Equal(10, sunk.rb.drag);
+        Engine.Run(3);
+        Assert.False(sunk);
+        Assert.Equal(2, Count("Boom"));                     // sunk: no blast, no sound
+        Assert.Equal(3, Count("Alert"));
+        Assert.Equal(3, aud.oneShots.Count);
+    }
+
+    [Fact]
+    public void BlastHurtsPlayersKillsEnemiesLaterSetsOffExplosivesLaterAndBreaksBreakables()
+    {
+        P1.position = new Vector3(0, 0, 10);
+        var enemy = Prop<Enemy>(Vector3.zero, e =>
+        {
+            e.spawnPoint.position = new Vector3(10, 0, 0);
+            e.itemDrop = null;                                  // an eye drops no ray gun
+            (e.listenTrigger = Hidden("Listen")).AddComponent<ListenTrigger>();
+        });
+        Add<EnemyEye>(enemy.gameObject, e => e.enabled = false);
+        var mine = Explosive<Mine>(Vector3.zero);
+        var barrel = Explosive<Barrel>(Vector3.zero);
+        var tent = Explosive<Tent>(Vector3.zero);
+        tent.preplaced = true;
+        var balloon = Prop<Balloon>(Vector3.zero);
+        Random.InitState(0);
+        var tv = Prop<Tv>(Vector3.zero, t => t.glassBroken.SetActive(false));
+        var vm = Prop<VendingMachine>(Vector3.zero, v => v.itemColl.enabled = false);
+        var lamp = Prop<Lamp>(Vector3.zero);
+        var blast = Prop<ExplosionTrigger>(Vector3.zero);
+        Engine.Frame(0.02f);
+        foreach (var target in new Component[] { P1, enemy, mine, barrel, tent, balloon, tv, vm, lamp })
+            blast.OnTriggerEnter(Body(target.gameObject));
+        Assert.Equal(200, Health(0).health);
+        Assert.False(Health(0).dead);
+        Assert.False(tv.gameObject.activeSelf);
+        Assert.False(vm.rend.enabled);
+        Assert.True(lamp.lightRendBroken.activeSelf);
+        Engine.Run(0.2f);
+        Assert.True(enemy && mine && barrel && tent && balloon);
+        Engine.Run(0.1f);
+        Assert.False(enemy || mine || barrel || tent || balloon);
+        Engine.Run(0.4f);
+        Assert.True(vm.itemColl.enabled);
     }
 }
