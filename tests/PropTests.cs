@@ -18,8 +18,13 @@ public abstract class PropScene : SceneTest
     protected PropScene()
     {
         var canvas = new GameObject("Canvas");
-        manager = Add<Manager>(canvas, m => m.enabled = false);
-        dayNight = Add<DayNight>(canvas, d => { d.enabled = false; d.timer = d.dayLength = d.nightLength = 10; d.instructions.SetActive(false); });
+        manager = canvas.AddComponent<Manager>();
+        manager.enabled = false;
+        manager.deathOverlay1 = Hidden("Death1").AddComponent<UnityEngine.UI.Image>();
+        dayNight = canvas.AddComponent<DayNight>();
+        dayNight.enabled = false;
+        dayNight.timer = dayNight.dayLength = dayNight.nightLength = 10;
+        dayNight.instructions = Hidden("Instructions");
         aud = new GameObject("AudioManager").AddComponent<AudioSource>();
         doom = new GameObject("Doom").transform;
         var corpse = Prefab<Corpse>("Corpse", c => c.rends0 = Enumerable.Range(0, 6).Select(i => Hidden("Skin" + i)).ToArray()).gameObject;
@@ -80,6 +85,24 @@ public abstract class PropScene : SceneTest
         var go = Hidden(name ?? typeof(T).Name);      // found by GetComponent, runs nothing
         go.AddComponent<T>();
         return go.AddComponent<BoxCollider>();
+    }
+
+    protected T Explosive<T>(Vector3 at) where T : Component => Prop<T>(at, c =>
+    {
+        foreach (var (field, tag) in new[] { ("explosion", "Boom"), ("weaponAlertTrigger", "Alert"), ("alertTrigger", "Alert") })
+            typeof(T).GetField(field)?.SetValue(c, Tagged(tag));
+    });
+
+    protected Bomb Toss(Vector3 at)
+    {
+        var prefab = Explosive<Bomb>(Vector3.zero).gameObject;
+        Engine.Prefab(prefab);
+        var b = prefab.GetComponent<Bomb>();
+        b.rb = prefab.AddComponent<Rigidbody>();
+        b.coll = prefab.AddComponent<SphereCollider>();
+        var bomb = UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity).GetComponent<Bomb>();
+        RuntimeServices.SetProperty(bomb, "player", players[0]);
+        return bomb;
     }
 
     protected static AudioClip[] Clips(AudioSource a) => a.oneShots.Select(s => s.clip).ToArray();
@@ -243,24 +266,6 @@ public class BreakableTests : PropScene
 
 public class ExplosiveTests : PropScene
 {
-    T Explosive<T>(Vector3 at) where T : Component => Prop<T>(at, c =>
-    {
-        foreach (var (field, tag) in new[] { ("explosion", "Boom"), ("weaponAlertTrigger", "Alert"), ("alertTrigger", "Alert") })
-            typeof(T).GetField(field)?.SetValue(c, Tagged(tag));
-    });
-
-    Bomb Toss(Vector3 at)
-    {
-        var prefab = Explosive<Bomb>(Vector3.zero).gameObject;
-        Engine.Prefab(prefab);
-        var b = prefab.GetComponent<Bomb>();
-        b.rb = prefab.AddComponent<Rigidbody>();
-        b.coll = prefab.AddComponent<SphereCollider>();
-        var bomb = UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity).GetComponent<Bomb>();
-        RuntimeServices.SetProperty(bomb, "player", players[0]);
-        return bomb;
-    }
-
     [Fact]
     public void BarrelExplodesOnceNearAPlayerAndAlertsWeapons()
     {
@@ -373,5 +378,75 @@ public class ExplosiveTests : PropScene
         Assert.False(enemy || mine || barrel || tent || balloon);
         Engine.Run(0.4f);
         Assert.True(vm.itemColl.enabled);
+    }
+}
+
+public class SupplyDropTests : PropScene
+{
+    static GameObject Burst(Transform parent)
+    {
+        var go = new GameObject("Burst");
+        go.transform.parent = parent;
+        go.SetActive(false);
+        return go;
+    }
+
+    Balloon MakeBalloon(GameObject crate = null) => Prop<Balloon>(Vector3.zero, b =>
+    {
+        b.rendTrans.position = new Vector3(0, 87.5f, 0);
+        b.cratePoint.position = new Vector3(0, 80, 0);
+        b.destroyParticles0 = Burst(b.transform); b.destroyParticlesTrans0 = b.destroyParticles0.transform;
+        b.destroyParticles1 = Burst(b.transform); b.destroyParticlesTrans1 = b.destroyParticles1.transform;
+        b.destroyParticles2 = Burst(b.transform); b.destroyParticlesTrans2 = b.destroyParticles2.transform;
+        b.crate = crate ?? b.crate;
+    });
+
+    [Fact]
+    public void BalloonBobsAroundItsHeight()
+    {
+        var balloon = MakeBalloon();
+        float min = 100, max = 0;
+        for (int i = 0; i < 250; i++)
+        {
+            Engine.Frame(0.02f);
+            min = Mathf.Min(min, balloon.rendTrans.position.y);
+            max = Mathf.Max(max, balloon.rendTrans.position.y);
+        }
+        Assert.Equal(87.1f, min, 1);
+        Assert.Equal(87.9f, max, 1);
+    }
+
+    [Fact]
+    public void PoppedBalloonDropsACrateThatFallsAndBreaksIntoSixFlungItems()
+    {
+        Random.InitState(2);
+        P1.position = new Vector3(0, 80, 50);
+        var snackRb = Prefab<ItemRb>("SnackRb", r => { r.rb = r.gameObject.AddComponent<Rigidbody>(); r.gameObject.tag = "SnackRb"; });
+        Add<Item>(snackRb.gameObject, i => i.enabled = false);
+        var snacks = new[] { "soda", "pill" }.Select(id => Prefab<Item>(id, i => { i.itemId = id; i.rbPrefab = snackRb.gameObject; i.gameObject.tag = "Snack"; }).gameObject).ToArray();
+        snackRb.itemPrefab = snacks[0];
+        var crate = Prefab<Crate>("Crate", c => { c.items = snacks; c.randomItems = new GameObject[6]; c.destroyParticles = Burst(c.transform); c.destroyParticlesTrans = c.destroyParticles.transform; });
+        var balloon = MakeBalloon(crate.gameObject);
+        Engine.Frame(0.02f);
+
+        balloon.Explode();
+        Engine.Frame(0.02f);
+        Assert.False(balloon);
+        Assert.True(balloon.destroyParticles0 && balloon.destroyParticles0.activeSelf && balloon.destroyParticlesTrans0.parent == null);
+        Assert.Single(new[] { balloon.destroyParticles1, balloon.destroyParticles2 }, b => b && b.activeSelf);
+        Assert.Equal(balloon.audioDestroy, aud.oneShots[0].clip);
+        Assert.Equal(0.8f * 200 / 250, aud.oneShots[0].volume, 2);
+        var falling = GameObject.Find("Crate(Clone)").transform;
+        Engine.Run(0.5f);
+        Assert.InRange(falling.position.y, 35, 45);
+
+        while (falling) Engine.Frame(0.02f);
+        Assert.Equal(6, Count("Snack"));
+        Assert.Equal(crate.audioDestroy, aud.oneShots[1].clip);
+        Engine.Frame(0.02f);
+        Assert.Equal(0, Count("Snack"));
+        var flung = GameObject.FindGameObjectsWithTag("SnackRb").Select(g => g.GetComponent<Rigidbody>().velocity).ToArray();
+        Assert.Equal(6, flung.Length);
+        Assert.All(flung, v => Assert.True(v.y == 0 && (v.x != 0 || v.z != 0)));
     }
 }
