@@ -450,3 +450,103 @@ public class SupplyDropTests : PropScene
         Assert.All(flung, v => Assert.True(v.y == 0 && (v.x != 0 || v.z != 0)));
     }
 }
+
+public class DoomTests : PropScene
+{
+    Enemy Foe() => Hidden("Enemy").AddComponent<Enemy>();   // dies without its own updates
+
+    [Fact]
+    public void LightningBoltsJumpToRandomPlacesEveryHalfToOneSecond()
+    {
+        var storm = Add<Doom>(doom.gameObject);
+        var bolts = new[] { storm.lightningTrans1, storm.lightningTrans2, storm.lightningTrans3 };
+        Engine.Run(0.9f);
+        Assert.All(bolts, b => Assert.Equal(0, b.position.z));
+        Assert.False(storm.lightning1.isPlaying);
+        Engine.Run(0.2f);
+        Assert.True(storm.lightning1.isPlaying && storm.lightning2.isPlaying && storm.lightning3.isPlaying);
+        var first = bolts.Select(b => b.position.z).ToArray();
+        Assert.All(first, z => Assert.InRange(z, -2250, 2250));
+        Assert.Equal(3, first.Distinct().Count());
+        Engine.Run(1.05f);
+        Assert.All(bolts.Zip(first), p => Assert.NotEqual(p.Second, p.First.position.z));
+    }
+
+    [Fact]
+    public void TouchingLightningKillsAndSetsOffWhatItTouches()
+    {
+        P1.position = new Vector3(0, 0, 10);
+        var storm = Add<Doom>(doom.gameObject);
+        var foe = Foe();
+        var mine = Explosive<Mine>(Vector3.zero);
+        var barrel = Explosive<Barrel>(Vector3.zero);
+        var tent = Explosive<Tent>(Vector3.zero);
+        tent.preplaced = true;
+        var mushroom = Prop<Mushroom>(Vector3.zero);
+        var weed = Prop<Tumbleweed>(Vector3.zero);
+        var bomb = Toss(Vector3.zero);
+        Engine.Frame(0.02f);
+        foreach (var target in new Component[] { P1, foe, mine, barrel, tent, mushroom, weed, bomb })
+            storm.OnTriggerEnter(Body(target.gameObject));
+        Engine.Frame(0.02f);
+        Assert.True(Health(0).dead);
+        Assert.False(foe || mine || barrel || tent || mushroom || weed || bomb);
+        Assert.Equal(3, Count("Boom"));                        // mine, barrel and bomb blow up
+    }
+
+    [Fact]
+    public void WindPushesTumbleweedsAlongXAndPopsBalloonsTentsAndMushrooms()
+    {
+        var wind = Prop<DoomWind>(Vector3.zero);
+        var weed = Prop<Tumbleweed>(Vector3.zero);
+        var balloon = Prop<Balloon>(Vector3.zero);
+        var tent = Explosive<Tent>(Vector3.zero);
+        tent.preplaced = true;
+        var mushroom = Prop<Mushroom>(Vector3.zero);
+        Engine.Frame(0.02f);
+        foreach (var target in new Component[] { weed, weed, balloon, tent, mushroom })
+            wind.OnTriggerEnter(Body(target.gameObject));
+        Assert.Equal(new Vector3(90, 0, 0), weed.rb.velocity);  // 50, then 40
+        Engine.Frame(0.02f);
+        Assert.False(balloon || tent || mushroom);
+        Assert.True(weed);
+    }
+
+    [Fact]
+    public void NearTheDoomFrondsFlapAndWindmillsSpeedUp()
+    {
+        TreeScript Tree(float x) => Prop<TreeScript>(new Vector3(x, 0, 0), t => t.ref1B.rotation = Quaternion.Euler(0, 90, 0));
+        var near = Tree(1000);
+        var far = Tree(2000);
+        var millNear = Prop<Windmill>(new Vector3(1000, 0, 0));
+        var millFar = Prop<Windmill>(new Vector3(2000, 0, 0));
+        Engine.Run(3);
+        Assert.NotEqual(Quaternion.identity, near.frond1.rotation);
+        Assert.Equal(Quaternion.identity, far.frond1.rotation);
+        float Turn(Windmill m) { var before = m.blades.rotation; Engine.Frame(0.02f); return Quaternion.Angle(before, m.blades.rotation); }
+        Assert.Equal(2.4f, Turn(millFar), 1);                  // 120 degrees a second
+        Assert.True(Turn(millNear) > 8);                       // 120 + 100 a second, up to 600
+    }
+
+    [Fact]
+    public void DragonsDestroyTriggerSmashesWhatItTouchesOnlyForTheDragon()
+    {
+        P1.position = new Vector3(0, 0, 10);
+        var tree = Prop<TreeScript>(Vector3.zero, t => t.destroyPrefab = Tagged("Debris"));
+        var car = Prop<CrashedCar>(Vector3.zero, c => { c.colors = new[] { new Material() }; c.explosion = Tagged("Boom"); });
+        var thing = Prop<Destructible>(Vector3.zero, d => d.destroyPrefab = Tagged("Debris"));
+        var foe = Foe();
+        Engine.Frame(0.02f);
+        DragonDestroyTrigger On(Component c) => Prop<DragonDestroyTrigger>(Vector3.zero, d => d.parentObject = c.gameObject);
+        var triggers = new Component[] { P1, tree, car, thing, foe }.Select(On).ToArray();
+        foreach (var t in triggers) t.OnTriggerEnter(Body<Rigidbody>("Rock"));
+        Engine.Frame(0.02f);
+        Assert.True(tree && car && thing && foe && !Health(0).dead);
+        foreach (var t in triggers) t.OnTriggerEnter(Body<Rigidbody>("DragonCollider"));
+        Engine.Frame(0.02f);
+        Assert.True(Health(0).dead);
+        Assert.False(tree || car || thing || foe);
+        Assert.Equal(2, Count("Debris"));
+        Assert.Equal(1, Count("Boom"));
+    }
+}
