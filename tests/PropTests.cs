@@ -105,6 +105,17 @@ public abstract class PropScene : SceneTest
         return bomb;
     }
 
+    /// <summary>An effect waiting, inactive, under its prop.</summary>
+    protected static GameObject Burst(Transform parent)
+    {
+        var go = new GameObject("Burst");
+        go.transform.parent = parent;
+        go.SetActive(false);
+        return go;
+    }
+
+    protected static Material[] Mats(string name, int n) => Enumerable.Range(0, n).Select(i => new Material { name = name + i }).ToArray();
+
     protected static AudioClip[] Clips(AudioSource a) => a.oneShots.Select(s => s.clip).ToArray();
 }
 
@@ -383,14 +394,6 @@ public class ExplosiveTests : PropScene
 
 public class SupplyDropTests : PropScene
 {
-    static GameObject Burst(Transform parent)
-    {
-        var go = new GameObject("Burst");
-        go.transform.parent = parent;
-        go.SetActive(false);
-        return go;
-    }
-
     Balloon MakeBalloon(GameObject crate = null) => Prop<Balloon>(Vector3.zero, b =>
     {
         b.rendTrans.position = new Vector3(0, 87.5f, 0);
@@ -548,5 +551,144 @@ public class DoomTests : PropScene
         Assert.False(tree || car || thing || foe);
         Assert.Equal(2, Count("Debris"));
         Assert.Equal(1, Count("Boom"));
+    }
+}
+
+public class DecorTests : PropScene
+{
+    [Fact]
+    public void BillboardSwapsItsPanelsOnItsOwnClockOnceTheInstructionsAreGone()
+    {
+        dayNight.timer = 1; dayNight.dayLength = 2; dayNight.nightLength = 3;
+        dayNight.instructions.SetActive(true);
+        var board = Prop<Billboard>(Vector3.zero, b => { b.imagesDay = Mats("Day", 3); b.imagesNight = Mats("Night", 3); b.rendNight.SetActive(false); });
+        Engine.Run(2);
+        Assert.True(board.rendDay.activeSelf);
+        Assert.Contains(board.imageDay1.sharedMaterial, board.imagesDay);
+        Assert.Equal(board.imageDay2.sharedMaterial.name.Replace("Day", "Night"), board.imageNight1.sharedMaterial.name);
+
+        dayNight.instructions.SetActive(false);
+        Engine.Run(1.04f);
+        Assert.True(board.rendNight.activeSelf);
+        Assert.False(board.rendDay.activeSelf);
+        dayNight.time = "night";                               // the canvas's clock is read only at the start
+        Engine.Run(3.04f);
+        Assert.True(board.rendDay.activeSelf);
+        Assert.False(board.rendNight.activeSelf);
+
+        var late = Prop<Billboard>(Vector3.zero, b => { b.imagesDay = Mats("Day", 1); b.imagesNight = Mats("Night", 1); b.rendNight.SetActive(false); });
+        Engine.Frame(0.02f);
+        Assert.True(late.rendNight.activeSelf);
+        Assert.False(late.rendDay.activeSelf);
+    }
+
+    [Fact]
+    public void BarrelFireBurnsOnlyAtNightNearTheDoomWithAPlayerWithin1500()
+    {
+        dayNight.time = "night"; dayNight.timer = 1;
+        P1.position = new Vector3(0, 0, 100);
+        Barrel Make(float x) => Prop<Barrel>(new Vector3(x, 0, 0), b => { b.fire.SetActive(false); b.fireLight.SetActive(false); b.bubbles.SetActive(false); });
+        var near = Make(0);
+        var far = Make(1000);                                   // 625 or more past the doom
+        Engine.Frame(0.02f);
+        Assert.True(near.fire.activeSelf && near.bubbles.activeSelf && near.fireLight.activeSelf && near.fireFlames.isPlaying && near.fireSparks.isPlaying);
+        Assert.True(far.fire.activeSelf);
+        Assert.False(far.fireLight.activeSelf || far.fireFlames.isPlaying);
+        Engine.Run(1.04f);                                      // day
+        Assert.False(near.fireLight.activeSelf || near.fireFlames.isPlaying);
+        Assert.True(near.fire.activeSelf);
+        P1.position = new Vector3(0, 0, 1600);
+        Engine.Frame(0.02f);
+        Assert.False(near.fire.activeSelf || near.bubbles.activeSelf);
+    }
+
+    [Fact]
+    public void DonutsWindmillsAndMinesGetRandomTurnsColoursAndHeights()
+    {
+        Random.InitState(4);
+        var colors = Mats("Colour", 3);
+        Transform[] T() => Enumerable.Range(0, 4).Select(i => new GameObject("T" + i).transform).ToArray();
+        Renderer[] R() => Enumerable.Range(0, 4).Select(i => new GameObject("R" + i).AddComponent<MeshRenderer>()).ToArray();
+        var donut = Prop<Donut>(Vector3.zero, d => { d.sprinklesB = T(); d.sprinklesC = T(); d.rends = R(); d.colors = colors; });
+        var plain = Prop<Donut>(Vector3.zero, d => { d.randomizeSprinkles = false; d.sprinklesB = T(); d.sprinklesC = T(); d.rends = R(); d.colors = colors; });
+        var donut2 = Prop<Donut2>(Vector3.zero, d => { d.sprinklesB = T(); d.sprinklesC = T(); d.rends = R(); d.colors = colors; d.localPositionZ = 0.5f; });
+        var donut3 = Prop<Donut3>(Vector3.zero, d => { d.pivotsC = T(); d.rends = R(); d.colors = colors; });
+        var mill = Prop<WindmillFake>(Vector3.zero);
+        var tile = new GameObject("Tile").transform;
+        var mine = Prop<Mine>(Vector3.zero, m => m.transform.parent = tile);
+        Engine.Frame(0.02f);
+
+        float Tilt(Transform t) => Quaternion.Angle(Quaternion.identity, t.localRotation);
+        Assert.All(donut.sprinklesB, t => Assert.InRange(Tilt(t), 0, 30.1f));
+        Assert.All(donut.sprinklesC.Concat(donut2.sprinklesC).Concat(donut3.pivotsC), t => Assert.InRange(Tilt(t), 0, 90.1f));
+        Assert.Contains(donut.sprinklesB.Concat(donut.sprinklesC), t => Tilt(t) > 1);
+        Assert.All(donut.rends.Concat(donut2.rends).Concat(donut3.rends), r => Assert.Contains(r.sharedMaterial, colors));
+        Assert.All(plain.sprinklesB, t => Assert.Equal(0, Tilt(t)));
+        Assert.All(plain.rends, r => Assert.Null(r.sharedMaterial));
+        Assert.All(donut2.sprinklesB, t => Assert.True(t.localPosition.z == 0.5f && Mathf.Abs(t.localPosition.y) <= 0.25f));
+        Assert.True(Tilt(mill.blades) > 1);
+        Assert.InRange(mine.transform.position.y, 3.95f, 4.05f);
+        Assert.True(Tilt(mine.transform) > 1);
+        Assert.Equal(tile, mine.umbrella.parent);
+
+        var before = mill.blades.rotation;
+        Engine.Frame(0.02f);
+        Assert.Equal(2.4f, Quaternion.Angle(before, mill.blades.rotation), 1);  // 120 degrees a second
+        float low = 5, high = 0;
+        for (int i = 0; i < 100; i++) { Engine.Frame(0.02f); low = Mathf.Min(low, mine.transform.position.y); high = Mathf.Max(high, mine.transform.position.y); }
+        Assert.True(low < 3.96f && high > 4.04f && low > 3.94f && high < 4.06f);  // hovers 4 +- 0.05
+
+        var copy = Prop<Donut>(Vector3.zero, d => d.randomizeSprinkles = false);
+        donut.sprinklesTrans.localRotation = Quaternion.Euler(0, 40, 0);
+        donut.CopySprinkles(copy.gameObject);
+        Assert.Equal(copy.donutTrans, donut.sprinklesTrans.parent);
+        Assert.Same(donut.sprinklesTrans, copy.sprinklesTrans);
+        Assert.Equal(Quaternion.identity, donut.sprinklesTrans.localRotation);
+    }
+}
+
+public class TumbleweedTests : PropScene
+{
+    [Fact]
+    public void TumbleweedIsBlownEverWeakerSlowsInSlimeAndBursts()
+    {
+        var weed = Prop<Tumbleweed>(Vector3.zero, t => { t.coll = t.gameObject.AddComponent<SphereCollider>(); t.destroyParticles = Burst(t.transform); t.destroyParticlesTrans = t.destroyParticles.transform; });
+        for (int i = 0; i < 6; i++) weed.Blow();
+        Assert.Equal(new Vector3(160, 0, 0), weed.rb.velocity);   // 50 + 40 + 30 + 20 + 10 + 10
+        weed.rb.velocity = new Vector3(160, -10, 0);
+        weed.rb.angularVelocity = Vector3.one;
+        new GameObject("Slime").AddComponent<SlimeTrigger>().OnTriggerEnter(weed.coll);
+        Assert.False(weed.coll.enabled);
+        Assert.Equal(new Vector3(160, -1, 0), weed.rb.velocity);
+        Assert.Equal(Vector3.zero, weed.rb.angularVelocity);
+        Assert.Equal(10, weed.rb.drag);
+
+        weed.Explode();
+        Engine.Frame(0.02f);
+        Assert.False(weed);
+        Assert.True(weed.destroyParticles && weed.destroyParticles.activeSelf);
+        Assert.Null(weed.destroyParticlesTrans.parent);
+    }
+
+    [Fact]
+    public void AnythingEnteringAMushroomsDestroyTriggerBurstsItWithALightAtNight()
+    {
+        P1.position = new Vector3(0, 0, 5);
+        Mushroom Make() => Prop<Mushroom>(Vector3.zero, m => { m.destroyLight.SetActive(false); m.destroyParticles = Burst(m.transform); m.destroyParticlesTrans = m.destroyParticles.transform; });
+        var day = Make();
+        Engine.Frame(0.02f);
+        dayNight.time = "night";
+        Engine.Frame(0.02f);
+        var night = Make();
+        Engine.Frame(0.02f);
+        foreach (var m in new[] { day, night })
+            Prop<DestroyTrigger>(Vector3.zero, t => t.parentObject = m.gameObject).SendMessage("OnTriggerEnter", Body<Rigidbody>("Anything"));
+        Engine.Frame(0.02f);
+        Assert.False(day || night);
+        Assert.False(day.destroyLight.activeSelf);
+        Assert.True(night.destroyLight.activeSelf);
+        Assert.True(day.destroyParticles.activeSelf && night.destroyParticles && night.destroyParticlesTrans.parent == null);
+        Assert.Equal(2, aud.oneShots.Count);
+        Assert.All(aud.oneShots, s => Assert.Equal(0.12f, s.volume, 4));   // 0.15 * (25 - 5) / 25
     }
 }
