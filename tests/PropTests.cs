@@ -295,6 +295,22 @@ public class ExplosiveTests : PropScene
     }
 
     [Fact]
+    public void ExplosionsSeenButNotHeardMakeNoSoundAndOnlyBarrelsStillAlert()
+    {
+        P1.position = new Vector3(0, 0, 500);                  // within sight (1500, 1000), past hearing (250)
+        var barrel = Explosive<Barrel>(Vector3.zero);
+        var mine = Explosive<Mine>(Vector3.zero);
+        Engine.Frame(0.02f);
+        barrel.Explode();
+        mine.Explode();
+        Engine.Frame(0.02f);
+        Assert.False(barrel || mine);
+        Assert.Equal(2, Count("Boom"));
+        Assert.Empty(aud.oneShots);
+        Assert.Equal(1, Count("Alert"));                       // a mine alerts only when heard
+    }
+
+    [Fact]
     public void MineTouchingAPlayerExplodesAndKillsThem()
     {
         P1.position = new Vector3(0, 4, 10);
