@@ -154,6 +154,8 @@ public class PlayerMove : MonoBehaviour {
 		axisStickY = Input.GetAxis(stickY);
 		xMultiplier = Mathf.Abs(Mathf.Abs(axisStickX) * (0.2f + Mathf.Abs(axisStickX) * 0.8f));
 		yMultiplier = Mathf.Abs(Mathf.Abs(axisStickY) * (0.2f + Mathf.Abs(axisStickY) * 0.8f));
+		RuntimeServices.SetProperty(carManager.GetComponent("CarManager"), RuntimeServices.op_Addition(RuntimeServices.op_Addition("player", playerId), "Driving"), UnityRuntimeServices.GetProperty(GetComponent("PlayerCar"), "driving"));
+		RuntimeServices.SetProperty(carManager.GetComponent("CarManager"), RuntimeServices.op_Addition(RuntimeServices.op_Addition("player", playerId), "DrivingFast"), UnityRuntimeServices.GetProperty(GetComponent("PlayerCar"), "drivingFast"));
 		if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerCar"), "inCar"), false) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healing"), false))
 		{
 			if (!(axisStickX <= axisDeadZone) && !(Time.timeScale <= 0))
@@ -303,27 +305,8 @@ public class PlayerMove : MonoBehaviour {
 		{
 			UnityRuntimeServices.Invoke(manager.GetComponent("Manager"), "DepositSouls", new object[1]{playerId}, typeof(MonoBehaviour));
 		}
-		else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "mutuallyHealable"), true))
+		else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healable"), true))
 		{
-			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "readyForHealing"), false))
-			{
-				if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healingPlayer"), player1))
-				{
-					UnityRuntimeServices.Invoke(GetComponent("PlayerHealing"), "ReadyForHealing", new object[0]{  }, typeof(MonoBehaviour));
-				}
-				else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healingPlayer"), player2))
-				{
-					UnityRuntimeServices.Invoke(GetComponent("PlayerHealing"), "ReadyForHealing", new object[0]{  }, typeof(MonoBehaviour));
-				}
-				else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healingPlayer"), player3))
-				{
-					UnityRuntimeServices.Invoke(GetComponent("PlayerHealing"), "ReadyForHealing", new object[0]{  }, typeof(MonoBehaviour));
-				}
-			}
-			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healingPlayer"), "GetComponent", new object[1]{"PlayerMove"}, typeof(MonoBehaviour)), "buttonBDown"), true))
-			{
-				UnityRuntimeServices.Invoke(GetComponent("PlayerHealing"), "StartHealing", new object[0]{  }, typeof(MonoBehaviour));
-			}
 		}
 		else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerWeapons"), "aimingWeapon"), true))
 		{

@@ -1,0 +1,215 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityScript.Lang;
+using Xunit;
+
+// A car scene: "Canvas" (Manager, DayNight: scripts off), "WorldGenerator" (off), "AudioManager", "CarManager",
+// three players (transforms, or full players built by Player), and cars built as the prefab joins them.
+public abstract class CarScene : SceneTest
+{
+    protected Manager manager;
+    protected DayNight dayNight;
+    protected AudioSource audioManager;
+    protected CarManager carManager;
+    protected WorldGenerator world;
+
+    protected void World(string time = "day", float timer = 300, Vector3? others = null)
+    {
+        var canvas = Hidden("Canvas");
+        manager = canvas.AddComponent<Manager>();
+        dayNight = canvas.AddComponent<DayNight>();
+        manager.enabled = dayNight.enabled = false;
+        dayNight.instructions = Hidden("Instructions");
+        dayNight.time = time;
+        dayNight.timer = timer;
+        for (int i = 1; i <= 3; i++) SetPlayer(i, Hidden("Player" + i), others ?? Vector3.zero);
+        canvas.SetActive(true);
+        world = new GameObject("WorldGenerator").AddComponent<WorldGenerator>();
+        world.enabled = false;
+        audioManager = new GameObject("AudioManager").AddComponent<AudioSource>();
+        carManager = Make<CarManager>("CarManager", m =>
+        {
+            foreach (var a in new[] { m.audioDriveSlow, m.audioDriveFast }) { a.clip = new AudioClip { length = 1 }; a.loop = true; }
+        });
+    }
+
+    protected void SetPlayer(int id, GameObject go, Vector3 position)
+    {
+        go.transform.position = position;
+        RuntimeServicesSet(manager, "player" + id, go);
+        RuntimeServicesSet(manager, "player" + id + "Trans", go.transform);
+    }
+
+    static void RuntimeServicesSet(object target, string name, object value) => Boo.Lang.Runtime.RuntimeServices.SetProperty(target, name, value);
+
+    /// <summary>A player as the prefab joins it: PlayerMove and PlayerCar run, the rest is found but idle.</summary>
+    protected PlayerCar Player(int id, Vector3 position, float facing)
+    {
+        foreach (var (key, value) in new[] { ("A", "Button0"), ("B", "Button1"), ("X", "Button2"), ("Y", "Button3"), ("L", "Button4"), ("R", "Button5"), ("Start", "Button7") })
+            PlayerPrefs.SetString(id + key, value);
+        var go = Hidden("Player" + id);
+        go.transform.position = position;
+        go.transform.rotation = Quaternion.Euler(0, facing, 0);
+        var move = go.AddComponent<PlayerMove>();
+        var pc = go.AddComponent<PlayerCar>();
+        var rb = go.AddComponent<Rigidbody>();
+        var coll = go.AddComponent<CapsuleCollider>();
+        coll.height = 7;
+        foreach (var t in new[] { typeof(PlayerHealing), typeof(PlayerWeapons), typeof(ControlPrompts), typeof(PlayerHealth), typeof(PlayerAnimation), typeof(PlayerSkin) })
+        {
+            var c = (Behaviour)go.AddComponent(t);
+            c.enabled = false;
+            Fill(c);
+        }
+        var health = go.GetComponent<PlayerHealth>();
+        health.trans = go.transform;
+        health.manager = GameObject.Find("Canvas");
+        health.corpse = Template("Corpse", typeof(Corpse));
+        health.soul = Template("Soul", typeof(Item));
+        move.playerId = id;
+        move.trans = pc.trans = go.transform;
+        move.rb = pc.rb = rb;
+        move.coll = pc.coll = coll;
+        move.carManager = carManager.gameObject;
+        Fill(move);
+        Fill(pc);
+        pc.car = null;
+        pc.exitMask = 1 << 9;
+        SetPlayer(id, go, position);
+        go.SetActive(true);
+        return pc;
+    }
+
+    static GameObject Template(string name, Type script)
+    {
+        var go = Engine.Prefab(Hidden(name));
+        Fill(go.AddComponent(script));
+        return go;
+    }
+
+    /// <summary>A car as its prefab is built: doors, seats and exits around it (seat 1 front left, 2 front right,
+    /// 3 back left, 4 back right), the ghost effects and detail collider prefabs, paints, accessories and stickers.</summary>
+    protected Car MakeCar(Vector3 position, Action<Car> setup = null)
+    {
+        var go = Hidden("Car");
+        go.tag = "Car";
+        go.transform.position = position;
+        var car = go.AddComponent<Car>();
+        car.trans = go.transform;
+        car.rb = go.AddComponent<Rigidbody>();
+        var box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(4, 2, 6);
+        car.coll = box;
+        Transform Child(string name, float x, float z)
+        {
+            var t = new GameObject(name).transform;
+            t.parent = go.transform;
+            t.localPosition = new Vector3(x, 0, z);
+            return t;
+        }
+        car.rendTrans = Child("Body", 0, 0);
+        car.door1 = Child("Door1", -2.5f, 1); car.door2 = Child("Door2", 2.5f, 1);
+        car.door3 = Child("Door3", -2.5f, -1); car.door4 = Child("Door4", 2.5f, -1);
+        car.seatPoint1 = Child("Seat1", -1, 1); car.seatPoint2 = Child("Seat2", 1, 1);
+        car.seatPoint3 = Child("Seat3", -1, -1); car.seatPoint4 = Child("Seat4", 1, -1);
+        car.exitPoint1 = Child("Exit1", -5, 1); car.exitPoint2 = Child("Exit2", 5, 1);
+        car.exitPoint3 = Child("Exit3", -5, -1); car.exitPoint4 = Child("Exit4", 5, -1);
+        car.steeringWheelPoint = Child("SteeringWheelPoint", -1, 3);
+        car.carFx = Child("CarFx", 0, 0).gameObject;
+        car.carFxTrans = car.carFx.transform;
+        car.colors = Enumerable.Range(0, 9).Select(i => new Material { name = "Paint" + i }).ToArray();
+        car.accessories = Enumerable.Range(0, 9).Select(i => Engine.Prefab(new GameObject("Accessory" + i))).ToArray();
+        car.stickers = Engine.Prefab(new GameObject("Stickers"));
+        car.cyborgStickers = Engine.Prefab(new GameObject("CyborgStickers"));
+        car.ghostFxPrefab = new GameObject("Ghost");
+        var fx = car.ghostFxPrefab.AddComponent<CarEffects>();
+        fx.dustBack = new GameObject("DustBack").AddComponent<ParticleSystem>();
+        fx.dustFront = new GameObject("DustFront").AddComponent<ParticleSystem>();
+        fx.dustBack.transform.parent = fx.dustFront.transform.parent = car.ghostFxPrefab.transform;
+        foreach (var f in new[] { "rend1", "rend2", "rend3", "rend4", "rend5", "rend6" })
+        {
+            var r = new GameObject(f) { layer = 8 };
+            r.transform.parent = car.ghostFxPrefab.transform;
+            typeof(CarEffects).GetField(f).SetValue(fx, r);
+        }
+        car.detailColliderPrefab = new GameObject("Detail");
+        var detail = car.detailColliderPrefab.AddComponent<CarDetail>();
+        detail.detailsColl = Enumerable.Range(0, 11).Select(i =>
+        {
+            var c = new GameObject("DetailColl" + i).AddComponent<BoxCollider>();
+            c.transform.parent = car.detailColliderPrefab.transform;
+            return (Collider)c;
+        }).ToArray();
+        detail.carTrigger = new GameObject("CarTrigger");
+        detail.carTrigger.AddComponent<CarTrigger>();
+        detail.carTrigger.transform.parent = car.detailColliderPrefab.transform;
+        car.detailsColl = new Collider[11];
+        Engine.Prefab(car.ghostFxPrefab);
+        Engine.Prefab(car.detailColliderPrefab);
+        Fill(car);
+        car.passenger1 = car.passenger2 = car.passenger3 = car.passenger4 = null;
+        foreach (var g in new[] { car.lightsDay, car.lightsNight, car.shrineTracker, car.shrineNeedle, car.shrineCircleLight, car.shrineCircleDark, car.fuelBorderLight })
+            g.SetActive(false);
+        setup?.Invoke(car);
+        go.SetActive(true);
+        return car;
+    }
+
+    /// <summary>Runs frames until the car's Start (a coroutine waiting a frame) has spawned its parts.</summary>
+    protected static void Settle() { Engine.Frame(0.02f); Engine.Frame(0.02f); }
+
+    protected static void Press(string button, bool down = true) => Input.Set(button, down);
+    protected const string A = "0Button0", B = "0Button1", L = "0Button4", R = "0Button5", StickX = "0StickX";
+
+    protected static void Tap(string button)
+    {
+        Press(button);
+        Engine.Frame(0.02f);
+        Press(button, false);
+        Engine.Frame(0.02f);
+    }
+
+    /// <summary>Walks the player up to the driver's door (facing +x) and gets them seated in seat 1.</summary>
+    protected PlayerCar Seated(Car car)
+    {
+        var pc = Player(1, car.trans.position + new Vector3(-5, 0, 1), 90);
+        Settle();
+        GameObject.Find("CarTrigger").GetComponent<CarTrigger>().OnTriggerStay(pc.coll);
+        Engine.Frame(0.02f);
+        Tap(B);
+        Engine.Run(0.5f);
+        return pc;
+    }
+
+    protected static T Idle<T>(GameObject go) where T : Component => go.GetComponent<T>();
+}
+
+public class CarEnterTests : CarScene
+{
+    [Fact]
+    public void OnFootPlayerNearTheDriverDoorPressesBAndSitsAtTheWheel()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0));
+        var pc = Player(1, new Vector3(-5, 4, 1), 90);
+        Settle();
+        GameObject.Find("CarTrigger").GetComponent<CarTrigger>().OnTriggerStay(pc.coll);
+        Engine.Frame(0.02f);
+        var prompts = pc.GetComponent<ControlPrompts>();
+        Assert.Same(car.gameObject, pc.car);
+        Assert.True(prompts.showEnterCar);
+
+        Tap(B);
+        Assert.Same(pc.gameObject, car.passenger1);
+        Assert.True(pc.inCar);
+        Assert.Contains(pc.aud.oneShots, s => s.clip == pc.audioCarDoor);
+        Engine.Run(0.5f);
+        Assert.True(pc.seated && pc.driverSeat && pc.rb.isKinematic);
+        Assert.Same(car.trans, pc.trans.parent);
+        Assert.Equal(car.seatPoint1.position, pc.trans.position);
+        Assert.True(prompts.showDriveForward && prompts.showDriveReverse);
+        Assert.False(prompts.showEnterCar);
+        Assert.True(Physics.GetIgnoreCollision(pc.coll, car.coll));
+    }
+}
