@@ -23,7 +23,13 @@ public abstract class CarScene : SceneTest
         dayNight.instructions = Hidden("Instructions");
         dayNight.time = time;
         dayNight.timer = timer;
-        for (int i = 1; i <= 3; i++) SetPlayer(i, Hidden("Player" + i), others ?? Vector3.zero);
+        Fill(manager);
+        for (int i = 1; i <= 3; i++)
+        {
+            var friend = Hidden("Player" + i);
+            Fill(friend.AddComponent<PlayerHealth>());
+            SetPlayer(i, friend, others ?? Vector3.zero);
+        }
         canvas.SetActive(true);
         world = new GameObject("WorldGenerator").AddComponent<WorldGenerator>();
         world.enabled = false;
@@ -66,6 +72,7 @@ public abstract class CarScene : SceneTest
         health.trans = go.transform;
         health.manager = GameObject.Find("Canvas");
         health.corpse = Template("Corpse", typeof(Corpse));
+        health.corpse.GetComponent<Corpse>().rends0 = Enumerable.Range(0, 6).Select(i => new GameObject("Part" + i)).ToArray();
         health.soul = Template("Soul", typeof(Item));
         move.playerId = id;
         move.trans = pc.trans = go.transform;
@@ -211,5 +218,204 @@ public class CarEnterTests : CarScene
         Assert.True(prompts.showDriveForward && prompts.showDriveReverse);
         Assert.False(prompts.showEnterCar);
         Assert.True(Physics.GetIgnoreCollision(pc.coll, car.coll));
+    }
+}
+
+public class CarEnterRuleTests : CarScene
+{
+    // Which seat (1-4, 0 for none) B gives a player standing at `at` (around a car at the origin) facing `facing`.
+    int SeatTaken(Vector3 at, float facing, Action<Car> before = null)
+    {
+        Engine.Reset();
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0));
+        var pc = Player(1, at + new Vector3(0, 4, 0), facing);
+        Settle();
+        before?.Invoke(car);
+        GameObject.Find("CarTrigger").GetComponent<CarTrigger>().OnTriggerStay(pc.coll);
+        Engine.Frame(0.02f);
+        Tap(B);
+        return Array.IndexOf(new[] { car.passenger1, car.passenger2, car.passenger3, car.passenger4 }, pc.gameObject) + 1;
+    }
+
+    [Fact]
+    public void TheDoorInViewAndFreeSeatsDecideAndAFastCarRefuses()
+    {
+        Assert.Equal(3, SeatTaken(new Vector3(-5, 0, 0), 111.8f));                             // facing the back door
+        Assert.Equal(3, SeatTaken(new Vector3(-5, 0, 1), 90, c => c.passenger1 = Hidden("Rider")));
+        Assert.Equal(2, SeatTaken(new Vector3(5, 0, 1), 270));                                 // the right side
+        Assert.Equal(0, SeatTaken(new Vector3(-5, 0, 1), 90, c => c.rb.velocity = new Vector3(0, 0, 50)));
+    }
+
+    [Fact]
+    public void ThePromptHidesWhileAimingOrAbleToShareAndSharingKeepsBFromTheCar()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0));
+        var pc = Player(1, new Vector3(-5, 4, 1), 90);
+        Settle();
+        GameObject.Find("CarTrigger").GetComponent<CarTrigger>().OnTriggerStay(pc.coll);
+        var prompts = pc.GetComponent<ControlPrompts>();
+        pc.GetComponent<PlayerWeapons>().aimingWeapon = true;
+        Engine.Frame(0.02f);
+        Assert.False(prompts.showEnterCar);
+        pc.GetComponent<PlayerWeapons>().aimingWeapon = false;
+        pc.GetComponent<PlayerHealing>().healable = true;
+        Engine.Frame(0.02f);
+        Assert.False(prompts.showEnterCar);
+        Tap(B);
+        Assert.False(pc.inCar);
+        pc.GetComponent<PlayerHealing>().healable = false;
+        Engine.Frame(0.02f);
+        Assert.True(prompts.showEnterCar);
+    }
+}
+
+public class CarDriveTests : CarScene
+{
+    Car car;
+    PlayerCar pc;
+
+    void AtTheWheel()
+    {
+        World();
+        car = MakeCar(new Vector3(0, 4, 0), c =>
+        {
+            c.wheelRefRight.localRotation = Quaternion.Euler(0, 30, 0);
+            c.wheelRefLeft.localRotation = Quaternion.Euler(0, -30, 0);
+            c.steeringWheelRefRight.localRotation = Quaternion.Euler(0, 0, -90);
+        });
+        pc = Seated(car);
+        pc.GetComponent<PlayerWeapons>().ammoGun = 5;
+        Input.SetAxis(StickX, -1);                  // turn from the door to the wheel
+        Engine.Run(0.9f);
+        Input.SetAxis(StickX, 0);
+    }
+
+    [Fact]
+    public void TheDriverTakesTheWheelDrivesThroughTheGearsBrakesAndLetsGo()
+    {
+        AtTheWheel();
+        var prompts = pc.GetComponent<ControlPrompts>();
+        Tap(B);
+        Assert.True(pc.steering && car.beingSteered);
+        Assert.False(prompts.showSwitchWeapon);     // weapons locked
+
+        Press(R);
+        Engine.Run(1);
+        Assert.True(car.beingDriven && car.drivingForward);
+        Assert.InRange(car.driveForce, 950, 1000);  // first gear climbs 1000/s
+        Assert.True(Vector3.Dot(car.rb.velocity, car.trans.forward) > 0);
+        Input.SetAxis(StickX, 1);
+        Engine.Run(0.04f);
+        Assert.True(car.rb.angularVelocity.y > 0);
+        Assert.Equal(car.wheelRefRight.localRotation, car.wheelPivot1.localRotation);
+        Assert.Equal(car.steeringWheelRefRight.localRotation, car.steeringWheel.localRotation);
+        Assert.True(prompts.driveAmount < 0);
+        Input.SetAxis(StickX, 0);
+        Engine.Run(12, 0.05f);
+        Assert.Equal(9000, car.driveForce);         // third gear's top
+        Assert.Single(pc.aud.oneShots, s => s.clip == pc.audioCarStart);
+
+        Tap(A);                                     // A with R alone keeps the wheel
+        Assert.True(pc.steering);
+        Press(L);
+        float speed = car.rb.velocity.magnitude;
+        Engine.Frame(0.02f);
+        Assert.True(car.rb.velocity.magnitude < speed);
+        Press(A);                                   // A with both lets go
+        Engine.Frame(0.02f);
+        Assert.False(pc.steering || car.beingSteered);
+        Assert.True(prompts.showSwitchWeapon);
+
+        Press(A, false); Press(R, false); Press(L, false);
+        Engine.Run(1);
+        Assert.InRange(car.driveForce, 7950, 8050); // falls back 1000/s when not driven
+    }
+
+    [Fact]
+    public void ReverseTurnsTheOtherWayAndTheWheelIsTakenOnlyWhenInView()
+    {
+        AtTheWheel();
+        Press(L);
+        Engine.Run(1);
+        Assert.True(Vector3.Dot(car.rb.velocity, car.trans.forward) < 0);
+        Assert.False(car.direction || car.drivingForward);
+        Assert.True(pc.steering);                   // driving takes the wheel
+        Input.SetAxis(StickX, 1);
+        Engine.Frame(0.02f);
+        float turn = car.rb.angularVelocity.y;
+        Engine.Frame(0.02f);
+        Assert.True(car.rb.angularVelocity.y < turn);
+        Assert.Equal(car.wheelRefRight.localRotation, car.wheelPivot2.localRotation);
+        Press(L, false);
+        Input.SetAxis(StickX, 0);
+        Engine.Frame(0.02f);
+        Tap(A);                                     // A with neither lets go
+        Assert.False(pc.steering);
+        car.rb.velocity = car.rb.angularVelocity = Vector3.zero;
+        Input.SetAxis(StickX, 1);
+        Engine.Run(0.9f);                           // looking right, away from the wheel
+        Input.SetAxis(StickX, 0);
+        Tap(B);                                     // B moves to seat 2 instead of taking the wheel
+        Assert.False(pc.steering);
+        Assert.Same(pc.gameObject, car.passenger2);
+    }
+}
+
+public class CarSeatTests : CarScene
+{
+    [Fact]
+    public void LookingAtAFreeSeatMovesThereAndLookingAtTheExitGetsOut()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0));
+        var pc = Seated(car);                       // facing +x: seat 2 in view
+        Tap(B);
+        Assert.Null(car.passenger1);
+        Assert.Same(pc.gameObject, car.passenger2);
+        Assert.Contains(pc.aud.oneShots, s => s.clip == pc.audioCarSwitch);
+        Engine.Run(0.5f);
+        Assert.True(pc.seated && !pc.driverSeat);
+        Assert.Equal(car.seatPoint2.position, pc.trans.position);
+        Assert.False(pc.GetComponent<ControlPrompts>().showDriveForward);
+
+        Tap(B);                                     // exit 2 in view
+        Assert.Null(car.passenger2);
+        Engine.Run(0.5f);
+        Assert.False(pc.inCar || pc.rb.isKinematic);
+        Assert.Null(pc.trans.parent);
+        Assert.Equal(car.exitPoint2.position, pc.trans.position);
+        Assert.False(Physics.GetIgnoreCollision(pc.coll, car.coll));
+        Assert.True(pc.legs.activeSelf);
+    }
+
+    [Fact]
+    public void ABlockedExitOrAFastCarKeepsThePlayerInAndAGetsOutOnceClear()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0));
+        var pc = Seated(car);
+        var block = new GameObject("Rock") { layer = 9 };
+        block.AddComponent<BoxCollider>().size = Vector3.one * 2;
+        block.transform.position = car.exitPoint1.position;
+        Engine.Frame(0.02f);
+        Tap(A);
+        Assert.True(pc.seated);
+        Assert.Same(pc.gameObject, car.passenger1);
+        Assert.False(pc.GetComponent<ControlPrompts>().showExitCar);
+
+        block.SetActive(false);
+        car.rb.velocity = new Vector3(0, 0, 50);
+        Engine.Frame(0.02f);
+        Tap(A);
+        Assert.True(pc.seated);
+        car.rb.velocity = Vector3.zero;
+        Engine.Frame(0.02f);
+        Assert.True(pc.GetComponent<ControlPrompts>().showExitCar);
+        Tap(A);
+        Engine.Run(0.5f);
+        Assert.False(pc.inCar);
+        Assert.Null(car.passenger1);
     }
 }
