@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityScript.Lang;
 using Xunit;
+using Random = UnityEngine.Random;
 
 // A car scene: "Canvas" (Manager, DayNight: scripts off), "WorldGenerator" (off), "AudioManager", "CarManager",
 // three players (transforms, or full players built by Player), and cars built as the prefab joins them.
@@ -417,5 +418,163 @@ public class CarSeatTests : CarScene
         Engine.Run(0.5f);
         Assert.False(pc.inCar);
         Assert.Null(car.passenger1);
+    }
+}
+
+public class CarFuelTests : CarScene
+{
+    [Fact]
+    public void DrivingBurnsFuelTheBarFollowsAndAChargerRefills()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0), c => c.startCar = true);
+        Settle();
+        car.passenger1 = Hidden("Rider");
+        car.rb.velocity = new Vector3(0, 0, 1);
+        car.fuel = 50.1f;
+        car.beingDriven = true;
+        Engine.Run(2);                              // first gear: 0.25 × 0.5 a second
+        Assert.Equal(49.85f, car.fuel, 2);
+        Assert.Equal(car.fuel * 0.01f, car.fuelBar.localScale.x, 4);
+        Assert.Same(car.fuelYellow, car.fuelBarRend.sharedMaterial);
+        Assert.Single(audioManager.oneShots, s => s.clip == car.audioLow);
+        car.fuel = 20;
+        Engine.Frame(0.02f);
+        Assert.Same(car.fuelRed, car.fuelBarRend.sharedMaterial);
+        car.fuel = 0;
+        Engine.Frame(0.02f);
+        Assert.Equal(0, car.driveForce);
+        Assert.Equal(0, car.driveTorque);
+
+        car.beingDriven = false;
+        car.fuel = 70;
+        var charger = Make<CarCharger>();
+        for (int i = 0; i < 250; i++) { charger.OnTriggerStay(car.coll); Engine.Frame(0.05f); }
+        Assert.Equal(100, car.fuel);
+        Assert.Same(car.fuelGreen, car.fuelBarRend.sharedMaterial);
+        Assert.Equal(2500, car.driveTorque);
+        Assert.True(car.fuelBorderLight.activeSelf);
+        Assert.False(car.fuelBorderDark.activeSelf);
+        Assert.Single(audioManager.oneShots, s => s.clip == car.audioFull);
+        charger.OnTriggerExit(car.coll);
+        Assert.True(car.fuelBorderDark.activeSelf);
+        Assert.False(car.fuelBorderLight.activeSelf);
+    }
+
+    [Fact]
+    public void TheLowSoundWaitsForTheBandAgainAndNotWhileCharging()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0), c => c.startCar = true);
+        Settle();
+        car.passenger1 = Hidden("Rider");
+        car.rb.velocity = new Vector3(0, 0, 1);
+        car.fuel = 49.5f;
+        Engine.Run(1);
+        car.fuel = 30;
+        Engine.Run(11);                             // out of the band long enough to sound again
+        car.fuel = 24.5f;
+        Engine.Run(1);
+        Assert.Equal(2, audioManager.oneShots.Count(s => s.clip == car.audioLow));
+        car.fuel = 30;
+        Engine.Run(11);
+        var charger = Make<CarCharger>();
+        car.fuel = 24.5f;
+        charger.OnTriggerStay(car.coll);
+        Engine.Frame(0.02f);
+        Assert.Equal(2, audioManager.oneShots.Count(s => s.clip == car.audioLow));
+    }
+}
+
+public class CarLookTests : CarScene
+{
+    static GameObject StickerPrefab()
+    {
+        var go = new GameObject("Stickers");
+        var s = go.AddComponent<CarStickers>();
+        s.stickers = Enumerable.Range(0, 9).Select(i => { var g = new GameObject("Sticker" + i); g.SetActive(false); g.transform.parent = go.transform; return g; }).ToArray();
+        Renderer[] Rends(string n) => s.stickers.Select(g => { var r = new GameObject(n).AddComponent<Renderer>(); r.transform.parent = g.transform; return r; }).ToArray();
+        s.stickerRends1 = Rends("Side1");
+        s.stickerRends2 = Rends("Side2");
+        foreach (var f in typeof(CarStickers).GetFields().Where(f => f.FieldType == typeof(Material[])))
+            f.SetValue(s, Enumerable.Range(0, 9).Select(i => new Material { name = f.Name + i }).ToArray());
+        return Engine.Prefab(go);
+    }
+
+    static void Prefs(int color, int sticker, int back, int middle, int front)
+    {
+        PlayerPrefs.SetInt("CarColor", color);
+        PlayerPrefs.SetInt("CarSticker", sticker);
+        PlayerPrefs.SetInt("CarAccessoryBack", back);
+        PlayerPrefs.SetInt("CarAccessoryMiddle", middle);
+        PlayerPrefs.SetInt("CarAccessoryFront", front);
+    }
+
+    Car PlayersCar()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0), c => { c.startCar = true; c.stickers = StickerPrefab(); });
+        Settle();
+        Engine.Frame(0.02f);
+        return car;
+    }
+
+    [Fact]
+    public void ThePlayersCarWearsTheChosenPaintPartsAndStickerAndGoesFaster()
+    {
+        Prefs(3, 2, 1, 5, 6);
+        var car = PlayersCar();
+        Assert.Same(car.colors[3], car.rendMain.sharedMaterial);
+        Assert.Equal(new[] { "Accessory1(Clone)", "Stickers(Clone)" }, car.rendTrans.Cast<Transform>().Select(t => t.name));
+        Assert.True(car.shrineTracker.activeSelf);
+        var stickers = GameObject.Find("Stickers(Clone)").GetComponent<CarStickers>();
+        Assert.Equal(new[] { 2 }, Enumerable.Range(0, 9).Where(i => stickers.stickers[i].activeSelf));
+        Assert.Same(stickers.stickerColorsYellow1[2], stickers.stickerRends2[2].sharedMaterial);
+        Assert.Same(stickers.stickerColorsYellow2[2], stickers.stickerRends1[2].sharedMaterial);
+        car.beingDriven = true;                     // speed sticker and back part: gears top out at 15000
+        Engine.Run(20, 0.05f);
+        Assert.Equal(15000, car.driveForce);
+    }
+
+    [Fact]
+    public void StickersAndPartsRaiseAccelerationSteeringAndEnergyAsUpdateStatsSays()
+    {
+        // sticker, back, front → driveForce after 1 s, driveTorque, fuel used in 1 s of first gear
+        foreach (var (sticker, back, front, accel, torque, fuel) in new[]
+        {
+            (0, 0, 0, 1000, 2500, 0.125f), (3, 2, 0, 2000, 2500, 0.125f), (4, 0, 7, 1500, 3750, 0.125f),
+            (5, 0, 7, 1000, 5000, 0.125f), (6, 0, 0, 1000, 3750, 0.125f), (7, 0, 8, 1000, 2500, 0.0625f), (0, 0, 8, 1000, 2500, 0.09375f),
+        })
+        {
+            Engine.Reset();
+            Prefs(0, sticker, back, 3, front);
+            var car = PlayersCar();
+            Assert.False(car.shrineTracker.activeSelf);
+            Assert.Equal(1 + (back != 0 ? 1 : 0) + (sticker != 0 ? 1 : 0), car.rendTrans.childCount);   // front part, no middle part
+            car.beingDriven = true;
+            Engine.Run(1);
+            Assert.Equal(accel, car.driveForce, 0);
+            Assert.Equal(torque, car.driveTorque);
+            Assert.InRange(100 - car.fuel, fuel - 0.005f, fuel + 0.005f);
+        }
+    }
+
+    [Fact]
+    public void ACyborgCarIsBlackWithCyborgStickersAndOtherCarsGetARandomPaint()
+    {
+        World();
+        var cyborg = MakeCar(new Vector3(0, 4, 0), c => c.cyborgCar = true);
+        Settle();
+        Random.InitState(7);
+        int paint = Random.Range(0, 8), fuel = Random.Range(10, 101);
+        Random.InitState(7);
+        var other = MakeCar(new Vector3(0, 4, 100));
+        Settle();
+        Assert.Same(cyborg.colorBlack, cyborg.rendMain.sharedMaterial);
+        Assert.Same(cyborg.colorWheel, cyborg.rendLight1.sharedMaterial);
+        Assert.Equal(new[] { "CyborgStickers(Clone)", "Accessory2(Clone)" }, cyborg.rendTrans.Cast<Transform>().Select(t => t.name));
+        Assert.InRange(cyborg.fuel, 60, 89);
+        Assert.Same(other.colors[paint], other.rendMain.sharedMaterial);
+        Assert.Equal(fuel, other.fuel);
     }
 }
