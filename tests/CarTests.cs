@@ -164,8 +164,8 @@ public abstract class CarScene : SceneTest
         return car;
     }
 
-    /// <summary>Runs frames until the car's Start (a coroutine waiting a frame) has spawned its parts.</summary>
-    protected static void Settle() { Engine.Frame(0.02f); Engine.Frame(0.02f); }
+    /// <summary>Runs frames until the car's Start (a coroutine waiting a frame) is done and an Update has followed.</summary>
+    protected static void Settle() => Engine.Run(0.06f);
 
     protected static void Press(string button, bool down = true) => Input.Set(button, down);
     protected const string A = "0Button0", B = "0Button1", L = "0Button4", R = "0Button5", StickX = "0StickX";
@@ -576,5 +576,231 @@ public class CarLookTests : CarScene
         Assert.InRange(cyborg.fuel, 60, 89);
         Assert.Same(other.colors[paint], other.rendMain.sharedMaterial);
         Assert.Equal(fuel, other.fuel);
+    }
+}
+
+public class CarLightTests : CarScene
+{
+    [Fact]
+    public void HeadlightsFollowTheCarsClockAndTheTrackerPointsAtTheShrineAtNight()
+    {
+        PlayerPrefs.SetInt("CarAccessoryMiddle", 5);
+        World("night", 1);
+        var car = MakeCar(new Vector3(0, 4, 0), c => c.startCar = true);
+        Settle();
+        Assert.True(car.lightsNight.activeSelf);
+        Assert.False(car.lightsDay.activeSelf);
+        var shrine = Make<ShrineTrackerTrigger>("Shrine", s => s.trans.position = new Vector3(1000, 0, 1000));
+        shrine.OnTriggerStay(car.coll);
+        Engine.Frame(0.02f);
+        Assert.True(car.shrineNeedle.activeSelf && car.shrineCircleLight.activeSelf);
+        Assert.False(car.shrineCircleDark.activeSelf);
+        Assert.Equal(new Vector3(1, 0, 1).normalized, car.shrineCompass.forward);
+        Assert.Equal(car.shrineCompass.localRotation, car.shrineNeedleTrans.localRotation);
+
+        Engine.Run(1.1f);                           // the car's clock turns to day
+        Assert.True(car.lightsDay.activeSelf);
+        Assert.False(car.lightsNight.activeSelf || car.shrineNeedle.activeSelf);
+        Assert.True(car.shrineCircleDark.activeSelf);
+
+        foreach (var id in new[] { 1, 2, 3 }) ((Transform)typeof(Manager).GetField("player" + id + "Trans").GetValue(manager)).position = new Vector3(1501, 0, 0);
+        Engine.Frame(0.02f);
+        Assert.False(car.lightsDay.activeSelf || car.lightsNight.activeSelf);
+    }
+
+    [Fact]
+    public void NightWithoutFuelShowsDayLightsAndTheNearestShrineWinsWithin3750()
+    {
+        World("night", 100);
+        var car = MakeCar(new Vector3(0, 4, 0), c => c.startCar = true);
+        Settle();
+        car.fuel = 0;
+        Engine.Frame(0.02f);
+        Assert.True(car.lightsDay.activeSelf);
+        Assert.False(car.lightsNight.activeSelf);
+
+        Engine.Reset();
+        PlayerPrefs.SetInt("CarAccessoryMiddle", 5);
+        World("night", 100);
+        car = MakeCar(new Vector3(0, 4, 0), c => c.startCar = true);
+        Settle();
+        ShrineTrackerTrigger Shrine(float x, float z) => Make<ShrineTrackerTrigger>("Shrine", s => s.trans.position = new Vector3(x, 0, z));
+        Shrine(0, 3000).OnTriggerStay(car.coll);
+        Shrine(-2000, 0).OnTriggerStay(car.coll);    // nearer: it wins
+        Shrine(0, -2500).OnTriggerStay(car.coll);    // farther: ignored
+        Engine.Frame(0.02f);
+        Assert.Equal(Vector3.left, car.shrineCompass.forward);
+        car.trans.position = new Vector3(1800, 4, 0);   // now 3800 away: lost
+        Engine.Frame(0.02f);
+        Assert.False(car.shrineNeedle.activeSelf);
+        Assert.True(car.shrineCircleDark.activeSelf);
+    }
+}
+
+public class CarCrashTests : CarScene
+{
+    GameObject Victim(string name, params Type[] scripts)
+    {
+        var go = Hidden(name);
+        foreach (var t in scripts) Fill(go.AddComponent(t));
+        return go;
+    }
+
+    [Fact]
+    public void RammingKillsWhatTheSpeedAllowsAndHurtsThePassengers()
+    {
+        World();
+        new GameObject("Doom");
+        var car = MakeCar(new Vector3(0, 4, 0));
+        var rider = Player(2, new Vector3(0, 4, 500), 0);
+        var player = Player(1, new Vector3(0, 4, 300), 0).GetComponent<PlayerHealth>();
+        var immune = Player(3, new Vector3(0, 4, 400), 0).GetComponent<PlayerHealth>();
+        immune.immuneToCars = true;
+        car.passenger2 = rider.gameObject;
+        GameObject Slime(int size) { var s = Victim("Slime", typeof(Enemy), typeof(EnemySlime)); s.GetComponent<EnemySlime>().size = size; return s; }
+        var props = new Func<GameObject>[] { () => Make<Barrel>().gameObject, () => Make<Tent>(setup: t => t.preplaced = true).gameObject, () => Make<Mushroom>().gameObject };
+        var victims = new (Func<GameObject> make, float speed)[]
+        {
+            (() => Slime(4), 50), (() => Victim("Eye", typeof(Enemy), typeof(EnemyEye)), 18.75f), (() => Victim("Cyborg", typeof(Enemy), typeof(EnemyCyborg)), 18.75f),
+            (() => Slime(2), 18.75f), (() => Victim("Fairy", typeof(Enemy), typeof(EnemyFairy)), 12.5f), (() => Slime(1), 12.5f),
+            (props[0], 6.25f), (props[1], 0), (props[2], 0),
+        };
+        Settle();
+        foreach (var (make, speed) in victims)
+            foreach (var v in speed > 0 ? new[] { speed * 0.99f, speed } : new[] { speed })
+            {
+                var victim = make();
+                Engine.Frame(0.02f);
+                car.rb.velocity = new Vector3(v, 0, 0);
+                car.OnCollisionStay(new Collision(victim.GetComponent<Collider>() ?? victim.AddComponent<BoxCollider>()));
+                Engine.Frame(0.02f);
+                car.trans.position = new Vector3(0, 4, 0);
+                Assert.True(victim == null == (v == speed), victim.name + " at " + v);
+            }
+        Assert.Equal(100, rider.GetComponent<PlayerHealth>().health);   // hurt once by the eye and once by the cyborg
+        car.rb.velocity = new Vector3(50, 0, 0);
+        car.OnCollisionStay(new Collision(immune.GetComponent<Collider>()));
+        car.OnCollisionStay(new Collision(player.GetComponent<Collider>()));
+        Assert.False(immune.dead);
+        Assert.True(player.dead);
+        Assert.False(player.gameObject.activeSelf);
+    }
+}
+
+public class CarWreckTests : CarScene
+{
+    [Fact]
+    public void AHardHitOnSceneryNearAPlayerSoundsButNotOnCreaturesOrFarAway()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0));
+        Settle();
+        var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+        var eye = Hidden("Eye");
+        eye.AddComponent<EnemyEye>();
+        car.OnCollisionEnter(new Collision(eye.AddComponent<BoxCollider>(), new Vector3(60, 0, 0)));
+        car.OnCollisionEnter(new Collision(rock, new Vector3(50, 0, 0)));
+        Assert.Empty(audioManager.oneShots);
+        car.OnCollisionEnter(new Collision(rock, new Vector3(60, 0, 0)));
+        Assert.Single(audioManager.oneShots, s => s.clip == car.audioImpact);
+        car.trans.position = new Vector3(0, 4, 101);
+        Engine.Frame(0.02f);
+        car.OnCollisionEnter(new Collision(rock, new Vector3(60, 0, 0)));
+        Assert.Single(audioManager.oneShots);
+    }
+
+    [Fact]
+    public void ExplodeSpawnsTheBlastKillsEveryPassengerAndRemovesTheCar()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0));
+        var pc = Seated(car);
+        var enemy = Hidden("Cyborg");
+        enemy.AddComponent<Enemy>();
+        car.passenger2 = enemy;
+        car.Explode();
+        Engine.Frame(0.02f);
+        Assert.NotNull(GameObject.Find(car.explosion.name + "(Clone)"));
+        Assert.True(pc.GetComponent<PlayerHealth>().dead);
+        Assert.False(pc.inCar);
+        Assert.True(enemy == null && car == null);
+        Assert.Single(audioManager.oneShots, s => s.clip == car.audioDestroy && s.volume > 0.09f);
+    }
+}
+
+public class CarShiftTests : CarScene
+{
+    [Fact]
+    public void GhostEffectsFollow5000BehindAndTakeOverOnAShiftAndPartsFollowTheTile()
+    {
+        World();
+        var car = MakeCar(new Vector3(100, 4, 0), c => c.gameObject.AddComponent<TileChecker>().trans = c.trans);
+        Fill(world);
+        for (int i = 0; i < 5; i++) ((GameObject)typeof(WorldGenerator).GetField("tile" + i).GetValue(world)).transform.position = new Vector3(5000 * i, 0, 0);
+        Settle();
+        var ghost = GameObject.Find("Ghost(Clone)");
+        var detail = GameObject.Find("Detail(Clone)");
+        Assert.Equal(new Vector3(-4900, 4, 0), ghost.transform.position);
+        Assert.Same(world.tile0.transform, car.trans.parent);       // TileChecker → UpdateParents
+        Assert.Same(world.tile0.transform, ghost.transform.parent);
+        Assert.Same(world.tile0.transform, detail.transform.parent);
+
+        var oldFx = car.carFx;                      // as WorldGenerator calls them around a shift
+        world.shifting = true;
+        UnityRuntimeServices.Invoke(car, "ShiftFx1", new object[0], typeof(MonoBehaviour));
+        Engine.Frame(0.02f);
+        Assert.True(oldFx == null);
+        car.trans.position -= new Vector3(5000, 0, 0);
+        UnityRuntimeServices.Invoke(car, "ShiftFx2", new object[0], typeof(MonoBehaviour));
+        Assert.Same(ghost, car.carFx);
+        Assert.Equal(car.trans.position, ghost.transform.position);
+        Assert.All(new[] { "rend1", "rend2", "rend3", "rend4", "rend5", "rend6" }, f => Assert.Equal(0, ((GameObject)typeof(CarEffects).GetField(f).GetValue(ghost.GetComponent<CarEffects>())).layer));
+        world.shifting = false;
+        Engine.Frame(0.02f);
+        var newGhost = world.tile0.transform.Cast<Transform>().Single(t => t.name == "Ghost(Clone)" && t.gameObject != ghost);
+        Assert.Equal(car.trans.position - new Vector3(5000, 0, 0), newGhost.position);
+    }
+}
+
+public class CarEngineSoundTests : CarScene
+{
+    [Fact]
+    public void TheSlowLoopPlaysWhileDrivingTheFastOneWhileFastAndNeitherOtherwise()
+    {
+        World();
+        var car = MakeCar(new Vector3(0, 4, 0));
+        var pc = Seated(car);
+        Assert.False(carManager.audioDriveSlow.isPlaying || carManager.audioDriveFast.isPlaying);
+        Press(R);
+        Engine.Run(0.1f);
+        Assert.True(carManager.player1Driving);
+        Assert.True(carManager.audioDriveSlow.isPlaying);
+        Assert.False(carManager.audioDriveFast.isPlaying);
+        Engine.Run(1);                              // past 5: fast
+        Assert.True(carManager.audioDriveFast.isPlaying);
+        Assert.False(carManager.audioDriveSlow.isPlaying);
+        Press(L);
+        Engine.Run(1);                              // braking below 5 while still driving
+        Assert.True(carManager.audioDriveSlow.isPlaying);
+        Assert.False(carManager.audioDriveFast.isPlaying);
+        Press(R, false); Press(L, false);
+        Engine.Run(0.1f);
+        Assert.False(carManager.audioDriveSlow.isPlaying || carManager.audioDriveFast.isPlaying);
+    }
+
+    [Fact]
+    public void EachPlayersFlagsLandInTheirOwnSlot()
+    {
+        World();
+        var pc = Player(2, new Vector3(0, 4, 0), 0);
+        pc.driving = true;
+        Engine.Run(0.1f);
+        Assert.True(carManager.player2Driving);
+        Assert.False(carManager.player1Driving || carManager.player3Driving || carManager.player2DrivingFast);
+        Assert.True(carManager.audioDriveSlow.isPlaying);
+        pc.drivingFast = true;
+        Engine.Run(0.1f);
+        Assert.True(carManager.player2DrivingFast);
+        Assert.True(carManager.audioDriveFast.isPlaying);
     }
 }
