@@ -44,11 +44,11 @@ public abstract class CarScene : SceneTest
     protected void SetPlayer(int id, GameObject go, Vector3 position)
     {
         go.transform.position = position;
-        RuntimeServicesSet(manager, "player" + id, go);
-        RuntimeServicesSet(manager, "player" + id + "Trans", go.transform);
+        Set(manager, "player" + id, go);
+        Set(manager, "player" + id + "Trans", go.transform);
     }
 
-    static void RuntimeServicesSet(object target, string name, object value) => Boo.Lang.Runtime.RuntimeServices.SetProperty(target, name, value);
+    static void Set(object target, string name, object value) => Boo.Lang.Runtime.RuntimeServices.SetProperty(target, name, value);
 
     /// <summary>A player as the prefab joins it: PlayerMove and PlayerCar run, the rest is found but idle.</summary>
     protected PlayerCar Player(int id, Vector3 position, float facing)
@@ -189,8 +189,6 @@ public abstract class CarScene : SceneTest
         Engine.Run(0.5f);
         return pc;
     }
-
-    protected static T Idle<T>(GameObject go) where T : Component => go.GetComponent<T>();
 }
 
 public class CarEnterTests : CarScene
