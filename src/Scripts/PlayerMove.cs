@@ -154,6 +154,8 @@ public class PlayerMove : MonoBehaviour {
 		axisStickY = Input.GetAxis(stickY);
 		xMultiplier = Mathf.Abs(Mathf.Abs(axisStickX) * (0.2f + Mathf.Abs(axisStickX) * 0.8f));
 		yMultiplier = Mathf.Abs(Mathf.Abs(axisStickY) * (0.2f + Mathf.Abs(axisStickY) * 0.8f));
+		RuntimeServices.SetProperty(carManager.GetComponent("CarManager"), RuntimeServices.op_Addition(RuntimeServices.op_Addition("player", playerId), "Driving"), UnityRuntimeServices.GetProperty(GetComponent("PlayerCar"), "driving"));
+		RuntimeServices.SetProperty(carManager.GetComponent("CarManager"), RuntimeServices.op_Addition(RuntimeServices.op_Addition("player", playerId), "DrivingFast"), UnityRuntimeServices.GetProperty(GetComponent("PlayerCar"), "drivingFast"));
 		if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerCar"), "inCar"), false) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healing"), false))
 		{
 			if (!(axisStickX <= axisDeadZone) && !(Time.timeScale <= 0))
