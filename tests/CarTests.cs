@@ -397,7 +397,7 @@ public class CarSeatTests : CarScene
         var pc = Seated(car);
         var block = new GameObject("Rock") { layer = 9 };
         block.AddComponent<BoxCollider>().size = Vector3.one * 2;
-        block.transform.position = car.exitPoint1.position;
+        block.transform.position = car.exitPoint1.position + new Vector3(0, -2.5f, 0);
         Engine.Frame(0.02f);
         Tap(A);
         Assert.True(pc.seated);
@@ -762,6 +762,8 @@ public class CarShiftTests : CarScene
 
 public class CarEngineSoundTests : CarScene
 {
+    bool Flag(string name) => (bool)UnityRuntimeServices.GetProperty(carManager, name);
+
     [Fact]
     public void TheSlowLoopPlaysWhileDrivingTheFastOneWhileFastAndNeitherOtherwise()
     {
@@ -771,7 +773,7 @@ public class CarEngineSoundTests : CarScene
         Assert.False(carManager.audioDriveSlow.isPlaying || carManager.audioDriveFast.isPlaying);
         Press(R);
         Engine.Run(0.1f);
-        Assert.True(carManager.player1Driving);
+        Assert.True(Flag("player1Driving"));
         Assert.True(carManager.audioDriveSlow.isPlaying);
         Assert.False(carManager.audioDriveFast.isPlaying);
         Engine.Run(1);                              // past 5: fast
@@ -793,12 +795,12 @@ public class CarEngineSoundTests : CarScene
         var pc = Player(2, new Vector3(0, 4, 0), 0);
         pc.driving = true;
         Engine.Run(0.1f);
-        Assert.True(carManager.player2Driving);
-        Assert.False(carManager.player1Driving || carManager.player3Driving || carManager.player2DrivingFast);
+        Assert.True(Flag("player2Driving"));
+        Assert.False(Flag("player1Driving") || Flag("player3Driving") || Flag("player2DrivingFast"));
         Assert.True(carManager.audioDriveSlow.isPlaying);
         pc.drivingFast = true;
         Engine.Run(0.1f);
-        Assert.True(carManager.player2DrivingFast);
+        Assert.True(Flag("player2DrivingFast"));
         Assert.True(carManager.audioDriveFast.isPlaying);
     }
 }

@@ -56,12 +56,15 @@ public class PlayerTests : SceneTest
         music = canvas.AddComponent<MusicManager>();
         Wire(manager, 0, null); Wire(music, 0, null);
         manager.instructions.SetActive(false);
+        var carManager = Hidden("CarManager");
+        carManager.AddComponent<CarManager>();
         for (int id = 1; id <= 3; id++)
         {
             var go = p[id];
             go.transform.position = new Vector3(10 * (id - 1), 0, 0);
             var rb = go.AddComponent<Rigidbody>();
             foreach (var t in Parts) Wire((MonoBehaviour)go.AddComponent(t), id, rb);
+            go.GetComponent<PlayerMove>().carManager = carManager;
             var h = go.GetComponent<PlayerHealth>();
             h.damage1.SetActive(false); h.damage3.SetActive(false);
             PlayerPrefs.SetInt(id + "ControllerId", id);

@@ -6,17 +6,17 @@ using UnityScript.Lang;
 [Serializable]
 public class CarManager : MonoBehaviour
 {
-	public bool player1Driving;
+	private bool player1Driving;
 
-	public bool player2Driving;
+	private bool player2Driving;
 
-	public bool player3Driving;
+	private bool player3Driving;
 
-	public bool player1DrivingFast;
+	private bool player1DrivingFast;
 
-	public bool player2DrivingFast;
+	private bool player2DrivingFast;
 
-	public bool player3DrivingFast;
+	private bool player3DrivingFast;
 
 	private bool drivingFast;
 
