@@ -128,7 +128,11 @@ namespace UnityEngine
 
         static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-        public static float Angle(Quaternion a, Quaternion b) => Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1)) * 2 * Mathf.Rad2Deg;
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1);
+            return d > 1 - 1e-6f ? 0 : Mathf.Acos(d) * 2 * Mathf.Rad2Deg;
+        }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
