@@ -504,13 +504,17 @@ public class DoomTests : PropScene
         var mushroom = Prop<Mushroom>(Vector3.zero);
         var weed = Prop<Tumbleweed>(Vector3.zero);
         var bomb = Toss(Vector3.zero);
+        var shot = Explosive<Rocket>(Vector3.zero);
+        shot.coll = Body(shot.gameObject);
+        var rocket = UnityEngine.Object.Instantiate(Engine.Prefab(shot.gameObject)).GetComponent<Rocket>();
+        RuntimeServices.SetProperty(rocket, "player", players[0]);  // fired by player 1, as PlayerWeapons does
         Engine.Frame(0.02f);
-        foreach (var target in new Component[] { P1, foe, mine, barrel, tent, mushroom, weed, bomb })
+        foreach (var target in new Component[] { P1, foe, mine, barrel, tent, mushroom, weed, bomb, rocket })
             storm.OnTriggerEnter(Body(target.gameObject));
         Engine.Frame(0.02f);
         Assert.True(Health(0).dead);
-        Assert.False(foe || mine || barrel || tent || mushroom || weed || bomb);
-        Assert.Equal(3, Count("Boom"));                        // mine, barrel and bomb blow up
+        Assert.False(foe || mine || barrel || tent || mushroom || weed || bomb || rocket);
+        Assert.Equal(4, Count("Boom"));                        // mine, barrel, bomb and rocket blow up
     }
 
     [Fact]
