@@ -506,7 +506,7 @@ public class DoomTests : PropScene
         var bomb = Toss(Vector3.zero);
         var shot = Explosive<Rocket>(Vector3.zero);
         shot.coll = Body(shot.gameObject);
-        var rocket = UnityEngine.Object.Instantiate(Engine.Prefab(shot.gameObject)).GetComponent<Rocket>();
+        var rocket = UnityEngine.Object.Instantiate(Engine.Prefab(shot.gameObject), Vector3.zero, Quaternion.identity).GetComponent<Rocket>();
         RuntimeServices.SetProperty(rocket, "player", players[0]);  // fired by player 1, as PlayerWeapons does
         Engine.Frame(0.02f);
         foreach (var target in new Component[] { P1, foe, mine, barrel, tent, mushroom, weed, bomb, rocket })

@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public float pitch = 1;
         public bool loop;
         public bool playOnAwake = true;
         public AudioMixerGroup outputAudioMixerGroup;
@@ -40,8 +39,5 @@ namespace UnityEngine.Audio
         public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
     }
 
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer;
-    }
+    public class AudioMixerGroup : Object { }
 }

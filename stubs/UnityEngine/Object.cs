@@ -33,12 +33,6 @@ namespace UnityEngine
             return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            Transform t = (original as GameObject)?.transform ?? (original as Component).transform;
-            return Instantiate(original, t.position, t.rotation);
-        }
-
         public static void Destroy(Object obj) => Destroy(obj, 0);
         public static void Destroy(Object obj, float t)
         {
@@ -142,7 +136,7 @@ namespace UnityEngine
                 Engine.NotifyActivation(before, Engine.ActiveBehaviours(gameObject));
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class Coroutine : YieldInstruction
@@ -176,11 +170,6 @@ namespace UnityEngine
             Engine.Step(co);
             return co;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in Engine.coroutines.Where(c => c.owner == this)) co.done = true;
-        }
     }
 
     public class Transform : Component, IEnumerable
@@ -209,18 +198,11 @@ namespace UnityEngine
             Engine.NotifyActivation(before, Engine.ActiveBehaviours(gameObject));
         }
 
+        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var part in n.Split('/'))
-                if ((t = t?.children.FirstOrDefault(c => c.name == part)) == null) return null;
-            return t;
-        }
 
         public Vector3 lossyScale
         {
@@ -270,12 +252,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition)
-        {
-            if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position);
-        }
     }
 
     public enum Space { World, Self }

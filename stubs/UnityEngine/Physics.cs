@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Acceleration, VelocityChange }
 
     [Flags]
     public enum RigidbodyConstraints { None = 0, FreezePositionY = 4, FreezeRotation = 112 }
@@ -18,22 +18,13 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1;
         public float drag;
         public RigidbodyConstraints constraints;
 
-        Vector3 Change(Vector3 f, ForceMode mode) => mode switch
-        {
-            ForceMode.Force => f / mass * Time.deltaTime,
-            ForceMode.Acceleration => f * Time.deltaTime,
-            ForceMode.Impulse => f / mass,
-            _ => f,
-        };
+        static Vector3 Change(Vector3 f, ForceMode mode) => mode == ForceMode.Acceleration ? f * Time.deltaTime : f;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += Change(torque, mode);
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += Change(force, mode);
+        public void AddTorque(Vector3 torque, ForceMode mode) => angularVelocity += Change(torque, mode);
 
         internal void Step(float dt)
         {
@@ -47,15 +38,13 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Vector3 center;
-        public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
 
         /// <summary>Half the size of the collider's box in its own space.</summary>
         internal virtual Vector3 LocalExtents => Vector3.one * 0.5f;
 
         internal (Vector3 min, Vector3 max) WorldBounds()
         {
-            Vector3 c = transform.TransformPoint(center), s = transform.lossyScale, e = LocalExtents;
+            Vector3 c = transform.position, s = transform.lossyScale, e = LocalExtents;
             e = new Vector3(Mathf.Abs(e.x * s.x), Mathf.Abs(e.y * s.y), Mathf.Abs(e.z * s.z));
             return (c - e, c + e);
         }
@@ -87,7 +76,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public class Collision
@@ -101,7 +89,6 @@ namespace UnityEngine
         public Vector3 relativeVelocity { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics
@@ -124,8 +111,6 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
             => SphereCast(origin, 0, direction, out hitInfo, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Raycast(origin, direction, out _, maxDistance, layerMask);
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {

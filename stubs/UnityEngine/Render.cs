@@ -34,7 +34,6 @@ namespace UnityEngine
             }
             set { sharedMaterial = value; ownMaterial = false; }
         }
-        public Material[] materials = new Material[0];
     }
 
     public class Sprite : Object { }
@@ -42,14 +41,11 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class ParticleSystemRenderer : Renderer { }
 
-    public enum LightShadows { None, Hard, Soft }
-
     public class Light : Behaviour
     {
         public float intensity = 1;
         public Color color = Color.white;
         public float shadowStrength = 1;
-        public LightShadows shadows;
     }
 
     public class Camera : Behaviour

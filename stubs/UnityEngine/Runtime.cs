@@ -12,8 +12,8 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static int frameCount { get; private set; }
+        internal static float unscaledTime { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
