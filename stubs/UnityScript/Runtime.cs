@@ -86,10 +86,7 @@ namespace Boo.Lang.Runtime
 
         public static object GetSlice(object target, string name, object[] args)
         {
-            object value = name == "" ? target : Get(target, name);
-            if (value is Array a) return a.GetValue(args.Select(Convert.ToInt32).ToArray());
-            if (value is IList l) return l[Convert.ToInt32(args[0])];
-            throw new MissingMemberException(value?.GetType().FullName, "Item");
+            return ((Array)Get(target, name)).GetValue(args.Select(Convert.ToInt32).ToArray());
         }
 
         public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
@@ -122,11 +119,9 @@ namespace Boo.Lang.Runtime
             "op_Addition" => a + b,
             "op_Subtraction" => a - b,
             "op_Multiply" => a * b,
-            "op_Division" => a / b,
             "op_GreaterThan" => a > b,
             "op_GreaterThanOrEqual" => a >= b,
             "op_LessThan" => a < b,
-            "op_LessThanOrEqual" => a <= b,
             _ => throw new MissingMemberException("double", op),
         };
 
@@ -135,11 +130,9 @@ namespace Boo.Lang.Runtime
             "op_Addition" => a + b,
             "op_Subtraction" => a - b,
             "op_Multiply" => a * b,
-            "op_Division" => a / b,
             "op_GreaterThan" => a > b,
             "op_GreaterThanOrEqual" => a >= b,
             "op_LessThan" => a < b,
-            "op_LessThanOrEqual" => a <= b,
             _ => throw new MissingMemberException("long", op),
         };
     }
