@@ -787,4 +787,59 @@ public class EnemyCyborgTests : EnemyScene
         Engine.Frame(0.02f);
         Assert.False(eye);
     }
+
+    /// <summary>A group's car at the origin facing +z (seat 1 front left, 2 front right, 3 back left, 4 back right, a
+    /// door beside and an exit outside each) and its three cyborgs; Car's own Update, which ramps the drive force
+    /// and burns fuel, is off: the force is set at the cyborg car's first-gear top. The squad targets player 1 at 300.</summary>
+    Enemy[] Squad(out Car car, bool targetInCar)
+    {
+        var prefab = CarPrefab();
+        for (int i = 1; i <= 4; i++)
+            foreach (var (f, k) in new[] { ("seatPoint", 1f), ("door", 2.5f), ("exitPoint", 5f) })
+                ((Transform)typeof(Car).GetField(f + i).GetValue(prefab.GetComponent<Car>())).localPosition = new Vector3(i % 2 == 1 ? -k : k, 0, i < 3 ? 1 : -1);
+        Make<CyborgGroup>("Group", g => (g.carPrefab, g.enemyPrefab) = (prefab, CyborgPrefab()));
+        Engine.Frame(0.02f);
+        car = Assert.Single(Clones("CyborgCar")).GetComponent<Car>();
+        (car.enabled, car.driveForce) = (false, 4000);
+        players[0].transform.position = new Vector3(0, 0, 300);
+        players[0].GetComponent<PlayerCar>().inCar = targetInCar;
+        var squad = Clones("Cyborg").Select(c => c.GetComponent<Enemy>()).ToArray();
+        foreach (var e in squad) e.Target(players[0]);
+        return squad;
+    }
+
+    static void AllOut(Enemy[] squad, Car car)
+    {
+        Assert.All(squad, e => Assert.True(!e.inCar && e.nav.enabled && e.transform.parent == null && !e.rb.isKinematic));
+        Assert.True(car.passenger1 == null && car.passenger2 == null && car.passenger3 == null);
+        Assert.True(car.rb.velocity.magnitude < 5);
+    }
+
+    [Fact]
+    public void ASquadTakesItsCarTowardAFarTargetOneDrivesAndTheyGetOutNearItOnFoot()
+    {
+        var squad = Squad(out var car, false);
+        Engine.Run(0.2f);
+        Assert.Equal(squad.Select(e => e.gameObject), new[] { car.passenger1, car.passenger2, car.passenger3 });
+        Assert.All(squad, e => Assert.True(e.inCar && !e.nav.enabled && e.transform.parent == car.trans && e.targetCar == car.trans));
+        Engine.Run(1);
+        Assert.True(car.beingDriven && car.beingSteered && car.rb.velocity.z > 50);
+        Assert.Equal(car.seatPoint1.position, squad[0].transform.position);
+        Engine.Run(2);
+        AllOut(squad, car);
+        Assert.InRange(car.trans.position.z, 175, 200);
+    }
+
+    [Fact]
+    public void ALoneDriverDrivesCloseToATargetInACarUntilTheFuelRunsOutThenBrakesAndGetsOut()
+    {
+        var squad = Squad(out var car, true);
+        foreach (var e in squad.Skip(1)) e.gameObject.SetActive(false);
+        Engine.Run(2.5f);
+        Assert.InRange(squad[0].targetDistance, 0, 125);
+        Assert.True(car.beingDriven && car.rb.velocity.z > 150 && squad[0].inCar);
+        car.fuel = 0;
+        Engine.Run(1);
+        AllOut(squad.Take(1).ToArray(), car);
+    }
 }
