@@ -93,15 +93,11 @@ namespace Boo.Lang.Runtime
         {
             if (IsNumber(lhs) && IsNumber(rhs))
             {
-                if (lhs is double || rhs is double || lhs is float || rhs is float)
-                {
-                    double a = Convert.ToDouble(lhs), b = Convert.ToDouble(rhs);
-                    object r = Arithmetic(operatorName, a, b);
-                    return r is double d && !(lhs is double || rhs is double) ? (float)d : r;
-                }
-                long x = Convert.ToInt64(lhs), y = Convert.ToInt64(rhs);
-                object i = Arithmetic(operatorName, x, y);
-                return i is long n && !(lhs is long || rhs is long) ? (int)n : i;
+                // the wider operand's type takes the result: double, float, long, else int
+                object r = Arithmetic(operatorName, Convert.ToDouble(lhs), Convert.ToDouble(rhs));
+                if (!(r is double d) || lhs is double || rhs is double) return r;
+                if (lhs is float || rhs is float) return (float)d;
+                return lhs is long || rhs is long ? (object)(long)d : (int)d;
             }
             var candidates = new[] { lhs?.GetType(), rhs?.GetType() }.Where(t => t != null)
                 .SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static)).Where(m => m.Name == operatorName && m.GetParameters().Length == 2);
@@ -122,18 +118,7 @@ namespace Boo.Lang.Runtime
             "op_GreaterThan" => a > b,
             "op_GreaterThanOrEqual" => a >= b,
             "op_LessThan" => a < b,
-            _ => throw new MissingMemberException("double", op),
-        };
-
-        static object Arithmetic(string op, long a, long b) => op switch
-        {
-            "op_Addition" => a + b,
-            "op_Subtraction" => a - b,
-            "op_Multiply" => a * b,
-            "op_GreaterThan" => a > b,
-            "op_GreaterThanOrEqual" => a >= b,
-            "op_LessThan" => a < b,
-            _ => throw new MissingMemberException("long", op),
+            _ => throw new MissingMemberException("number", op),
         };
     }
 }
