@@ -23,7 +23,6 @@ namespace UnityEngine
         [System.NonSerialized] float startedAt = -1;
 
         public bool isPlaying => startedAt >= 0 && clip != null && (loop || Time.unscaledTime - startedAt < clip.length);
-        public float time => startedAt < 0 ? 0 : Time.unscaledTime - startedAt;
         public void Play() => startedAt = Time.unscaledTime;
         public void Stop() => startedAt = -1;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) => oneShots.Add((clip, volumeScale));

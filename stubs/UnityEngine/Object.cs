@@ -201,7 +201,6 @@ namespace UnityEngine
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 lossyScale

@@ -74,7 +74,7 @@ namespace UnityEngine
         public static void InitState(int seed) => generator = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
         public static float Range(float min, float max) => min + value * (max - min);
-        public static float value => generator.Next(0, 1 << 24) / (float)((1 << 24) - 1);
+        static float value => generator.Next(0, 1 << 24) / (float)((1 << 24) - 1);
 
         public static Vector3 onUnitSphere
         {
