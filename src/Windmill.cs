@@ -5,7 +5,7 @@ public class Windmill : MonoBehaviour{
 	public Transform trans;
 	public Transform blades;
 	private Transform doom;
-	private int bladeSpeed = 120;
+	private float bladeSpeed = 120;
 	private int bladeSpeedMax = 600;
 	public GameObject destroyPrefab;
 	public AudioClip audioDestroy;
@@ -34,7 +34,7 @@ public class Windmill : MonoBehaviour{
 		blades.Rotate(0, 0, bladeSpeed * Time.deltaTime, Space.Self);
 		if(trans.position.x - doom.position.x < 1500){
 			if(bladeSpeed < bladeSpeedMax){
-				bladeSpeed = (int) (bladeSpeed + 100 * Time.deltaTime);
+				bladeSpeed = bladeSpeed + 100 * Time.deltaTime;
 			} else {
 				bladeSpeed = bladeSpeedMax;
 			}

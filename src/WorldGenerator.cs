@@ -186,6 +186,15 @@ public class WorldGenerator : MonoBehaviour
 			tilePrefab = tilesPhase2[0];
 			phaseLength = phase2Length;
 		}
+		else if (tilePhase == 3)
+		{
+			tilePrefab = tilesPhase3[0];
+			phaseLength = phase3Length;
+		}
+		else if (tilePhase == 4)
+		{
+			tilePrefab = tilesPhase4[0];
+		}
 	}
 	public virtual void Update()
 	{

@@ -722,6 +722,7 @@ public class CarWreckTests : CarScene
         Assert.True(pc.GetComponent<PlayerHealth>().dead);
         Assert.False(pc.inCar);
         Assert.True(enemy == null && car == null);
+        Assert.Null(GameObject.Find("Ghost(Clone)") ?? GameObject.Find("Detail(Clone)"));   // its parts beside it go too
         Assert.Single(audioManager.oneShots, s => s.clip == car.audioDestroy && s.volume > 0.09f);
     }
 }

@@ -399,6 +399,8 @@ public class EnemySpeciesTests : EnemyScene
         Live<Enemy>(e);
         Engine.Run(4.9f);
         Assert.DoesNotContain(aud.oneShots, a => a.clip == s.audioJump);
+        for (int i = 0; i < 150 && s.rendTrans.localPosition.y <= 0; i++) Engine.Frame(0.02f);
+        Assert.False(s.slimeTrigger.activeSelf);            // in the air
         Engine.Run(2.7f);
         Assert.Equal(new[] { s.audioJump, s.audioLand }, aud.oneShots.Select(a => a.clip));
         Assert.Equal(Vector3.one, s.rendTrans.localScale);

@@ -564,6 +564,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(280, Of<PlayerHealth>(1).health, 0);
         Assert.Equal(120, Of<PlayerHealth>(2).health, 0);
         Assert.Equal(3, Of<PlayerWeapons>(1).ammoGun);
+        Assert.True((bool)Get(Of<PlayerWeapons>(1), "weaponLockout"));     // kept while they share
 
         Input.Set(Button(2, 1), false);
         Engine.Frame(0.02f);
@@ -605,6 +606,40 @@ public class PlayerTests : SceneTest
             Engine.Frame(0.02f);
             Assert.True(heal1.healable);
         }
+    }
+
+    [Fact]
+    public void ThreeFriendsPressingBTogetherShareInOnePairOnly()
+    {
+        Build();
+        var middle = new Vector3(1.5f, 0, 0.866f);
+        for (int id = 1; id <= 3; id++)
+        {
+            p[id].transform.position = new[] { Vector3.zero, new Vector3(3, 0, 0), new Vector3(1.5f, 0, 2.598f) }[id - 1];
+            p[id].transform.rotation = Quaternion.LookRotation(middle - p[id].transform.position);
+            Of<PlayerHealth>(id).health = 400 - 100 * id;
+            On<PlayerMove>(id); On<PlayerHealing>(id);
+            Input.Set(Button(id, 1), true);
+        }
+        Make<HealingManager>(setup: m => { for (int i = 1; i <= 3; i++) { Set(m, "player" + i, p[i]); Set(m, "player" + i + "Trans", p[i].transform); } });
+        Engine.Run(0.1f);
+        Assert.True(Of<PlayerHealing>(1).healing && Of<PlayerHealing>(2).healing);
+        Assert.False(Of<PlayerHealing>(3).healing);
+        Assert.Equal(100, Of<PlayerHealth>(3).health);
+        Assert.Equal(298, Of<PlayerHealth>(1).health, 2);
+    }
+
+    [Fact]
+    public void TheOldHealingScriptRunsInAGameOfOne()
+    {
+        Build();
+        var old = p[1].AddComponent<PlayerHealingOld>();
+        Wire(old, 1, null);
+        (old.player2, old.player3, old.enabled) = (null, null, true);
+        Of<PlayerHealth>(1).nearBoss = true;
+        manager.souls = 1;
+        Engine.Frame(0.02f);
+        Assert.Equal(true, Get(Of<ControlPrompts>(1), "showDepositSouls"));
     }
 
     // 11. Pause

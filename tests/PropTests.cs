@@ -368,6 +368,21 @@ public class ExplosiveTests : PropScene
         Assert.Equal(2, Count("Boom"));                     // sunk: no blast, no sound
         Assert.Equal(3, Count("Alert"));
         Assert.Equal(3, aud.oneShots.Count);
+
+        var car = Body<Car>("Car").GetComponent<Car>();     // thrown on foot, against another car's moving part
+        (car.rb, car.passenger1) = (car.gameObject.AddComponent<Rigidbody>(), players[1]);
+        car.rb.velocity = new Vector3(0, 0, 12.5f);
+        var detail = new GameObject("CarDetail").AddComponent<CarDetail>();
+        detail.carTrigger = new GameObject("CarTrigger");
+        detail.carTrigger.AddComponent<CarTrigger>().car = car.gameObject;
+        var part = new GameObject("Part").AddComponent<BoxCollider>();
+        part.transform.parent = detail.transform;
+        var mine = Toss(Vector3.zero);
+        Engine.Frame(0.02f);
+        mine.OnCollisionStay(new Collision(part));
+        Engine.Frame(0.02f);
+        Assert.False(mine);
+        Assert.Equal(Health(1).healthMax - 100, Health(1).health);
     }
 
     [Fact]

@@ -137,6 +137,14 @@ public class WorldShiftTests : WorldScene
         p[0].transform.position = new Vector3(5001, 0, 0);
         Engine.Run(1.1f, 0.1f);
         Assert.Equal("TileB(Clone)", w.tile4.name);                  // phase 2 after phase 1's length
+
+        Engine.Reset();
+        p = Players(5001, 100, 0);
+        w = World(p, Off("Doom", true, typeof(Doom)));
+        w.startPhase = 3;                                            // a world set to begin later on
+        Engine.Frame(0.1f);
+        Assert.Equal("TileC(Clone)", w.tile4.name);
+        Assert.False(w.shifting);
     }
 
     [Fact]

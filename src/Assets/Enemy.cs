@@ -310,7 +310,7 @@ public class Enemy : MonoBehaviour
 				}
 			}
 		}
-		if(target != null || player1Distance > 2000 || player2Distance > 2000 || player3Distance > 2000) listenTrigger.GetComponent<ListenTrigger>().enabled = false;
+		if(target != null || (player1Distance > 2000 && player2Distance > 2000 && player3Distance > 2000)) listenTrigger.GetComponent<ListenTrigger>().enabled = false;
 		else if(listenTimer > 0) listenTimer -= Time.deltaTime;
 		else if(listenTrigger.GetComponent<ListenTrigger>().enabled == true){
 			listenTimer = 2.9f;

@@ -159,13 +159,13 @@ public class EnemyCyborgCar : MonoBehaviour
 				{
 					if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "fuel"), 0))
 					{
-						StartExitingCar();
+						if (exitable) StartExitingCar();
 					}
 					else
 					{
 						if (RuntimeServices.ToBool(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), "GetComponent", new object[]{"PlayerCar"}, typeof(MonoBehaviour))) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), "GetComponent", new object[]{"PlayerCar"}, typeof(MonoBehaviour)), "inCar"), false) && RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetDistance"), 125)))
 						{
-							StartExitingCar();
+							if (exitable) StartExitingCar();
 						}
 					}
 				}
@@ -598,6 +598,9 @@ public class EnemyCyborgCar : MonoBehaviour
 			RuntimeServices.SetProperty(car.GetComponent("Car"), "passenger1", null);
 			exitPoint = exitPoint1;
 			RuntimeServices.SetProperty(car.GetComponent("Car"), "beingSteered", false);
+			steering = false;
+			driving = false;
+			RuntimeServices.SetProperty(car.GetComponent("Car"), "beingDriven", false);
 		}
 		else if (seatPoint == seatPoint2)
 		{

@@ -119,6 +119,7 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public Component GetComponent(string type) => owner.GetComponent(type);
+        public T GetComponentInParent<T>() => GetComponent<T>() is T found ? found : transform.parent == null ? default : transform.parent.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
     }
 

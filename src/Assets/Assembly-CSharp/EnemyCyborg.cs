@@ -40,6 +40,8 @@ public class EnemyCyborg : MonoBehaviour
 		
 		if (behavior == "idle")
 		{
+			carSearched = false;
+			targetSearched = false;
 			if (GetComponent<Enemy>().idle == false)
 			{
 				if (GetComponent<Enemy>().attacking == true)

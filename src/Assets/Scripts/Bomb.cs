@@ -124,9 +124,9 @@ public class Bomb : UnityEngine.MonoBehaviour
 
 	public virtual void OnCollisionStay(UnityEngine.Collision other)
 	{
-		if (other.transform.parent != null && other.transform.parent.name == "CarDetail" && player.GetComponent<PlayerCar>().car.GetComponent<Car>().rb.velocity.magnitude >= 12.5f)
+		if (other.transform.parent != null && other.transform.parent.name == "CarDetail" && other.transform.GetComponentInParent<CarDetail>().carTrigger.GetComponent<CarTrigger>().car.GetComponent<Car>().rb.velocity.magnitude >= 12.5f)
 		{
-			player.GetComponent<PlayerCar>().car.GetComponent<Car>().PassengerDamage();
+			other.transform.GetComponentInParent<CarDetail>().carTrigger.GetComponent<CarTrigger>().car.GetComponent<Car>().PassengerDamage();
 			Explode();
 		}
 	}

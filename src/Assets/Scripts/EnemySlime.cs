@@ -110,10 +110,10 @@ public class EnemySlime : MonoBehaviour
         {
             newbornTimer = newbornTimer - Time.deltaTime;
         }
-        else
+        else if (newborn)
         {
             newborn = false;
-            slimeTrigger.SetActive(true);
+            slimeTrigger.SetActive(!jumping);
         }
 
         if (fusing == false)

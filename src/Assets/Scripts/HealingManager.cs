@@ -299,7 +299,7 @@ public class HealingManager : MonoBehaviour
 		}
 		else
 		{
-			if(ready1 == x)
+			if((ready1 == x) && (player1.GetComponent<PlayerHealing>().healing == false))
 			{
 				ready1 = false;
 				player1.GetComponent<PlayerHealing>().ReturnWeapons();
@@ -319,7 +319,7 @@ public class HealingManager : MonoBehaviour
 		}
 		else
 		{
-			if(ready2 == x)
+			if((ready2 == x) && (player2.GetComponent<PlayerHealing>().healing == false))
 			{
 				ready2 = false;
 				player2.GetComponent<PlayerHealing>().ReturnWeapons();
@@ -339,7 +339,7 @@ public class HealingManager : MonoBehaviour
 		}
 		else
 		{
-			if(ready3 == x)
+			if((ready3 == x) && (player3.GetComponent<PlayerHealing>().healing == false))
 			{
 				ready3 = false;
 				player3.GetComponent<PlayerHealing>().ReturnWeapons();
@@ -366,7 +366,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the players aren't already healing...
-		if((healing23 == false) && (healable23 == x) && (ready2 == x) && (ready3 == x))
+		if((healing23 == false) && (healing12 == false) && (healable23 == x) && (ready2 == x) && (ready3 == x))
 		{
 			healing23 = true;
 			//player2 is healing player3, and vice versa
@@ -380,7 +380,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the players aren't already healing...
-		if((healing31 == false) && (healable31 == x) && (ready3 == x) && (ready1 == x))
+		if((healing31 == false) && (healing12 == false) && (healing23 == false) && (healable31 == x) && (ready3 == x) && (ready1 == x))
 		{
 			healing31 = true;
 			//player3 is healing player1, and vice versa

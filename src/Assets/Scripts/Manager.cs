@@ -89,6 +89,8 @@ public class Manager : MonoBehaviour
 	bool player2Depositing;
 	bool player3Depositing;
 	float depositDelayTimer;
+	float depositDelayTimer2;
+	float depositDelayTimer3;
 	float depositDelay = 2.5f;
 	public Image soulsBar1;
 	public Text soulsText1;
@@ -339,12 +341,12 @@ public class Manager : MonoBehaviour
 			}
 			else
 			{
-				depositDelayTimer = depositDelay;
+				depositDelayTimer2 = depositDelay;
 				player2Depositing = false;
 			}
 		}
-		else if (depositDelayTimer > 0)
-			depositDelayTimer -= Time.deltaTime;
+		else if (depositDelayTimer2 > 0)
+			depositDelayTimer2 -= Time.deltaTime;
 		else
 		{
 			if (soulsBar2.color.a > 0)
@@ -370,12 +372,12 @@ public class Manager : MonoBehaviour
 			}
 			else
 			{
-				depositDelayTimer = depositDelay;
+				depositDelayTimer3 = depositDelay;
 				player3Depositing = false;
 			}
 		}
-		else if (depositDelayTimer > 0)
-			depositDelayTimer -= Time.deltaTime;
+		else if (depositDelayTimer3 > 0)
+			depositDelayTimer3 -= Time.deltaTime;
 		else
 		{
 			if (soulsBar3.color.a > 0)

@@ -63,7 +63,7 @@ public class PlayerHealingOld : MonoBehaviour
         bool flag = true;
         if (playerId != 1)
         {
-            if (player1.activeSelf == flag)
+            if (player1 != null && player1.activeSelf == flag)
             {
                 player1Distance = Vector3.Distance(trans.position, player1Trans.position);
             }
@@ -78,7 +78,7 @@ public class PlayerHealingOld : MonoBehaviour
         }
         if (playerId != 2)
         {
-            if (player2.activeSelf == flag)
+            if (player2 != null && player2.activeSelf == flag)
             {
                 player2Distance = Vector3.Distance(trans.position, player2Trans.position);
             }
@@ -93,7 +93,7 @@ public class PlayerHealingOld : MonoBehaviour
         }
         if (playerId != 3)
         {
-            if (player3.activeSelf == flag)
+            if (player3 != null && player3.activeSelf == flag)
             {
                 player3Distance = Vector3.Distance(trans.position, player3Trans.position);
             }

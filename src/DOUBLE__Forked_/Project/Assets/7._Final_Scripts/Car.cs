@@ -873,6 +873,9 @@ using UnityEngine;
 		}
 		
 		DestroyAudio();
+		Destroy(carFx);
+		Destroy(ghostFx);
+		Destroy(detailCollider);
 		Destroy(this.gameObject);
 	}
 
