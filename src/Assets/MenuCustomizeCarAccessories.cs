@@ -156,17 +156,17 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
 
     public virtual void Start()
     {
-        controllerId = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "ControllerId"), 0);
-        buttonStart = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "Start"), "Button0"));
-        buttonA = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "A"), "Button0"));
-        buttonB = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "B"), "Button0"));
-        buttonX = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "X"), "Button0"));
-        buttonY = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "Y"), "Button0"));
-        buttonL = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "L"), "Button0"));
-        buttonR = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "R"), "Button0"));
-        stickX = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "StickX"), "StickX"));
-        stickY = RuntimeServices.op_Addition((object)controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "StickY"), "StickY"));
-        controllerType = PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)playerId), "Type"), "none");
+        controllerId = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "ControllerId"), 0);
+        buttonStart = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "Start"), "Button0"));
+        buttonA = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "A"), "Button0"));
+        buttonB = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "B"), "Button0"));
+        buttonX = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "X"), "Button0"));
+        buttonY = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "Y"), "Button0"));
+        buttonL = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "L"), "Button0"));
+        buttonR = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "R"), "Button0"));
+        stickX = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "StickX"), "StickX"));
+        stickY = RuntimeServices.op_Addition(controllerId, PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "StickY"), "StickY"));
+        controllerType = PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, playerId), "Type"), "none");
     }
 
     public virtual void OnEnable()
@@ -191,7 +191,6 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
 
     public virtual void Update()
     {
-        bool active = true;
         axisStickX = Input.GetAxis(stickX);
         axisStickY = Input.GetAxis(stickY);
         if (!(axisStickX <= 0.5f))
@@ -209,7 +208,7 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
             browsing = false;
             browsingTimer = 0;
         }
-        if (browsing == active)
+        if (browsing == true)
         {
             if (!(browsingTimer <= 0))
                 browsingTimer -= Time.deltaTime;
@@ -233,11 +232,11 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
         }
         if ((Input.GetButtonDown(buttonB) && !(controllerType == "xbox") && !(controllerType == "playstation")) || (Input.GetButtonDown(buttonA) && (controllerType == "xbox" || controllerType == "playstation")))
         {
-            if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), (object)selected), 0) == 0)
+            if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), selected), 0) == 0)
             {
                 if (PlayerPrefs.GetInt("souls", 6) >= costs[selected])
                 {
-                    PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), (object)selected), 1);
+                    PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), selected), 1);
                     PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), selected);
                     PlayerPrefs.SetInt("souls", PlayerPrefs.GetInt("souls", 6) - costs[selected]);
                     aud.PlayOneShot(audioUnlock, 0.1f);
@@ -245,7 +244,7 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
                 else
                     aud.PlayOneShot(audioInvalid, 0.1f);
             }
-            else if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), (object)selected), 0) == 1 && PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), 0) != selected)
+            else if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), selected), 0) == 1 && PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), 0) != selected)
             {
                 PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), selected);
                 aud.PlayOneShot(audioEquip, 0.1f);
@@ -256,8 +255,7 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
 
     public virtual void Browse()
     {
-        bool active = true;
-        if (browsingDirection == active)
+        if (browsingDirection == true)
         {
             if (selected < selectMax)
             {
@@ -279,21 +277,21 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             if (locks[i] != null)
-                locks[i].SetActive((PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), "Back"), (object)i), 0) == 0));
+                locks[i].SetActive(PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), "Back"), i), 0) == 0);
             selects[i].SetActive(false);
             checks[i].SetActive(false);
         }
         for (int i = 3; i < 6; i++)
         {
             if (locks[i] != null)
-                locks[i].SetActive((PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), "Middle"), (object)i), 0) == 0));
+                locks[i].SetActive(PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), "Middle"), i), 0) == 0);
             selects[i].SetActive(false);
             checks[i].SetActive(false);
         }
         for (int i = 6; i < 9; i++)
         {
             if (locks[i] != null)
-                locks[i].SetActive((PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), "Front"), (object)i), 0) == 0));
+                locks[i].SetActive(PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), "Front"), i), 0) == 0);
             selects[i].SetActive(false);
             checks[i].SetActive(false);
         }
@@ -308,7 +306,7 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
         if (PlayerPrefs.GetInt("souls", 6) == 1)
             soulsText.text = "1 SOUL";
         else
-            soulsText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)PlayerPrefs.GetInt("souls", 6)), " SOULS");
+            soulsText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, PlayerPrefs.GetInt("souls", 6)), " SOULS");
         RuntimeServices.SetProperty(carObject.GetComponent("CarFake"), "skin", PlayerPrefs.GetInt("CarColor", 0));
         RuntimeServices.SetProperty(carObject.GetComponent("CarFake"), "sticker", PlayerPrefs.GetInt("CarSticker", 0));
         if (customizePosition == "Back")
@@ -334,74 +332,74 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
         UnityRuntimeServices.Invoke(carObject.GetComponent("CarFake"), "UpdateAccessory", new object[] { }, typeof(MonoBehaviour));
         nameText.text = string.Empty;
         descriptionText.text = string.Empty;
-        if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), (object)selected), string.Empty), 0) == 0)
+        if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), selected), string.Empty), 0) == 0)
         {
             if (costs[selected] == 1)
-                costText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("cost: ", (object)costs[selected]), " soul");
+                costText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("cost: ", costs[selected]), " soul");
             else
-                costText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("cost: ", (object)costs[selected]), " souls");
-            Color color = equipText.color;
-            color.a = 0.5f;
-            equipText.color = color;
-            Color color3 = equipHighlight.color;
-            color3.a = 0.25f;
-            equipHighlight.color = color3;
+                costText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("cost: ", costs[selected]), " souls");
+            Color equipTextColor = equipText.color;
+            equipTextColor.a = 0.5f;
+            equipText.color = equipTextColor;
+            Color equipHighlightColor = equipHighlight.color;
+            equipHighlightColor.a = 0.25f;
+            equipHighlight.color = equipHighlightColor;
             controlEquip.SetActive(false);
             if (PlayerPrefs.GetInt("souls", 6) >= costs[selected])
             {
                 costText.color = Color.white;
-                Color color5 = unlockText.color;
-                color5.a = 1f;
-                unlockText.color = color5;
-                Color color7 = unlockHighlight.color;
-                color7.a = 0.5f;
-                unlockHighlight.color = color7;
+                Color unlockTextColor = unlockText.color;
+                unlockTextColor.a = 1f;
+                unlockText.color = unlockTextColor;
+                Color unlockHighlightColor = unlockHighlight.color;
+                unlockHighlightColor.a = 0.5f;
+                unlockHighlight.color = unlockHighlightColor;
                 controlUnlock.SetActive(true);
             }
             else
             {
                 costText.color = Color.red;
-                Color color9 = unlockText.color;
-                color9.a = 0.5f;
-                unlockText.color = color9;
-                Color color11 = unlockHighlight.color;
-                color11.a = 0.25f;
-                unlockHighlight.color = color11;
+                Color unlockTextColor = unlockText.color;
+                unlockTextColor.a = 0.5f;
+                unlockText.color = unlockTextColor;
+                Color unlockHighlightColor = unlockHighlight.color;
+                unlockHighlightColor.a = 0.25f;
+                unlockHighlight.color = unlockHighlightColor;
                 controlUnlock.SetActive(false);
             }
-            Color color13 = nameText.color;
-            color13.a = 0.5f;
-            nameText.color = color13;
-            Color color15 = descriptionText.color;
-            color15.a = 0.5f;
-            descriptionText.color = color15;
+            Color nameTextColor = nameText.color;
+            nameTextColor.a = 0.5f;
+            nameText.color = nameTextColor;
+            Color descriptionTextColor = descriptionText.color;
+            descriptionTextColor.a = 0.5f;
+            descriptionText.color = descriptionTextColor;
             checkEquip.SetActive(false);
             carLock.SetActive(true);
         }
-        else if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), (object)selected), string.Empty), 0) == 1 && PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), 0) != selected)
+        else if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), selected), string.Empty), 0) == 1 && PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Car", customizeType), customizePosition), 0) != selected)
         {
             costText.text = string.Empty;
             costText.color = Color.white;
-            Color color17 = equipText.color;
-            color17.a = 1f;
-            equipText.color = color17;
-            Color color19 = equipHighlight.color;
-            color19.a = 0.5f;
-            equipHighlight.color = color19;
-            Color color21 = unlockText.color;
-            color21.a = 0.5f;
-            unlockText.color = color21;
-            Color color23 = unlockHighlight.color;
-            color23.a = 0.25f;
-            unlockHighlight.color = color23;
+            Color equipTextColor = equipText.color;
+            equipTextColor.a = 1f;
+            equipText.color = equipTextColor;
+            Color equipHighlightColor = equipHighlight.color;
+            equipHighlightColor.a = 0.5f;
+            equipHighlight.color = equipHighlightColor;
+            Color unlockTextColor = unlockText.color;
+            unlockTextColor.a = 0.5f;
+            unlockText.color = unlockTextColor;
+            Color unlockHighlightColor = unlockHighlight.color;
+            unlockHighlightColor.a = 0.25f;
+            unlockHighlight.color = unlockHighlightColor;
             controlEquip.SetActive(true);
             controlUnlock.SetActive(false);
-            Color color25 = nameText.color;
-            color25.a = 1f;
-            nameText.color = color25;
-            Color color27 = descriptionText.color;
-            color27.a = 1f;
-            descriptionText.color = color27;
+            Color nameTextColor = nameText.color;
+            nameTextColor.a = 1f;
+            nameText.color = nameTextColor;
+            Color descriptionTextColor = descriptionText.color;
+            descriptionTextColor.a = 1f;
+            descriptionText.color = descriptionTextColor;
             checkEquip.SetActive(false);
             carLock.SetActive(false);
         }
@@ -409,26 +407,26 @@ public class MenuCustomizeCarAccessories : MonoBehaviour
         {
             costText.text = "(equipped)";
             costText.color = Color.green;
-            Color color29 = equipText.color;
-            color29.a = 0.5f;
-            equipText.color = color29;
-            Color color31 = equipHighlight.color;
-            color31.a = 0.25f;
-            equipHighlight.color = color31;
-            Color color33 = unlockText.color;
-            color33.a = 0.5f;
-            unlockText.color = color33;
-            Color color35 = unlockHighlight.color;
-            color35.a = 0.25f;
-            unlockHighlight.color = color35;
+            Color equipTextColor = equipText.color;
+            equipTextColor.a = 0.5f;
+            equipText.color = equipTextColor;
+            Color equipHighlightColor = equipHighlight.color;
+            equipHighlightColor.a = 0.25f;
+            equipHighlight.color = equipHighlightColor;
+            Color unlockTextColor = unlockText.color;
+            unlockTextColor.a = 0.5f;
+            unlockText.color = unlockTextColor;
+            Color unlockHighlightColor = unlockHighlight.color;
+            unlockHighlightColor.a = 0.25f;
+            unlockHighlight.color = unlockHighlightColor;
             controlEquip.SetActive(false);
             controlUnlock.SetActive(false);
-            Color color37 = nameText.color;
-            color37.a = 1f;
-            nameText.color = color37;
-            Color color39 = descriptionText.color;
-            color39.a = 1f;
-            descriptionText.color = color39;
+            Color nameTextColor = nameText.color;
+            nameTextColor.a = 1f;
+            nameText.color = nameTextColor;
+            Color descriptionTextColor = descriptionText.color;
+            descriptionTextColor.a = 1f;
+            descriptionText.color = descriptionTextColor;
             checkEquip.SetActive(true);
             carLock.SetActive(false);
         }
