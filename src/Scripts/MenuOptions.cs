@@ -49,7 +49,6 @@ public class MenuOptions : MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		bool flag = true;
 		if (Input.GetButtonDown(buttonB) && controllerType != "xbox" && controllerType != "playstation" || Input.GetButtonDown(buttonA) && (controllerType == "xbox" || controllerType == "playstation"))
 		{
 			if (buttonId >= 0)
@@ -59,21 +58,21 @@ public class MenuOptions : MonoBehaviour
 		}
 		if (Input.GetButtonDown(buttonA) && controllerType != "xbox" && controllerType != "playstation" || Input.GetButtonDown(buttonB) && (controllerType == "xbox" || controllerType == "playstation"))
 		{
-			if (((System.Array)previousMenu).Length > 0)
+			if (previousMenu.Length > 0)
 			{
-				for (int i = 0; i < ((System.Array)previousMenu).Length; i++)
+				for (int i = 0; i < previousMenu.Length; i++)
 				{
 					previousMenu[i].SetActive(true);
 				}
 			}
-			for (int j = 0; j < ((System.Array)currentMenu).Length; j++)
+			for (int j = 0; j < currentMenu.Length; j++)
 			{
 				currentMenu[j].SetActive(false);
 			}
 		}
 		axisStickX = Input.GetAxis(stickX);
 		axisStickY = Input.GetAxis(stickY);
-		if (((System.Array)buttons).Length > 0)
+		if (buttons.Length > 0)
 		{
 			if (axisStickY > 0.5f)
 			{
@@ -90,7 +89,7 @@ public class MenuOptions : MonoBehaviour
 				browsing = false;
 				browsingTimer = 0;
 			}
-			if (browsing == flag)
+			if (browsing == true)
 			{
 				if (browsingTimer > 0)
 				{
@@ -106,16 +105,15 @@ public class MenuOptions : MonoBehaviour
 	}
 	public virtual void Browse()
 	{
-		bool flag = true;
-		if (browsingDirection == flag)
+		if (browsingDirection == true)
 		{
 			if (buttonId < 0)
 			{
-				Highlight(((System.Array)buttons).Length - 1);
+				Highlight(buttons.Length - 1);
 			}
-			else if (buttonId == ((System.Array)buttons).Length - 1)
+			else if (buttonId == buttons.Length - 1)
 			{
-				if (wrap == flag)
+				if (wrap == true)
 				{
 					Highlight(0);
 				}
@@ -131,9 +129,9 @@ public class MenuOptions : MonoBehaviour
 		}
 		else if (buttonId == 0)
 		{
-			if (wrap == flag)
+			if (wrap == true)
 			{
-				Highlight(((System.Array)buttons).Length - 1);
+				Highlight(buttons.Length - 1);
 			}
 		}
 		else
@@ -143,25 +141,15 @@ public class MenuOptions : MonoBehaviour
 	}
 	public virtual void Highlight(int next)
 	{
-		float num;
-		Color color;
-		int num2;
-		Color color2;
 		if (buttonId >= 0)
 		{
-			num = 0.5f;
-			Color color_tmp0 = buttonTexts[buttonId].color;
-			color = color_tmp0;
-			color.a = num;
-			Color _color = (buttonTexts[buttonId].color = color);
-			color_tmp0 = _color;
+			Color color = buttonTexts[buttonId].color;
+			color.a = 0.5f;
+			buttonTexts[buttonId].color = color;
 		}
-		num2 = 1;
-		Color color_tmp1 = buttonTexts[next].color;
-		color2 = color_tmp1;
-		color2.a = num2;
-		Color _color2 = (buttonTexts[next].color = color2);
-		color_tmp1 = color2;
+		Color nextColor = buttonTexts[next].color;
+		nextColor.a = 1;
+		buttonTexts[next].color = nextColor;
 		buttonId = next;
 	}
 }
