@@ -36,8 +36,6 @@ public class MenuSlider : MonoBehaviour
 	public AudioMixer mixer2;
 	public virtual void Start()
 	{
-		bool flag = true;
-		int num = 0;
 		controllerId = PlayerPrefs.GetInt(string.Empty + playerId + "ControllerId", 0);
 		buttonStart = (controllerId + PlayerPrefs.GetString(string.Empty + playerId + "Start", "Button0"));
 		buttonA = (controllerId + PlayerPrefs.GetString(string.Empty + playerId + "A", "Button0"));
@@ -49,19 +47,18 @@ public class MenuSlider : MonoBehaviour
 		stickX = (controllerId + PlayerPrefs.GetString(string.Empty + playerId + "StickX", "StickX"));
 		stickY = (controllerId + PlayerPrefs.GetString(string.Empty + playerId + "StickY", "StickY"));
 		controllerType = PlayerPrefs.GetString(string.Empty + playerId + "Type", "none");
-		if (volumeSfx == flag)
+		if (volumeSfx == true)
 		{
-			sliderValue = (int)(PlayerPrefs.GetInt("VolumeSfx", (int)num) * 1.25f + 100);
+			sliderValue = (int)(PlayerPrefs.GetInt("VolumeSfx", 0) * 1.25f + 100);
 		}
-		if (volumeMusic == flag)
+		if (volumeMusic == true)
 		{
-			sliderValue = (int)(PlayerPrefs.GetInt("VolumeMusic", (int)num) * 1.25f + 100);
+			sliderValue = (int)(PlayerPrefs.GetInt("VolumeMusic", 0) * 1.25f + 100);
 		}
 		UpdateText();
 	}
 	public virtual void Update()
 	{
-		bool flag = true;
 		if (valueText.color.a == 1)
 		{
 			axisStickX = Input.GetAxis(stickX);
@@ -81,7 +78,7 @@ public class MenuSlider : MonoBehaviour
 				browsing = false;
 				browsingTimer = 0;
 			}
-			if (browsing == flag)
+			if (browsing == true)
 			{
 				if (browsingTimer > 0)
 				{
@@ -97,8 +94,7 @@ public class MenuSlider : MonoBehaviour
 	}
 	public virtual void Browse()
 	{
-		bool flag = true;
-		if (browsingDirection == flag)
+		if (browsingDirection == true)
 		{
 			if (sliderValue < 100)
 			{
@@ -113,19 +109,17 @@ public class MenuSlider : MonoBehaviour
 	}
 	public virtual void UpdateText()
 	{
-		bool flag = true;
-		int num = 0;
 		valueText.text = string.Empty + sliderValue + "%";
-		if (volumeSfx == flag)
+		if (volumeSfx == true)
 		{
 			PlayerPrefs.SetInt("VolumeSfx", (int)(-80 + sliderValue / 1.25f));
-			mixer1.SetFloat("Volume", (float)PlayerPrefs.GetInt("VolumeSfx", (int)num));
+			mixer1.SetFloat("Volume", PlayerPrefs.GetInt("VolumeSfx", 0));
 		}
-		if (volumeMusic == flag)
+		if (volumeMusic == true)
 		{
 			PlayerPrefs.SetInt("VolumeMusic", (int)(-80 + sliderValue / 1.25f));
-			mixer1.SetFloat("Volume", (float)PlayerPrefs.GetInt("VolumeMusic", (int)num));
-			mixer2.SetFloat("Volume", (float)PlayerPrefs.GetInt("VolumeMusic", (int)num));
+			mixer1.SetFloat("Volume", PlayerPrefs.GetInt("VolumeMusic", 0));
+			mixer2.SetFloat("Volume", PlayerPrefs.GetInt("VolumeMusic", 0));
 		}
 	}
 }
