@@ -31,7 +31,7 @@ public class MainMenu : MonoBehaviour
 	public virtual void Start()
 	{
 		Time.timeScale = 1;
-		if ((bool) GameObject.Find("SetupComplete"))
+		if (GameObject.Find("SetupComplete"))
 		{
 			canvasMain.SetActive(true);
 			main.SetActive(true);
@@ -73,12 +73,11 @@ public class MainMenu : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		bool isTrue = true;
 		if (Input.GetKeyDown("escape"))
 		{
 			Application.Quit();
 		}
-		if (outfitsFaceForward == isTrue)
+		if (outfitsFaceForward == true)
 		{
 			outfitsTrans[0].rotation = outfitsParent.rotation;
 			outfitsTrans[1].rotation = outfitsParent.rotation;

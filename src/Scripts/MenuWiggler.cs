@@ -12,8 +12,7 @@ public class MenuWiggler : MonoBehaviour
 	public float speed = 0.5f;
 	public virtual void Update()
 	{
-		bool flag = true;
-		if (direction == flag)
+		if (direction == true)
 		{
 			trans.rotation = Quaternion.LookRotation(
 				Vector3.RotateTowards(
@@ -38,7 +37,7 @@ public class MenuWiggler : MonoBehaviour
 		else
 		{
 			timer = timerMax;
-			if (direction == flag)
+			if (direction == true)
 			{
 				direction = false;
 			}
