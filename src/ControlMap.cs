@@ -55,7 +55,6 @@ public class ControlMap : MonoBehaviour
 
 	public virtual void Update()
 	{
-		var isTrue = true;
 		if (!this.done)
 		{
 			if (this.controllerId == 0)
@@ -247,7 +246,7 @@ public class ControlMap : MonoBehaviour
 					this.browsingTimer = 0;
 				}
 
-				if (this.browsing == isTrue)
+				if (this.browsing == true)
 				{
 					if (this.browsingTimer > 0)
 					{
@@ -262,19 +261,19 @@ public class ControlMap : MonoBehaviour
 
 				if (this.operatingSystem == "pc")
 				{
-					if (this.highlights[0].activeSelf == isTrue && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
+					if (this.highlights[0].activeSelf == true && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
 					{
 						this.SetControls("playstation");
 					}
-					else if (this.highlights[1].activeSelf == isTrue && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button0")))
+					else if (this.highlights[1].activeSelf == true && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button0")))
 					{
 						this.SetControls("xbox");
 					}
-					else if (this.highlights[2].activeSelf == isTrue && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button2")))
+					else if (this.highlights[2].activeSelf == true && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button2")))
 					{
 						this.SetControls("switchpro");
 					}
-					else if (this.highlights[3].activeSelf == isTrue && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
+					else if (this.highlights[3].activeSelf == true && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
 					{
 						this.SetControls("joycon");
 					}
@@ -282,32 +281,31 @@ public class ControlMap : MonoBehaviour
 
 				if (this.operatingSystem == "mac")
 				{
-					if (this.highlights[0].activeSelf == isTrue && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
+					if (this.highlights[0].activeSelf == true && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
 					{
 						this.SetControls("playstation");
 					}
-					else if (this.highlights[1].activeSelf == isTrue && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
+					else if (this.highlights[1].activeSelf == true && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
 					{
 						this.SetControls("xbox");
 					}
-					else if (this.highlights[2].activeSelf == isTrue && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
+					else if (this.highlights[2].activeSelf == true && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
 					{
 						this.SetControls("switchpro");
 					}
-					else if (this.highlights[3].activeSelf == isTrue && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
+					else if (this.highlights[3].activeSelf == true && Input.GetButtonDown(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, this.controllerId), "Button1")))
 					{
 						this.SetControls("joycon");
 					}
 				}
 			}
 		}
-		else if (this.fading == isTrue)
+		else if (this.fading == true)
 		{
 			if (this.fade.color.a < 1.0f)
 			{
-				var newAlpha = this.fade.color.a + this.fadeSpeed * Time.deltaTime;
 				var newColor = this.fade.color;
-				newColor.a = newAlpha;
+				newColor.a = this.fade.color.a + this.fadeSpeed * Time.deltaTime;
 				this.fade.color = newColor;
 			}
 			else
@@ -336,119 +334,102 @@ public class ControlMap : MonoBehaviour
 
 	public virtual void Browse()
 	{
-		var isTrue = true;
-		if (this.browsingDirection == isTrue)
+		if (this.browsingDirection == true)
 		{
-			if (this.highlights[0].activeSelf == isTrue && this.wrap == isTrue)
+			if (this.highlights[0].activeSelf == true && this.wrap == true)
 			{
 				this.highlights[0].SetActive(false);
 				this.highlights[3].SetActive(true);
-				var dimmedAlpha = 0.5f;
 				var dimmedColor = this.texts[0].color;
-				dimmedColor.a = dimmedAlpha;
+				dimmedColor.a = 0.5f;
 				this.texts[0].color = dimmedColor;
-				var litAlpha = 1;
 				var litColor = this.texts[3].color;
-				litColor.a = litAlpha;
+				litColor.a = 1;
 				this.texts[3].color = litColor;
 				this.aud.PlayOneShot(this.audioBrowse, 0.1f);
 			}
-			else if (this.highlights[1].activeSelf == isTrue)
+			else if (this.highlights[1].activeSelf == true)
 			{
 				this.highlights[1].SetActive(false);
 				this.highlights[0].SetActive(true);
-				var dimmedAlpha = 0.5f;
 				var dimmedColor = this.texts[1].color;
-				dimmedColor.a = dimmedAlpha;
+				dimmedColor.a = 0.5f;
 				this.texts[1].color = dimmedColor;
-				var litAlpha = 1;
 				var litColor = this.texts[0].color;
-				litColor.a = litAlpha;
+				litColor.a = 1;
 				this.texts[0].color = litColor;
 				this.aud.PlayOneShot(this.audioBrowse, 0.1f);
 			}
-			else if (this.highlights[2].activeSelf == isTrue)
+			else if (this.highlights[2].activeSelf == true)
 			{
 				this.highlights[2].SetActive(false);
 				this.highlights[1].SetActive(true);
-				var dimmedAlpha = 0.5f;
 				var dimmedColor = this.texts[2].color;
-				dimmedColor.a = dimmedAlpha;
+				dimmedColor.a = 0.5f;
 				this.texts[2].color = dimmedColor;
-				var litAlpha = 1;
 				var litColor = this.texts[1].color;
-				litColor.a = litAlpha;
+				litColor.a = 1;
 				this.texts[1].color = litColor;
 				this.aud.PlayOneShot(this.audioBrowse, 0.1f);
 			}
-			else if (this.highlights[3].activeSelf == isTrue)
+			else if (this.highlights[3].activeSelf == true)
 			{
 				this.highlights[3].SetActive(false);
 				this.highlights[2].SetActive(true);
-				var dimmedAlpha = 0.5f;
 				var dimmedColor = this.texts[3].color;
-				dimmedColor.a = dimmedAlpha;
+				dimmedColor.a = 0.5f;
 				this.texts[3].color = dimmedColor;
-				var litAlpha = 1;
 				var litColor = this.texts[2].color;
-				litColor.a = litAlpha;
+				litColor.a = 1;
 				this.texts[2].color = litColor;
 				this.aud.PlayOneShot(this.audioBrowse, 0.1f);
 			}
 		}
-		else if (this.highlights[0].activeSelf == isTrue)
+		else if (this.highlights[0].activeSelf == true)
 		{
 			this.highlights[0].SetActive(false);
 			this.highlights[1].SetActive(true);
-			var dimmedAlpha = 0.5f;
 			var dimmedColor = this.texts[0].color;
-			dimmedColor.a = dimmedAlpha;
+			dimmedColor.a = 0.5f;
 			this.texts[0].color = dimmedColor;
-			var litAlpha = 1;
 			var litColor = this.texts[1].color;
-			litColor.a = litAlpha;
+			litColor.a = 1;
 			this.texts[1].color = litColor;
 			this.aud.PlayOneShot(this.audioBrowse, 0.1f);
 		}
-		else if (this.highlights[1].activeSelf == isTrue)
+		else if (this.highlights[1].activeSelf == true)
 		{
 			this.highlights[1].SetActive(false);
 			this.highlights[2].SetActive(true);
-			var dimmedAlpha = 0.5f;
 			var dimmedColor = this.texts[1].color;
-			dimmedColor.a = dimmedAlpha;
+			dimmedColor.a = 0.5f;
 			this.texts[1].color = dimmedColor;
-			var litAlpha = 1;
 			var litColor = this.texts[2].color;
-			litColor.a = litAlpha;
+			litColor.a = 1;
 			this.texts[2].color = litColor;
 			this.aud.PlayOneShot(this.audioBrowse, 0.1f);
 		}
-		else if (this.highlights[2].activeSelf == isTrue)
+		else if (this.highlights[2].activeSelf == true)
 		{
 			this.highlights[2].SetActive(false);
 			this.highlights[3].SetActive(true);
-			var dimmedAlpha = 0.5f;
 			var dimmedColor = this.texts[2].color;
-			dimmedColor.a = dimmedAlpha;
+			dimmedColor.a = 0.5f;
 			this.texts[2].color = dimmedColor;
-			var litAlpha = 1;
 			var litColor = this.texts[3].color;
-			litColor.a = litAlpha;
+			litColor.a = 1;
 			this.texts[3].color = litColor;
 			this.aud.PlayOneShot(this.audioBrowse, 0.1f);
 		}
-		else if (this.highlights[3].activeSelf == isTrue && this.wrap == isTrue)
+		else if (this.highlights[3].activeSelf == true && this.wrap == true)
 		{
 			this.highlights[3].SetActive(false);
 			this.highlights[0].SetActive(true);
-			var dimmedAlpha = 0.5f;
 			var dimmedColor = this.texts[3].color;
-			dimmedColor.a = dimmedAlpha;
+			dimmedColor.a = 0.5f;
 			this.texts[3].color = dimmedColor;
-			var litAlpha = 1;
 			var litColor = this.texts[0].color;
-			litColor.a = litAlpha;
+			litColor.a = 1;
 			this.texts[0].color = litColor;
 			this.aud.PlayOneShot(this.audioBrowse, 0.1f);
 		}
