@@ -102,8 +102,8 @@ public class Menu : MonoBehaviour {
 				}
 				aud.PlayOneShot(audioBack, 0.05F);
 			}
-			for(var i2=0;i2<currentMenu.Length;i2++){
-				currentMenu[i2].SetActive(false);
+			for(var i=0;i<currentMenu.Length;i++){
+				currentMenu[i].SetActive(false);
 			}
 		}
 		axisStickX = Input.GetAxis(stickX);

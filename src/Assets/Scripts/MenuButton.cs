@@ -22,8 +22,8 @@ public class MenuButton : MonoBehaviour {
 			}
 		}
 		if(activateObjects.Length>0){
-			for(var i2=0;i2<activateObjects.Length;i2++){
-				activateObjects[i2].SetActive(true);
+			for(var i=0;i<activateObjects.Length;i++){
+				activateObjects[i].SetActive(true);
 			}
 		}
 		if(gameStartAudio!=null){
