@@ -28,7 +28,6 @@ public class MusicManager : MonoBehaviour
 
     private void OnEnable()
     {
-        int zero = 0;
         trackId = PlayerPrefs.GetInt("track",0);
 
         if(GameObject.Find("Music"))
@@ -43,7 +42,7 @@ public class MusicManager : MonoBehaviour
             FindNewTrack();
         }
 
-        if (PlayerPrefs.GetInt( "VolumeMusic", zero) == -80)
+        if (PlayerPrefs.GetInt("VolumeMusic", 0) == -80)
         {
             for(int x = 0; x < displayObjects.Length; x++)
                 displayObjects[x].SetActive(false);
