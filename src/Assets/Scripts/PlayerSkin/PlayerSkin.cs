@@ -25,77 +25,77 @@ public class PlayerSkin : MonoBehaviour
     {
         if (RuntimeServices.EqualityOperator(skinId, 0))
         {
-            ((GameObject)rends0[0]).SetActive(true);
-            ((GameObject)rends0[1]).SetActive(true);
-            ((GameObject)rends0[2]).SetActive(true);
-            ((GameObject)rends0[3]).SetActive(true);
-            ((GameObject)rends0[4]).SetActive(true);
-            ((GameObject)rends0[5]).SetActive(true);
+            rends0[0].SetActive(true);
+            rends0[1].SetActive(true);
+            rends0[2].SetActive(true);
+            rends0[3].SetActive(true);
+            rends0[4].SetActive(true);
+            rends0[5].SetActive(true);
         }
         if (RuntimeServices.EqualityOperator(skinId, 1))
         {
-            ((GameObject)rends1[0]).SetActive(true);
-            ((GameObject)rends1[1]).SetActive(true);
-            ((GameObject)rends1[2]).SetActive(true);
-            ((GameObject)rends1[3]).SetActive(true);
-            ((GameObject)rends1[4]).SetActive(true);
-            ((GameObject)rends1[5]).SetActive(true);
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerHealth"), "dayMultiplier", 0.5f);
+            rends1[0].SetActive(true);
+            rends1[1].SetActive(true);
+            rends1[2].SetActive(true);
+            rends1[3].SetActive(true);
+            rends1[4].SetActive(true);
+            rends1[5].SetActive(true);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerHealth"), "dayMultiplier", 0.5f);
         }
         else
         {
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerHealth"), "dayMultiplier", 1);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerHealth"), "dayMultiplier", 1);
         }
         if (RuntimeServices.EqualityOperator(skinId, 2))
         {
-            ((GameObject)rends2[0]).SetActive(true);
-            ((GameObject)rends2[1]).SetActive(true);
-            ((GameObject)rends2[2]).SetActive(true);
-            ((GameObject)rends2[3]).SetActive(true);
-            ((GameObject)rends2[4]).SetActive(true);
-            ((GameObject)rends2[5]).SetActive(true);
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerHealth"), "nightMultiplier", 0.5f);
+            rends2[0].SetActive(true);
+            rends2[1].SetActive(true);
+            rends2[2].SetActive(true);
+            rends2[3].SetActive(true);
+            rends2[4].SetActive(true);
+            rends2[5].SetActive(true);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerHealth"), "nightMultiplier", 0.5f);
         }
         else
         {
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerHealth"), "nightMultiplier", 1);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerHealth"), "nightMultiplier", 1);
         }
         if (RuntimeServices.EqualityOperator(skinId, 3))
         {
-            ((GameObject)rends3[0]).SetActive(true);
-            ((GameObject)rends3[1]).SetActive(true);
-            ((GameObject)rends3[2]).SetActive(true);
-            ((GameObject)rends3[3]).SetActive(true);
-            ((GameObject)rends3[4]).SetActive(true);
-            ((GameObject)rends3[5]).SetActive(true);
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerHealth"), "healMultiplier", 2);
+            rends3[0].SetActive(true);
+            rends3[1].SetActive(true);
+            rends3[2].SetActive(true);
+            rends3[3].SetActive(true);
+            rends3[4].SetActive(true);
+            rends3[5].SetActive(true);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerHealth"), "healMultiplier", 2);
         }
         else
         {
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerHealth"), "healMultiplier", 1);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerHealth"), "healMultiplier", 1);
         }
         if (RuntimeServices.EqualityOperator(skinId, 4))
         {
-            ((GameObject)rends4[0]).SetActive(true);
-            ((GameObject)rends4[1]).SetActive(true);
-            ((GameObject)rends4[2]).SetActive(true);
-            ((GameObject)rends4[3]).SetActive(true);
-            ((GameObject)rends4[4]).SetActive(true);
-            ((GameObject)rends4[5]).SetActive(true);
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerWeapons"), "ammoMultiplier", 2);
+            rends4[0].SetActive(true);
+            rends4[1].SetActive(true);
+            rends4[2].SetActive(true);
+            rends4[3].SetActive(true);
+            rends4[4].SetActive(true);
+            rends4[5].SetActive(true);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerWeapons"), "ammoMultiplier", 2);
         }
         else
         {
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerWeapons"), "ammoMultiplier", 1);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerWeapons"), "ammoMultiplier", 1);
         }
         if (RuntimeServices.EqualityOperator(skinId, 5))
         {
-            ((GameObject)rends5[0]).SetActive(true);
-            ((GameObject)rends5[1]).SetActive(true);
-            ((GameObject)rends5[2]).SetActive(true);
-            ((GameObject)rends5[3]).SetActive(true);
-            ((GameObject)rends5[4]).SetActive(true);
-            ((GameObject)rends5[5]).SetActive(true);
+            rends5[0].SetActive(true);
+            rends5[1].SetActive(true);
+            rends5[2].SetActive(true);
+            rends5[3].SetActive(true);
+            rends5[4].SetActive(true);
+            rends5[5].SetActive(true);
             if (RuntimeServices.EqualityOperator(playerId, 1))
             {
                 RuntimeServices.SetProperty(manager.GetComponent("Manager"), "dropSnacks1", true);
@@ -111,67 +111,67 @@ public class PlayerSkin : MonoBehaviour
         }
         if (RuntimeServices.EqualityOperator(skinId, 6))
         {
-            ((GameObject)rends6[0]).SetActive(true);
-            ((GameObject)rends6[1]).SetActive(true);
-            ((GameObject)rends6[2]).SetActive(true);
-            ((GameObject)rends6[3]).SetActive(true);
-            ((GameObject)rends6[4]).SetActive(true);
-            ((GameObject)rends6[5]).SetActive(true);
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerWeapons"), "ammoRayGunContinuous", UnityRuntimeServices.GetProperty(((Component)this).GetComponent("PlayerWeapons"), "ammoRayGunMax"));
-            UnityRuntimeServices.Invoke(((Component)this).GetComponent("PlayerWeapons"), "UpdateAmmo", new object[]{}, typeof(MonoBehaviour));
+            rends6[0].SetActive(true);
+            rends6[1].SetActive(true);
+            rends6[2].SetActive(true);
+            rends6[3].SetActive(true);
+            rends6[4].SetActive(true);
+            rends6[5].SetActive(true);
+            RuntimeServices.SetProperty(this.GetComponent("PlayerWeapons"), "ammoRayGunContinuous", UnityRuntimeServices.GetProperty(this.GetComponent("PlayerWeapons"), "ammoRayGunMax"));
+            UnityRuntimeServices.Invoke(this.GetComponent("PlayerWeapons"), "UpdateAmmo", new object[]{}, typeof(MonoBehaviour));
         }
         else
         {
-            RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerWeapons"), "ammoRayGunContinuous", 0);
-            UnityRuntimeServices.Invoke(((Component)this).GetComponent("PlayerWeapons"), "UpdateAmmo", new object[]{}, typeof(MonoBehaviour));
+            RuntimeServices.SetProperty(this.GetComponent("PlayerWeapons"), "ammoRayGunContinuous", 0);
+            UnityRuntimeServices.Invoke(this.GetComponent("PlayerWeapons"), "UpdateAmmo", new object[]{}, typeof(MonoBehaviour));
         }
-        RuntimeServices.SetProperty(((Component)this).GetComponent("PlayerWeapons"), "ammoRayGun", UnityRuntimeServices.GetProperty(((Component)this).GetComponent("PlayerWeapons"), "ammoRayGunContinuous"));
+        RuntimeServices.SetProperty(this.GetComponent("PlayerWeapons"), "ammoRayGun", UnityRuntimeServices.GetProperty(this.GetComponent("PlayerWeapons"), "ammoRayGunContinuous"));
         skin = skinId;
     }
     public virtual void DeactivateSkins()
     {
-        ((GameObject)rends0[0]).SetActive(false);
-        ((GameObject)rends0[1]).SetActive(false);
-        ((GameObject)rends0[2]).SetActive(false);
-        ((GameObject)rends0[3]).SetActive(false);
-        ((GameObject)rends0[4]).SetActive(false);
-        ((GameObject)rends0[5]).SetActive(false);
-        ((GameObject)rends1[0]).SetActive(false);
-        ((GameObject)rends1[1]).SetActive(false);
-        ((GameObject)rends1[2]).SetActive(false);
-        ((GameObject)rends1[3]).SetActive(false);
-        ((GameObject)rends1[4]).SetActive(false);
-        ((GameObject)rends1[5]).SetActive(false);
-        ((GameObject)rends2[0]).SetActive(false);
-        ((GameObject)rends2[1]).SetActive(false);
-        ((GameObject)rends2[2]).SetActive(false);
-        ((GameObject)rends2[3]).SetActive(false);
-        ((GameObject)rends2[4]).SetActive(false);
-        ((GameObject)rends2[5]).SetActive(false);
-        ((GameObject)rends3[0]).SetActive(false);
-        ((GameObject)rends3[1]).SetActive(false);
-        ((GameObject)rends3[2]).SetActive(false);
-        ((GameObject)rends3[3]).SetActive(false);
-        ((GameObject)rends3[4]).SetActive(false);
-        ((GameObject)rends3[5]).SetActive(false);
-        ((GameObject)rends4[0]).SetActive(false);
-        ((GameObject)rends4[1]).SetActive(false);
-        ((GameObject)rends4[2]).SetActive(false);
-        ((GameObject)rends4[3]).SetActive(false);
-        ((GameObject)rends4[4]).SetActive(false);
-        ((GameObject)rends4[5]).SetActive(false);
-        ((GameObject)rends5[0]).SetActive(false);
-        ((GameObject)rends5[1]).SetActive(false);
-        ((GameObject)rends5[2]).SetActive(false);
-        ((GameObject)rends5[3]).SetActive(false);
-        ((GameObject)rends5[4]).SetActive(false);
-        ((GameObject)rends5[5]).SetActive(false);
-        ((GameObject)rends6[0]).SetActive(false);
-        ((GameObject)rends6[1]).SetActive(false);
-        ((GameObject)rends6[2]).SetActive(false);
-        ((GameObject)rends6[3]).SetActive(false);
-        ((GameObject)rends6[4]).SetActive(false);
-        ((GameObject)rends6[5]).SetActive(false);
+        rends0[0].SetActive(false);
+        rends0[1].SetActive(false);
+        rends0[2].SetActive(false);
+        rends0[3].SetActive(false);
+        rends0[4].SetActive(false);
+        rends0[5].SetActive(false);
+        rends1[0].SetActive(false);
+        rends1[1].SetActive(false);
+        rends1[2].SetActive(false);
+        rends1[3].SetActive(false);
+        rends1[4].SetActive(false);
+        rends1[5].SetActive(false);
+        rends2[0].SetActive(false);
+        rends2[1].SetActive(false);
+        rends2[2].SetActive(false);
+        rends2[3].SetActive(false);
+        rends2[4].SetActive(false);
+        rends2[5].SetActive(false);
+        rends3[0].SetActive(false);
+        rends3[1].SetActive(false);
+        rends3[2].SetActive(false);
+        rends3[3].SetActive(false);
+        rends3[4].SetActive(false);
+        rends3[5].SetActive(false);
+        rends4[0].SetActive(false);
+        rends4[1].SetActive(false);
+        rends4[2].SetActive(false);
+        rends4[3].SetActive(false);
+        rends4[4].SetActive(false);
+        rends4[5].SetActive(false);
+        rends5[0].SetActive(false);
+        rends5[1].SetActive(false);
+        rends5[2].SetActive(false);
+        rends5[3].SetActive(false);
+        rends5[4].SetActive(false);
+        rends5[5].SetActive(false);
+        rends6[0].SetActive(false);
+        rends6[1].SetActive(false);
+        rends6[2].SetActive(false);
+        rends6[3].SetActive(false);
+        rends6[4].SetActive(false);
+        rends6[5].SetActive(false);
     }
     public virtual void Main()
     {
