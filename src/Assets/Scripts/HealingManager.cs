@@ -85,8 +85,7 @@ public class HealingManager : MonoBehaviour
 	public void Ranges()
 	{
 		//if both players are active...
-		bool x = true;
-		if((player1.activeSelf == x) && (player2.activeSelf == x))
+		if((player1.activeSelf == true) && (player2.activeSelf == true))
 		{
 			//distance between the two
 			distance12 = Vector3.Distance(player1Trans.position, player2Trans.position);
@@ -96,7 +95,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the two players are within healing range...
-		if((player1.activeSelf == x) && (player2.activeSelf == x) && (distance12 <= healDistance) && (angle12 <= healAngle) && (angle21 <= healAngle))
+		if((player1.activeSelf == true) && (player2.activeSelf == true) && (distance12 <= healDistance) && (angle12 <= healAngle) && (angle21 <= healAngle))
 		{
 			range12 = true;
 		}
@@ -107,7 +106,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if both players are active...
-		if((player2.activeSelf == x) && (player3.activeSelf == x))
+		if((player2.activeSelf == true) && (player3.activeSelf == true))
 		{
 			//distance between the two
 			distance23 = Vector3.Distance(player2Trans.position, player3Trans.position);
@@ -117,7 +116,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the two players are within healing range...
-		if((player2.activeSelf == x) && (player3.activeSelf == x) && (distance23 <= healDistance) && (angle23 <= healAngle) && (angle32 <= healAngle))
+		if((player2.activeSelf == true) && (player3.activeSelf == true) && (distance23 <= healDistance) && (angle23 <= healAngle) && (angle32 <= healAngle))
 		{
 			range23 = true;
 		}
@@ -128,7 +127,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if both players are active...
-		if((player3.activeSelf == x) && (player1.activeSelf == x))
+		if((player3.activeSelf == true) && (player1.activeSelf == true))
 		{
 			//distance between the two
 			distance31 = Vector3.Distance(player3Trans.position, player1Trans.position);
@@ -138,7 +137,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the two players are within healing range...
-		if((player3.activeSelf == x) && (player1.activeSelf == x) && (distance31 <= healDistance) && (angle31 <= healAngle) && (angle13 <= healAngle))
+		if((player3.activeSelf == true) && (player1.activeSelf == true) && (distance31 <= healDistance) && (angle31 <= healAngle) && (angle13 <= healAngle))
 		{
 			range31 = true;
 		}
@@ -153,8 +152,7 @@ public class HealingManager : MonoBehaviour
 	public void Availability()
 	{
 		//if the two players are within healing range...
-		bool x = true;
-		if((range12 == x) &&
+		if((range12 == true) &&
 			(player1.GetComponent<PlayerCar>().inCar == false) && 
 			(player1.GetComponent<PlayerWeapons>().aimingWeapon == false) && 
 			(player1.GetComponent<PlayerHealth>().canDepositSouls == false) &&
@@ -171,7 +169,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the two players are within healing range...
-		if((range23 == x) &&
+		if((range23 == true) &&
 			(player2.GetComponent<PlayerCar>().inCar == false) && 
 			(player2.GetComponent<PlayerWeapons>().aimingWeapon == false) && 
 			(player2.GetComponent<PlayerHealth>().canDepositSouls == false) &&
@@ -188,7 +186,7 @@ public class HealingManager : MonoBehaviour
 		}
 				
 		//if the two players are within healing range...
-		if((range31 == x) &&
+		if((range31 == true) &&
 			(player3.GetComponent<PlayerCar>().inCar == false) && 
 			(player3.GetComponent<PlayerWeapons>().aimingWeapon == false) && 
 			(player3.GetComponent<PlayerHealth>().canDepositSouls == false) &&
@@ -216,8 +214,7 @@ public class HealingManager : MonoBehaviour
 		player2Health = player2.GetComponent<PlayerHealth>().health;
 		player3Health = player3.GetComponent<PlayerHealth>().health;
 		//the difference between the two healths should be at least this threshold (12.5 is 12.5 percent)...
-		bool x = true;
-		if((available12 == x) && 
+		if((available12 == true) && 
 			(player1.GetComponent<PlayerHealing>().healing == false) && 
 			(player2.GetComponent<PlayerHealing>().healing == false) && 
 			(Mathf.Abs(player1Health - player2Health) >= healDifference))
@@ -230,7 +227,7 @@ public class HealingManager : MonoBehaviour
 			healable12 = false;
 		}
 		
-		if((available23 == x) && 
+		if((available23 == true) && 
 			(player2.GetComponent<PlayerHealing>().healing == false) && 
 			(player3.GetComponent<PlayerHealing>().healing == false) && 
 			(Mathf.Abs(player2Health - player3Health) >= healDifference))
@@ -242,7 +239,7 @@ public class HealingManager : MonoBehaviour
 			healable23 = false;
 		}
 		
-		if((available31 == x) && 
+		if((available31 == true) && 
 			(player3.GetComponent<PlayerHealing>().healing == false) && 
 			(player1.GetComponent<PlayerHealing>().healing == false) && 
 			(Mathf.Abs(player3Health - player1Health) >= healDifference))
@@ -255,7 +252,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//each player needs to see that they can heal their nearby friends/enemies
-		if((healable12 == x) || (healable31 == x))
+		if((healable12 == true) || (healable31 == true))
 		{
 			player1.GetComponent<PlayerHealing>().healable = true;
 		}
@@ -263,7 +260,7 @@ public class HealingManager : MonoBehaviour
 		{
 			player1.GetComponent<PlayerHealing>().healable = false;
 		}
-		if((healable12 == x) || (healable23 == x))
+		if((healable12 == true) || (healable23 == true))
 		{
 			player2.GetComponent<PlayerHealing>().healable = true;
 		}
@@ -271,7 +268,7 @@ public class HealingManager : MonoBehaviour
 		{
 			player2.GetComponent<PlayerHealing>().healable = false;
 		}
-		if((healable23 == x) || (healable31 == x))
+		if((healable23 == true) || (healable31 == true))
 		{
 			player3.GetComponent<PlayerHealing>().healable = true;
 		}
@@ -285,9 +282,8 @@ public class HealingManager : MonoBehaviour
 	public void Readiness()
 	{
 		//players are ready when in a healable situation and when pressing the B button
-		bool x = true;
-		if((player1.GetComponent<PlayerHealing>().healable == x) && 
-			(player1.GetComponent<PlayerMove>().buttonBDown == x))
+		if((player1.GetComponent<PlayerHealing>().healable == true) && 
+			(player1.GetComponent<PlayerMove>().buttonBDown == true))
 		{
 			//stop weapons
 			if(ready1 == false)
@@ -299,15 +295,15 @@ public class HealingManager : MonoBehaviour
 		}
 		else
 		{
-			if((ready1 == x) && (player1.GetComponent<PlayerHealing>().healing == false))
+			if((ready1 == true) && (player1.GetComponent<PlayerHealing>().healing == false))
 			{
 				ready1 = false;
 				player1.GetComponent<PlayerHealing>().ReturnWeapons();
 			}
 		}
 		
-		if((player2.GetComponent<PlayerHealing>().healable == x) && 
-			(player2.GetComponent<PlayerMove>().buttonBDown == x))
+		if((player2.GetComponent<PlayerHealing>().healable == true) && 
+			(player2.GetComponent<PlayerMove>().buttonBDown == true))
 		{
 			//stop weapons
 			if(ready2 == false)
@@ -319,15 +315,15 @@ public class HealingManager : MonoBehaviour
 		}
 		else
 		{
-			if((ready2 == x) && (player2.GetComponent<PlayerHealing>().healing == false))
+			if((ready2 == true) && (player2.GetComponent<PlayerHealing>().healing == false))
 			{
 				ready2 = false;
 				player2.GetComponent<PlayerHealing>().ReturnWeapons();
 			}
 		}
 		
-		if((player3.GetComponent<PlayerHealing>().healable == x) && 
-			(player3.GetComponent<PlayerMove>().buttonBDown == x))
+		if((player3.GetComponent<PlayerHealing>().healable == true) && 
+			(player3.GetComponent<PlayerMove>().buttonBDown == true))
 		{
 			//stop weapons
 			if(ready3 == false)
@@ -339,7 +335,7 @@ public class HealingManager : MonoBehaviour
 		}
 		else
 		{
-			if((ready3 == x) && (player3.GetComponent<PlayerHealing>().healing == false))
+			if((ready3 == true) && (player3.GetComponent<PlayerHealing>().healing == false))
 			{
 				ready3 = false;
 				player3.GetComponent<PlayerHealing>().ReturnWeapons();
@@ -351,8 +347,7 @@ public class HealingManager : MonoBehaviour
 	public void Starting()
 	{
 		//if the players aren't already healing...
-		bool x = true;
-		if((healing12 == false) && (healable12 == x) && (ready1 == x) && (ready2 == x))
+		if((healing12 == false) && (healable12 == true) && (ready1 == true) && (ready2 == true))
 		{
 			healing12 = true;
 			//player1 is healing player2, and vice versa
@@ -366,7 +361,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the players aren't already healing...
-		if((healing23 == false) && (healing12 == false) && (healable23 == x) && (ready2 == x) && (ready3 == x))
+		if((healing23 == false) && (healing12 == false) && (healable23 == true) && (ready2 == true) && (ready3 == true))
 		{
 			healing23 = true;
 			//player2 is healing player3, and vice versa
@@ -380,7 +375,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the players aren't already healing...
-		if((healing31 == false) && (healing12 == false) && (healing23 == false) && (healable31 == x) && (ready3 == x) && (ready1 == x))
+		if((healing31 == false) && (healing12 == false) && (healing23 == false) && (healable31 == true) && (ready3 == true) && (ready1 == true))
 		{
 			healing31 = true;
 			//player3 is healing player1, and vice versa
@@ -398,8 +393,7 @@ public class HealingManager : MonoBehaviour
 	public void Stopping()
 	{
 		//if the players are healing each other...
-		bool x = true;
-		if(healing12 == x)
+		if(healing12 == true)
 		{
 			//...until something stops them
 			if((available12 == false) || //player can't be in an unavailable situation
@@ -417,7 +411,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the players are healing each other...
-		if(healing23 == x)
+		if(healing23 == true)
 		{
 			//...until something stops them
 			if((available23 == false) || //player can't be in an unavailable situation
@@ -435,7 +429,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if the players are healing each other...
-		if(healing31 == x)
+		if(healing31 == true)
 		{
 			//...until something stops them
 			if((available31 == false) || //player can't be in an unavailable situation
@@ -457,8 +451,7 @@ public class HealingManager : MonoBehaviour
 	public void Healing()
 	{
 		//if player1 and player2 are healing...
-		bool x = true;
-		if(healing12 == x)
+		if(healing12 == true)
 		{
 			//take from the higher health to give to the lower health
 			if(player1.GetComponent<PlayerHealth>().health > player2.GetComponent<PlayerHealth>().health)
@@ -474,7 +467,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if player2 and player3 are healing...
-		if(healing23 == x)
+		if(healing23 == true)
 		{
 			//take from the higher health to give to the lower health
 			if(player2.GetComponent<PlayerHealth>().health > player3.GetComponent<PlayerHealth>().health)
@@ -490,7 +483,7 @@ public class HealingManager : MonoBehaviour
 		}
 		
 		//if player3 and player1 are healing...
-		if(healing31 == x)
+		if(healing31 == true)
 		{
 			//take from the higher health to give to the lower health
 			if(player3.GetComponent<PlayerHealth>().health > player1.GetComponent<PlayerHealth>().health)
