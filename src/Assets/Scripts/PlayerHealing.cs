@@ -24,14 +24,13 @@ public class PlayerHealing : MonoBehaviour
 
     public virtual void Start()
     {
-        var _healFxHearts = healFxHearts; var _module = _healFxHearts.emission; _module.enabled = false;
-        var __healFxHearts = healFxSparkles; var __module = __healFxHearts.emission; __module.enabled = false;
+        var healFxHeartsEmission = healFxHearts.emission; healFxHeartsEmission.enabled = false;
+        var healFxSparklesEmission = healFxSparkles.emission; healFxSparklesEmission.enabled = false;
     }
 
     public virtual void Update()
     {
         object nearBoss = UnityRuntimeServices.GetProperty(this.GetComponent("PlayerHealth"), "nearBoss");
-        bool flag = true;
         if (RuntimeServices.EqualityOperator(nearBoss, true) && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "souls"), 0)))
         {
             RuntimeServices.SetProperty(this.GetComponent("ControlPrompts"), "showDepositSouls", true);
@@ -39,7 +38,7 @@ public class PlayerHealing : MonoBehaviour
         else
         {
             RuntimeServices.SetProperty(this.GetComponent("ControlPrompts"), "showDepositSouls", false);
-            if (healable == flag)
+            if (healable == true)
             {
                 RuntimeServices.SetProperty(this.GetComponent("ControlPrompts"), "showShareHealth", true);
             }
@@ -70,15 +69,15 @@ public class PlayerHealing : MonoBehaviour
 
     public virtual void StartHealing()
     {
-        var _healFxHearts = healFxHearts; var _module = _healFxHearts.emission; _module.enabled = true;
-        var __healFxHearts = healFxSparkles; var __module = __healFxHearts.emission; __module.enabled = true;
+        var healFxHeartsEmission = healFxHearts.emission; healFxHeartsEmission.enabled = true;
+        var healFxSparklesEmission = healFxSparkles.emission; healFxSparklesEmission.enabled = true;
         aud.PlayOneShot(audioKissStart, 0.15f);
     }
 
     public virtual void StopHealing()
     {
-        var _healFxHearts = healFxHearts; var _module = _healFxHearts.emission; _module.enabled = false;
-        var __healFxHearts = healFxSparkles; var __module = __healFxHearts.emission; __module.enabled = false;
+        var healFxHeartsEmission = healFxHearts.emission; healFxHeartsEmission.enabled = false;
+        var healFxSparklesEmission = healFxSparkles.emission; healFxSparklesEmission.enabled = false;
         aud.PlayOneShot(audioKissStop, 0.15f);
     }
 }
