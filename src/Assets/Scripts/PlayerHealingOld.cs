@@ -54,16 +54,15 @@ public class PlayerHealingOld : MonoBehaviour
 
     public virtual void Start()
     {
-        var _healFxHearts = healFxHearts; var _module = _healFxHearts.emission; _module.enabled = false;
-        var __healFxHearts = healFxSparkles; var __module = __healFxHearts.emission; __module.enabled = false;
+        var healFxHeartsEmission = healFxHearts.emission; healFxHeartsEmission.enabled = false;
+        var healFxSparklesEmission = healFxSparkles.emission; healFxSparklesEmission.enabled = false;
     }
 
     public virtual void Update()
     {
-        bool flag = true;
         if (playerId != 1)
         {
-            if (player1 != null && player1.activeSelf == flag)
+            if (player1 != null && player1.activeSelf == true)
             {
                 player1Distance = Vector3.Distance(trans.position, player1Trans.position);
             }
@@ -78,7 +77,7 @@ public class PlayerHealingOld : MonoBehaviour
         }
         if (playerId != 2)
         {
-            if (player2 != null && player2.activeSelf == flag)
+            if (player2 != null && player2.activeSelf == true)
             {
                 player2Distance = Vector3.Distance(trans.position, player2Trans.position);
             }
@@ -93,7 +92,7 @@ public class PlayerHealingOld : MonoBehaviour
         }
         if (playerId != 3)
         {
-            if (player3 != null && player3.activeSelf == flag)
+            if (player3 != null && player3.activeSelf == true)
             {
                 player3Distance = Vector3.Distance(trans.position, player3Trans.position);
             }
@@ -110,7 +109,7 @@ public class PlayerHealingOld : MonoBehaviour
         //If player1 object exists
         if (player1 != null)
         {
-            if (player1.activeSelf == flag)
+            if (player1.activeSelf == true)
             {
                 player1Distance = Vector3.Distance(trans.position, player1Trans.position);
                 player1Angle = Vector3.Angle(trans.forward, player1Trans.position - trans.position);
@@ -140,7 +139,7 @@ public class PlayerHealingOld : MonoBehaviour
         //If player2 object exists
         if (player2 != null)
         {
-            if (player2.activeSelf == flag)
+            if (player2.activeSelf == true)
             {
                 player2Distance = Vector3.Distance(trans.position, player2Trans.position);
                 player2Angle = Vector3.Angle(trans.forward, player2Trans.position - trans.position);
@@ -170,7 +169,7 @@ public class PlayerHealingOld : MonoBehaviour
         //If player3 object exists
         if (player3 != null)
         {
-            if (player3.activeSelf == flag)
+            if (player3.activeSelf == true)
             {
                 player3Distance = Vector3.Distance(trans.position, player3Trans.position);
                 player3Angle = Vector3.Angle(trans.forward, player3Trans.position - trans.position);
@@ -201,12 +200,12 @@ public class PlayerHealingOld : MonoBehaviour
         //And the healing of health isnt already occuring
         if (!healing && !readyForHealing)
         {
-            if ((player1Healable == flag && healableByPlayer1 == flag) || (player2Healable == flag && healableByPlayer2 == flag) || (player3Healable == flag && healableByPlayer3 == flag))
+            if ((player1Healable == true && healableByPlayer1 == true) || (player2Healable == true && healableByPlayer2 == true) || (player3Healable == true && healableByPlayer3 == true))
             {
                 mutuallyHealable = true;
                 if (healingPlayer == null)
                 {
-                    if (player1Healable == flag && healableByPlayer1 == flag)
+                    if (player1Healable == true && healableByPlayer1 == true)
                     {
                         healingPlayer = player1;
                         RuntimeServices.SetProperty(player1.GetComponent("PlayerHealing"), "mutuallyHealable", true);
@@ -214,7 +213,7 @@ public class PlayerHealingOld : MonoBehaviour
                     }
                     else
                     {
-                        if (player2Healable == flag && healableByPlayer2 == flag)
+                        if (player2Healable == true && healableByPlayer2 == true)
                         {
                             healingPlayer = player2;
                             RuntimeServices.SetProperty(player2.GetComponent("PlayerHealing"), "mutuallyHealable", true);
@@ -222,7 +221,7 @@ public class PlayerHealingOld : MonoBehaviour
                         }
                         else
                         {
-                            if (player3Healable == flag && healableByPlayer3 == flag)
+                            if (player3Healable == true && healableByPlayer3 == true)
                             {
                                 healingPlayer = player3;
                                 RuntimeServices.SetProperty(player3.GetComponent("PlayerHealing"), "mutuallyHealable", true);
@@ -253,8 +252,8 @@ public class PlayerHealingOld : MonoBehaviour
             }
             else
             {
-                object ownHasActive = UnityRuntimeServices.GetProperty(this.GetComponent("PlayerMove"), "buttonBDown");
-                if ((healingPlayer.activeSelf == flag && mutuallyHealable == flag) && RuntimeServices.EqualityOperator(ownHasActive, false) && !(healing))
+                object buttonBDown = UnityRuntimeServices.GetProperty(this.GetComponent("PlayerMove"), "buttonBDown");
+                if ((healingPlayer.activeSelf == true && mutuallyHealable == true) && RuntimeServices.EqualityOperator(buttonBDown, false) && !(healing))
                 {
                     RuntimeServices.SetProperty(this.GetComponent("ControlPrompts"), "showShareHealth", true);
                 }
@@ -265,10 +264,10 @@ public class PlayerHealingOld : MonoBehaviour
             }
         }
         //If the healing has been accepted
-        if (readyForHealing == flag && !(healing))
+        if (readyForHealing == true && !(healing))
         {
-            object tempGameVariable = UnityRuntimeServices.GetProperty(this.GetComponent("PlayerMove"), "buttonBDown");
-            if (RuntimeServices.EqualityOperator(tempGameVariable, false))
+            object buttonBDown = UnityRuntimeServices.GetProperty(this.GetComponent("PlayerMove"), "buttonBDown");
+            if (RuntimeServices.EqualityOperator(buttonBDown, false))
             {
                 NotReadyForHealing();
             }
@@ -281,7 +280,7 @@ public class PlayerHealingOld : MonoBehaviour
                 NotReadyForHealing();
             }
         }
-        if (healing == flag)
+        if (healing == true)
         {
             if (healingPlayer == null || healingPlayerTrans == null)
             {
@@ -295,7 +294,7 @@ public class PlayerHealingOld : MonoBehaviour
                 }
                 else
                 {
-                    if ((healingPlayer.activeSelf == flag && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(healingPlayer.GetComponent("PlayerHealing"), "healing"), true) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(healingPlayer.GetComponent("PlayerHealing"), "healingPlayer"), this.gameObject)))
+                    if ((healingPlayer.activeSelf == true && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(healingPlayer.GetComponent("PlayerHealing"), "healing"), true) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(healingPlayer.GetComponent("PlayerHealing"), "healingPlayer"), this.gameObject)))
                     {
                         if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", UnityRuntimeServices.Invoke(typeof(Mathf), "Abs", new object[]{RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(this.GetComponent("PlayerHealth"), "health"), UnityRuntimeServices.GetProperty(healingPlayer.GetComponent("PlayerHealth"), "health"))}, typeof(MonoBehaviour)), 0.5f)))
                         {
@@ -349,16 +348,15 @@ public class PlayerHealingOld : MonoBehaviour
 
     public virtual void StartHealing()
     {
-        bool flag = true;
-        healing = flag;
+        healing = true;
         if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(healingPlayer.GetComponent("PlayerHealing"), "healing"), false))
         {
             UnityRuntimeServices.Invoke(healingPlayer.GetComponent("PlayerHealing"), "StartHealing", new object[0], typeof(MonoBehaviour));
         }
         if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(this.GetComponent("PlayerHealth"), "health"), UnityRuntimeServices.GetProperty(healingPlayer.GetComponent("PlayerHealth"), "health"))))
         {
-            var _healFxHearts = healFxHearts; var _module = _healFxHearts.emission; _module.enabled = flag;
-            var __healFxHearts = healFxSparkles; var __module = __healFxHearts.emission; __module.enabled = flag;
+            var healFxHeartsEmission = healFxHearts.emission; healFxHeartsEmission.enabled = true;
+            var healFxSparklesEmission = healFxSparkles.emission; healFxSparklesEmission.enabled = true;
         }
         aud.PlayOneShot(audioKissStart, 0.15f);
     }
@@ -374,8 +372,8 @@ public class PlayerHealingOld : MonoBehaviour
         mutuallyHealable = false;
         readyForHealing = false;
         healing = false;
-        var _healFxHearts = healFxHearts; var _module = _healFxHearts.emission; _module.enabled = false;
-        var __healFxHearts = healFxSparkles; var __module = __healFxHearts.emission; __module.enabled = false;
+        var healFxHeartsEmission = healFxHearts.emission; healFxHeartsEmission.enabled = false;
+        var healFxSparklesEmission = healFxSparkles.emission; healFxSparklesEmission.enabled = false;
         UnityRuntimeServices.Invoke(this.GetComponent("PlayerWeapons"), "WeaponLockout", new object[]{false}, typeof(MonoBehaviour));
         if (healingPlayer != null)
         {
