@@ -105,7 +105,6 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
 
     public virtual void Update()
     {
-        var cc = true;
         if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerHealing"), "healing"), true))
         {
             jointArmL.rotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(jointArmL.forward, refArmHealL.forward, limbSpeed * UnityEngine.Time.deltaTime, 0));
@@ -121,11 +120,11 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
                         .GetProperty(
                             UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "carTrans"),
                             "forward"),
-                    Boo.Lang.Runtime.RuntimeServices.UnboxSingle((object)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", (object)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "enterSpeed"), (object)0.5f), (object)UnityEngine.Time.deltaTime)), 0));
+                    Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "enterSpeed"), 0.5f), UnityEngine.Time.deltaTime)), 0));
                 var component = this.GetComponent("PlayerCar");
-                object obj = UnityScript.Lang.UnityRuntimeServices.GetProperty(component, "seatPoint");
-                Boo.Lang.Runtime.RuntimeServices.SetProperty(obj, "rotation", quaternion);
-                UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(component, "seatPoint", obj) });
+                object seatPoint = UnityScript.Lang.UnityRuntimeServices.GetProperty(component, "seatPoint");
+                Boo.Lang.Runtime.RuntimeServices.SetProperty(seatPoint, "rotation", quaternion);
+                UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(component, "seatPoint", seatPoint) });
                 jointArmL.rotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(jointArmL.forward, refArmDriveL.forward, limbSpeed * UnityEngine.Time.deltaTime, 0));
                 jointArmR.rotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(jointArmR.forward, refArmDriveR.forward, limbSpeed * UnityEngine.Time.deltaTime, 0));
             }
@@ -190,7 +189,7 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
             {
                 if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "entering"), true))
                 {
-                    if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatDistance"), (object)0.875f)))
+                    if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatDistance"), 0.875f)))
                     {
                         legs.SetActive(false);
                     }
@@ -199,7 +198,7 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
                 {
                     if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "switching"), true))
                     {
-                        if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exiting"), true) && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatDistance"), (object)0.875f)))
+                        if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exiting"), true) && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatDistance"), 0.875f)))
                         {
                             legs.SetActive(true);
                         }
@@ -212,14 +211,14 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
                 trans.rotation = (UnityEngine.Quaternion)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint"), "rotation");
                 if (!steering)
                 {
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "seat1Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint1"), "position"), (object)trans.position)));
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "seat2Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint2"), "position"), (object)trans.position)));
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "seat3Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint3"), "position"), (object)trans.position)));
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "seat4Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint4"), "position"), (object)trans.position)));
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "exit1Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exitPoint1"), "position"), (object)trans.position)));
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "exit2Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exitPoint2"), "position"), (object)trans.position)));
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "exit3Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exitPoint3"), "position"), (object)trans.position)));
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "exit4Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exitPoint4"), "position"), (object)trans.position)));
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "seat1Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint1"), "position"), trans.position)));
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "seat2Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint2"), "position"), trans.position)));
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "seat3Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint3"), "position"), trans.position)));
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "seat4Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "seatPoint4"), "position"), trans.position)));
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "exit1Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exitPoint1"), "position"), trans.position)));
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "exit2Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exitPoint2"), "position"), trans.position)));
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "exit3Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exitPoint3"), "position"), trans.position)));
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(this.GetComponent("PlayerCar"), "exit4Angle", UnityEngine.Vector3.Angle(trans.forward, (UnityEngine.Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "exitPoint4"), "position"), trans.position)));
                 }
             }
         }
@@ -230,7 +229,7 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
                 walking = true;
                 var parEmission2 = footprints.emission;
                 parEmission2.enabled = true;
-                if (legDirection == cc)
+                if (legDirection == true)
                 {
                     if (legTimer <= 0)
                     {
