@@ -67,7 +67,6 @@ public class PlayerMove : MonoBehaviour {
 
 	public virtual void Update ()
 	{
-		bool pressed = true;
 		if (Input.GetButtonDown(buttonA) && !(Time.timeScale <= 0))
 		{
 			if (controllerType == "xbox" || controllerType == "playstation")
@@ -106,7 +105,7 @@ public class PlayerMove : MonoBehaviour {
 		{
 			ButtonRDown();
 		}
-		if (buttonADown == pressed)
+		if (buttonADown == true)
 		{
 			if (controllerType == "xbox" || controllerType == "playstation")
 			{
@@ -120,7 +119,7 @@ public class PlayerMove : MonoBehaviour {
 				ButtonAUp();
 			}
 		}
-		if (buttonBDown == pressed)
+		if (buttonBDown == true)
 		{
 			if (controllerType == "xbox" || controllerType == "playstation")
 			{
@@ -134,19 +133,19 @@ public class PlayerMove : MonoBehaviour {
 				ButtonBUp();
 			}
 		}
-		if (buttonXDown == pressed && !Input.GetButton(buttonX))
+		if (buttonXDown == true && !Input.GetButton(buttonX))
 		{
 			ButtonXUp();
 		}
-		if (buttonYDown == pressed && !Input.GetButton(buttonY))
+		if (buttonYDown == true && !Input.GetButton(buttonY))
 		{
 			ButtonYUp();
 		}
-		if (buttonLDown == pressed && !Input.GetButton(buttonL))
+		if (buttonLDown == true && !Input.GetButton(buttonL))
 		{
 			ButtonLUp();
 		}
-		if (buttonRDown == pressed && !Input.GetButton(buttonR))
+		if (buttonRDown == true && !Input.GetButton(buttonR))
 		{
 			ButtonRUp();
 		}
@@ -226,15 +225,14 @@ public class PlayerMove : MonoBehaviour {
 
 	public virtual void FixedUpdate ()
 	{
-		bool pressed = true;
 		if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerCar"), "inCar"), false) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("PlayerHealing"), "healing"), false))
 		{
-			if (buttonRDown == pressed && !(Time.timeScale <= 0))
+			if (buttonRDown == true && !(Time.timeScale <= 0))
 			{
 				rb.AddForce(trans.right * moveForce * Time.deltaTime, ForceMode.Acceleration);
 				walkingForward = false;
 			}
-			else if (buttonLDown == pressed && !(Time.timeScale <= 0))
+			else if (buttonLDown == true && !(Time.timeScale <= 0))
 			{
 				rb.AddForce(-trans.right * moveForce * Time.deltaTime, ForceMode.Acceleration);
 				walkingForward = false;
