@@ -213,13 +213,11 @@ public class ControlPrompts : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool confirm;
-		confirm = true;
 		//CONFIRM WHICH ACTIONS HAVE BEEN USED
 		if (confirmMove == false && moveAmount < 0)
 			confirmMove = true;
 		//FADE OUT OR IN
-		if (confirmMove == confirm && style == "temporary" || !showMove)
+		if (confirmMove == true && style == "temporary" || !showMove)
 		{
 			if (imageMove.color.a > 0)
 			{
@@ -227,7 +225,7 @@ public class ControlPrompts : MonoBehaviour
 				textMove.color = new Color(textMove.color.r, textMove.color.g, textMove.color.b, textMove.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showMove == confirm)
+		else if (showMove == true)
 		{
 			if (imageMove.color.a < 1)
 			{
@@ -243,7 +241,7 @@ public class ControlPrompts : MonoBehaviour
 			confirmDriveReverse = true;
 		}
 
-		if (confirmAim == confirm && style == "temporary" || !showAim)
+		if (confirmAim == true && style == "temporary" || !showAim)
 		{
 			if (imageAim.color.a > 0)
 			{
@@ -251,7 +249,7 @@ public class ControlPrompts : MonoBehaviour
 				textAim.color = new Color(textAim.color.r, textAim.color.g, textAim.color.b, textAim.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showAim == confirm)
+		else if (showAim == true)
 		{
 			if (imageAim.color.a < 1)
 			{
@@ -260,7 +258,7 @@ public class ControlPrompts : MonoBehaviour
 			}
 		}
 
-		if (confirmAimBazooka == confirm && style == "temporary" || !showAimBazooka)
+		if (confirmAimBazooka == true && style == "temporary" || !showAimBazooka)
 		{
 			if (imageAimBazooka.color.a > 0)
 			{
@@ -268,7 +266,7 @@ public class ControlPrompts : MonoBehaviour
 				textAimBazooka.color = new Color(textAimBazooka.color.r, textAimBazooka.color.g, textAimBazooka.color.b, textAimBazooka.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showAimBazooka == confirm)
+		else if (showAimBazooka == true)
 		{
 			if (imageAimBazooka.color.a < 1)
 			{
@@ -277,7 +275,7 @@ public class ControlPrompts : MonoBehaviour
 			}
 		}
 
-		if (confirmShoot == confirm && style == "temporary" || !showShoot)
+		if (confirmShoot == true && style == "temporary" || !showShoot)
 		{
 			if (imageShoot.color.a > 0)
 			{
@@ -285,7 +283,7 @@ public class ControlPrompts : MonoBehaviour
 				textShoot.color = new Color(textShoot.color.r, textShoot.color.g, textShoot.color.b, textShoot.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showShoot == confirm)
+		else if (showShoot == true)
 		{
 			if (imageShoot.color.a < 1)
 			{
@@ -301,7 +299,7 @@ public class ControlPrompts : MonoBehaviour
 				imageSwitchWeapon.color = new Color(imageSwitchWeapon.color.r, imageSwitchWeapon.color.g, imageSwitchWeapon.color.b, imageSwitchWeapon.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showSwitchWeapon == confirm)
+		else if (showSwitchWeapon == true)
 		{
 			if (imageSwitchWeapon.color.a < 1)
 			{
@@ -310,7 +308,7 @@ public class ControlPrompts : MonoBehaviour
 		}
 
 
-		if (confirmEnterCar == confirm && style == "temporary" || !showEnterCar)
+		if (confirmEnterCar == true && style == "temporary" || !showEnterCar)
 		{
 			if (imageEnterCar.color.a > 0)
 			{
@@ -318,7 +316,7 @@ public class ControlPrompts : MonoBehaviour
 				textEnterCar.color = new Color(textEnterCar.color.r, textEnterCar.color.g, textEnterCar.color.b, textEnterCar.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showEnterCar == confirm)
+		else if (showEnterCar == true)
 		{
 			if (imageEnterCar.color.a < 1)
 			{
@@ -327,7 +325,7 @@ public class ControlPrompts : MonoBehaviour
 			}
 		}
 
-		if (confirmExitCar == confirm && style == "temporary" || !showExitCar)
+		if (confirmExitCar == true && style == "temporary" || !showExitCar)
 		{
 			if (imageExitCar.color.a > 0)
 			{
@@ -335,7 +333,7 @@ public class ControlPrompts : MonoBehaviour
 				textExitCar.color = new Color(textExitCar.color.r, textExitCar.color.g, textExitCar.color.b, textExitCar.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showExitCar == confirm)
+		else if (showExitCar == true)
 		{
 			if (imageExitCar.color.a < 1)
 			{
@@ -344,7 +342,7 @@ public class ControlPrompts : MonoBehaviour
 			}
 		}
 
-		if (confirmDriveForward == confirm && style == "temporary" || !showDriveForward)
+		if (confirmDriveForward == true && style == "temporary" || !showDriveForward)
 		{
 			if (imageDriveForward.color.a > 0)
 			{
@@ -352,7 +350,7 @@ public class ControlPrompts : MonoBehaviour
 				textDriveForward.color = new Color(textDriveForward.color.r, textDriveForward.color.g, textDriveForward.color.b, textDriveForward.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showDriveForward == confirm)
+		else if (showDriveForward == true)
 		{
 			if (imageDriveForward.color.a < 1)
 			{
@@ -361,7 +359,7 @@ public class ControlPrompts : MonoBehaviour
 			}
 		}
 
-		if (confirmDriveReverse == confirm && style == "temporary" || !showDriveReverse)
+		if (confirmDriveReverse == true && style == "temporary" || !showDriveReverse)
 		{
 			if (imageDriveReverse.color.a > 0)
 			{
@@ -369,7 +367,7 @@ public class ControlPrompts : MonoBehaviour
 				textDriveReverse.color = new Color(textDriveReverse.color.r, textDriveReverse.color.g, textDriveReverse.color.b, textDriveReverse.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showDriveReverse == confirm)
+		else if (showDriveReverse == true)
 		{
 			if (imageDriveReverse.color.a < 1)
 			{
@@ -378,7 +376,7 @@ public class ControlPrompts : MonoBehaviour
 			}
 		}
 
-		if (confirmShareHealth == confirm && style == "temporary" || !showShareHealth)
+		if (confirmShareHealth == true && style == "temporary" || !showShareHealth)
 		{
 			if (imageShareHealth.color.a > 0)
 			{
@@ -386,7 +384,7 @@ public class ControlPrompts : MonoBehaviour
 				textShareHealth.color = new Color(textShareHealth.color.r, textShareHealth.color.g, textShareHealth.color.b, textShareHealth.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showShareHealth == confirm)
+		else if (showShareHealth == true)
 		{
 			if (imageShareHealth.color.a < 1)
 			{
@@ -395,7 +393,7 @@ public class ControlPrompts : MonoBehaviour
 			}
 		}
 
-		if (confirmDepositSouls == confirm && style == "temporary" || !showDepositSouls)
+		if (confirmDepositSouls == true && style == "temporary" || !showDepositSouls)
 		{
 			if (imageDepositSouls.color.a > 0)
 			{
@@ -403,7 +401,7 @@ public class ControlPrompts : MonoBehaviour
 				textDepositSouls.color = new Color(textDepositSouls.color.r, textDepositSouls.color.g, textDepositSouls.color.b, textDepositSouls.color.a - fadeSpeed * Time.deltaTime);
 			}
 		}
-		else if (showDepositSouls == confirm)
+		else if (showDepositSouls == true)
 		{
 			if (imageDepositSouls.color.a < 1)
 			{
