@@ -124,8 +124,6 @@ public class PlayerCar : MonoBehaviour
 	}
 	public void Update()
 	{
-		bool driveForward;
-		driveForward = true;
 		if ((this.car != null))
 		{
 			this.door1Angle = Vector3.Angle(this.trans.forward, (this.door1.position - this.trans.position));
@@ -212,7 +210,7 @@ public class PlayerCar : MonoBehaviour
 		{
 			this.GetComponent<ControlPrompts>().confirmEnterCar = true;
 			this.GetComponent<ControlPrompts>().showEnterCar = false;
-			if ((this.drivingFast == driveForward))
+			if ((this.drivingFast == true))
 			{
 				if ((this.carRb.velocity.magnitude < 5))
 				{
@@ -238,7 +236,7 @@ public class PlayerCar : MonoBehaviour
 				{
 					this.exitPointDistance = Vector3.Distance(this.trans.position, this.exitPoint.position);
 				}
-				if (this.entering == driveForward)
+				if (this.entering == true)
 				{
 					if ((this.seatDistance < 0.875f))
 					{
@@ -258,7 +256,7 @@ public class PlayerCar : MonoBehaviour
 				}
 				else
 				{
-					if (this.switching == driveForward)
+					if (this.switching == true)
 					{
 						if (!((this.seatDistance <= 0.1f)) && (this.carRb.velocity.magnitude < 5))
 						{
@@ -272,7 +270,7 @@ public class PlayerCar : MonoBehaviour
 					}
 					else
 					{
-						if (this.exiting == driveForward)
+						if (this.exiting == true)
 						{
 							if ((this.seatDistance > 0.875f))
 							{
@@ -294,7 +292,7 @@ public class PlayerCar : MonoBehaviour
 			{
 				this.trans.position = this.seatPoint.position;
 				this.trans.rotation = this.seatPoint.rotation;
-				if ((this.exitable == driveForward && this.GetComponent<PlayerWeapons>().aiming == false))
+				if ((this.exitable == true && this.GetComponent<PlayerWeapons>().aiming == false))
 				{
 					this.GetComponent<ControlPrompts>().showExitCar = true;
 				}
@@ -302,10 +300,10 @@ public class PlayerCar : MonoBehaviour
 				{
 					this.GetComponent<ControlPrompts>().showExitCar = false;
 				}
-				if (this.driverSeat == driveForward)
+				if (this.driverSeat == true)
 				{
 					this.steeringWheelAngle = Vector3.Angle(this.trans.forward, (this.steeringWheel.position - this.trans.position));
-					if (this.steering == driveForward)
+					if (this.steering == true)
 					{
 						this.seatPoint.rotation = Quaternion.LookRotation(Vector3.RotateTowards(this.trans.forward, this.carTrans.forward, ((this.enterSpeed * 0.5f) * Time.deltaTime), 0));
 						if (((this.cameraLockedToCar) && (this.steeringWheelAngle == 0)))
@@ -330,13 +328,11 @@ public class PlayerCar : MonoBehaviour
 	}
 	public void FixedUpdate()
 	{
-		bool driveForward;
-		driveForward = true;
-		if ((this.driverSeat == driveForward))
+		if ((this.driverSeat == true))
 		{
 			if (((this.GetComponent<PlayerMove>().buttonRDown == true) && (this.GetComponent<PlayerMove>().buttonLDown == true)))
 			{
-				if ((this.steering == driveForward))
+				if ((this.steering == true))
 				{
 					if ((!((this.carRb.velocity.magnitude <= 0))))
 					{
@@ -352,7 +348,7 @@ public class PlayerCar : MonoBehaviour
 				if ((this.GetComponent<PlayerMove>().buttonRDown == true))
 				{
 					this.carRb.AddForce((((this.car.GetComponent<Car>().trans.forward * this.car.GetComponent<Car>().driveForce) * Time.deltaTime)), ForceMode.Acceleration);
-					if ((this.steering == driveForward))
+					if ((this.steering == true))
 					{
 						if (((this.GetComponent<PlayerMove>().axisStickX > 0.5f) && (!((Time.timeScale <= 0)))))
 						{
@@ -378,7 +374,7 @@ public class PlayerCar : MonoBehaviour
 					if ((this.GetComponent<PlayerMove>().buttonLDown == true))
 					{
 						this.carRb.AddForce((((this.car.GetComponent<Car>().trans.forward * -this.car.GetComponent<Car>().driveForce) * Time.deltaTime)), ForceMode.Acceleration);
-						if ((this.steering == driveForward))
+						if ((this.steering == true))
 						{
 							if (((this.GetComponent<PlayerMove>().axisStickX > 0.5f) && (!((Time.timeScale <= 0)))))
 							{
@@ -407,7 +403,7 @@ public class PlayerCar : MonoBehaviour
 					}
 				}
 			}
-			if ((this.steering == driveForward))
+			if ((this.steering == true))
 			{
 				if (((this.GetComponent<PlayerMove>().axisStickX > 0.5f) && (!((Time.timeScale <= 0)))))
 				{
@@ -543,9 +539,7 @@ public class PlayerCar : MonoBehaviour
 	}
 	public void Steer(bool steer)
 	{
-		bool driveForward;
-		driveForward = true;
-		if ((steer == driveForward))
+		if ((steer == true))
 		{
 			if ((!(this.steering)))
 			{
@@ -683,9 +677,7 @@ public class PlayerCar : MonoBehaviour
 	}
 	public void ButtonADown()
 	{
-		bool driveForward;
-		driveForward = true;
-		if ((this.steering == driveForward))
+		if ((this.steering == true))
 		{
 			if (((((this.GetComponent<PlayerMove>().buttonLDown == false) && (this.GetComponent<PlayerMove>().buttonRDown == false))) || (((this.GetComponent<PlayerMove>().buttonLDown == true) && (this.GetComponent<PlayerMove>().buttonRDown == true)))))
 			{
@@ -694,14 +686,14 @@ public class PlayerCar : MonoBehaviour
 		}
 		else
 		{
-			if ((this.seated == driveForward))
+			if ((this.seated == true))
 			{
 				if ((!((this.carRb.velocity.magnitude >= 50))))
 				{
 					if ((this.seatPoint == this.seatPoint1))
 					{
 						this.CheckExit();
-						if ((this.exitable == driveForward))
+						if ((this.exitable == true))
 						{
 							this.StartExitingCar();
 						}
@@ -711,7 +703,7 @@ public class PlayerCar : MonoBehaviour
 						if ((this.seatPoint == this.seatPoint2))
 						{
 							this.CheckExit();
-							if ((this.exitable == driveForward))
+							if ((this.exitable == true))
 							{
 								this.StartExitingCar();
 							}
@@ -721,7 +713,7 @@ public class PlayerCar : MonoBehaviour
 							if ((this.seatPoint == this.seatPoint3))
 							{
 								this.CheckExit();
-								if ((this.exitable == driveForward))
+								if ((this.exitable == true))
 								{
 									this.StartExitingCar();
 								}
@@ -731,7 +723,7 @@ public class PlayerCar : MonoBehaviour
 								if ((this.seatPoint == this.seatPoint4))
 								{
 									this.CheckExit();
-									if ((this.exitable == driveForward))
+									if ((this.exitable == true))
 									{
 										this.StartExitingCar();
 									}
@@ -745,8 +737,6 @@ public class PlayerCar : MonoBehaviour
 	}
 	public void ButtonBDown()
 	{
-		bool driveForward;
-		driveForward = true;
 		if ((!(this.inCar)))
 		{
 			if ((this.carRb != null) && (!((this.carRb.velocity.magnitude >= 50))))
@@ -759,13 +749,13 @@ public class PlayerCar : MonoBehaviour
 		}
 		else
 		{
-			if (this.seated == driveForward && this.driverSeat == driveForward && !this.steering && this.steeringWheelAngle < 30 && this.GetComponent<PlayerWeapons>().aimingWeapon == false)
+			if (this.seated == true && this.driverSeat == true && !this.steering && this.steeringWheelAngle < 30 && this.GetComponent<PlayerWeapons>().aimingWeapon == false)
 			{
 				this.Steer(true);
 			}
 			else
 			{
-				if ((this.seated == driveForward && !this.steering && this.GetComponent<PlayerWeapons>().aimingWeapon == false))
+				if ((this.seated == true && !this.steering && this.GetComponent<PlayerWeapons>().aimingWeapon == false))
 				{
 					if ((!(this.carRb.velocity.magnitude >= 50)))
 					{
@@ -774,7 +764,7 @@ public class PlayerCar : MonoBehaviour
 							if ((this.exit1Angle < this.exitAngle))
 							{
 								this.CheckExit();
-								if ((this.exitable == driveForward))
+								if ((this.exitable == true))
 								{
 									this.StartExitingCar();
 								}
@@ -808,7 +798,7 @@ public class PlayerCar : MonoBehaviour
 								if ((this.exit2Angle < this.exitAngle))
 								{
 									this.CheckExit();
-									if ((this.exitable == driveForward))
+									if ((this.exitable == true))
 									{
 										this.StartExitingCar();
 									}
@@ -842,7 +832,7 @@ public class PlayerCar : MonoBehaviour
 									if ((this.exit3Angle < this.exitAngle))
 									{
 										this.CheckExit();
-										if ((this.exitable == driveForward))
+										if ((this.exitable == true))
 										{
 											this.StartExitingCar();
 										}
@@ -876,7 +866,7 @@ public class PlayerCar : MonoBehaviour
 										if ((this.exit4Angle < this.exitAngle))
 										{
 											this.CheckExit();
-											if ((this.exitable == driveForward))
+											if ((this.exitable == true))
 											{
 												this.StartExitingCar();
 											}
