@@ -84,7 +84,7 @@ public class EnemyCyborgCar : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		extraHeight = ((float)(RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(coll, "height"), 5))));
+		extraHeight = RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(coll, "height"), 5));
 		if (car != null)
 		{
 			RegisterCar();
@@ -101,7 +101,7 @@ public class EnemyCyborgCar : MonoBehaviour
 		}
 		else
 		{
-			if (!(Vector3.Angle(trans.forward, (newCar.transform.position - trans.position)) >= Vector3.Angle(trans.forward, (((Vector3)(carTrans.position)) - trans.position))))
+			if (!(Vector3.Angle(trans.forward, (newCar.transform.position - trans.position)) >= Vector3.Angle(trans.forward, (carTrans.position - trans.position))))
 			{
 				car = newCar;
 				RegisterCar();
@@ -132,8 +132,7 @@ public class EnemyCyborgCar : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		bool booleanValue = true;
-		if (!RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), null) && exiting != true && inCar == booleanValue)
+		if (!RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), null) && exiting != true && inCar == true)
 		{
 			if (!(carRb.velocity.magnitude >= 5))
 			{
@@ -172,7 +171,7 @@ public class EnemyCyborgCar : MonoBehaviour
 			}
 			else
 			{
-				if (driverSeat == booleanValue)
+				if (driverSeat == true)
 				{
 					if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "fuel"), 0))
 					{
@@ -274,7 +273,7 @@ public class EnemyCyborgCar : MonoBehaviour
 		}
 		else
 		{
-			if (drivingFast == booleanValue)
+			if (drivingFast == true)
 			{
 				if (!(carRb.velocity.magnitude >= 5))
 				{
@@ -297,7 +296,7 @@ public class EnemyCyborgCar : MonoBehaviour
 				{
 					exitPointDistance = Vector3.Distance(trans.position, exitPoint.position);
 				}
-				if (entering == booleanValue)
+				if (entering == true)
 				{
 					if (!(seatDistance >= 0.875f))
 					{
@@ -317,7 +316,7 @@ public class EnemyCyborgCar : MonoBehaviour
 				}
 				else
 				{
-					if (switching == booleanValue)
+					if (switching == true)
 					{
 						if (!(seatDistance <= 0.1f) && !(carRb.velocity.magnitude >= 5))
 						{
@@ -331,7 +330,7 @@ public class EnemyCyborgCar : MonoBehaviour
 					}
 					else
 					{
-						if (exiting == booleanValue)
+						if (exiting == true)
 						{
 							if (!(seatDistance <= 0.875f))
 							{
@@ -353,10 +352,10 @@ public class EnemyCyborgCar : MonoBehaviour
 			{
 				trans.position = seatPoint.position;
 				trans.rotation = seatPoint.rotation;
-				if (driverSeat == booleanValue)
+				if (driverSeat == true)
 				{
 					steeringWheelAngle = Vector3.Angle(trans.forward, (steeringWheel.position - trans.position));
-					if (steering == booleanValue)
+					if (steering == true)
 					{
 						seatPoint.rotation = Quaternion.LookRotation(Vector3.RotateTowards(trans.forward, carTrans.forward, enterSpeed * 0.5f * UnityEngine.Time.deltaTime, 0f));
 						jointArmL.rotation = Quaternion.LookRotation(Vector3.RotateTowards(jointArmL.forward, refArmDriveL.forward, limbSpeed * UnityEngine.Time.deltaTime, 0f));
@@ -382,14 +381,13 @@ public class EnemyCyborgCar : MonoBehaviour
 	
 	public virtual void FixedUpdate()
 	{
-		bool booleanValue = true;
-		if (driverSeat == booleanValue)
+		if (driverSeat == true)
 		{
 			if (!RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), null))
 			{
 				if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "fuel"), 0) || RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), "GetComponent", new object[]{"PlayerCar"}, typeof(MonoBehaviour)), "inCar"), false) && RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetDistance"), 125)))
 				{
-					if (steering == booleanValue)
+					if (steering == true)
 					{
 						if (!(carRb.velocity.magnitude <= 0))
 						{
@@ -404,18 +402,18 @@ public class EnemyCyborgCar : MonoBehaviour
 				{
 					if (!RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), null))
 					{
-						carRb.AddForce(((Vector3)(((UnityEngine.Vector3)(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "trans"), "forward"), UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "driveForce")), UnityEngine.Time.deltaTime))))), UnityEngine.ForceMode.Acceleration);
-						if (steering == booleanValue)
+						carRb.AddForce((Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "trans"), "forward"), UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "driveForce")), UnityEngine.Time.deltaTime), UnityEngine.ForceMode.Acceleration);
+						if (steering == true)
 						{
 							if (!(Vector3.Angle(carTrans.forward, ((Vector3)(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetPosition"), carTrans.position)))) <= 10))
 							{
 								if (donutDirection == 0)
 								{
-									carRb.AddTorque(((Vector3)(((UnityEngine.Vector3)(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Vector3.up, UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "driveTorque")), UnityEngine.Time.deltaTime))))), UnityEngine.ForceMode.Acceleration);
+									carRb.AddTorque((Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Vector3.up, UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "driveTorque")), UnityEngine.Time.deltaTime), UnityEngine.ForceMode.Acceleration);
 								}
 								else
 								{
-									carRb.AddTorque(((Vector3)(((UnityEngine.Vector3)(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", -Vector3.up, UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "driveTorque")), UnityEngine.Time.deltaTime))))), UnityEngine.ForceMode.Acceleration);
+									carRb.AddTorque((Vector3)Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", -Vector3.up, UnityRuntimeServices.GetProperty(car.GetComponent("Car"), "driveTorque")), UnityEngine.Time.deltaTime), UnityEngine.ForceMode.Acceleration);
 								}
 							}
 						}
@@ -437,9 +435,9 @@ public class EnemyCyborgCar : MonoBehaviour
 				driving = false;
 				RuntimeServices.SetProperty(car.GetComponent("Car"), "beingDriven", false);
 			}
-			if (steering == booleanValue && !RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), null))
+			if (steering == true && !RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), null))
 			{
-				if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), "activeSelf"), true) && steering == booleanValue && !(Vector3.Angle(carTrans.forward, ((Vector3)(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetPosition"), carTrans.position)))) <= 5))
+				if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"), "activeSelf"), true) && steering == true && !(Vector3.Angle(carTrans.forward, ((Vector3)(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetPosition"), carTrans.position)))) <= 5))
 				{
 					RuntimeServices.SetProperty(car.GetComponent("Car"), "steeringDirection", 1);
 				}
@@ -518,8 +516,7 @@ public class EnemyCyborgCar : MonoBehaviour
 	
 	public virtual void Steer(bool steer)
 	{
-		bool booleanValue = true;
-		if (steer == booleanValue)
+		if (steer == true)
 		{
 			steering = true;
 			RuntimeServices.SetProperty(car.GetComponent("Car"), "beingSteered", true);
