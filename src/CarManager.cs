@@ -34,15 +34,14 @@ public class CarManager : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
-		if (player1DrivingFast == flag || player2DrivingFast == flag || player3DrivingFast == flag)
+		if (player1DrivingFast == true || player2DrivingFast == true || player3DrivingFast == true)
 		{
 			drivingFast = true;
 		}
 		else
 		{
 			drivingFast = false;
-			if (player1Driving == flag || player2Driving == flag || player3Driving == flag)
+			if (player1Driving == true || player2Driving == true || player3Driving == true)
 			{
 				drivingSlow = true;
 			}
@@ -51,31 +50,31 @@ public class CarManager : MonoBehaviour
 				drivingSlow = false;
 			}
 		}
-		if (drivingFast == flag)
+		if (drivingFast == true)
 		{
 			if (!audioDriveFast.isPlaying)
 			{
 				audioDriveFast.Play();
 			}
-			if (audioDriveSlow.isPlaying == flag)
+			if (audioDriveSlow.isPlaying == true)
 			{
 				audioDriveSlow.Stop();
 			}
 		}
 		else
 		{
-			if (audioDriveFast.isPlaying == flag)
+			if (audioDriveFast.isPlaying == true)
 			{
 				audioDriveFast.Stop();
 			}
-			if (drivingSlow == flag)
+			if (drivingSlow == true)
 			{
 				if (!audioDriveSlow.isPlaying)
 				{
 					audioDriveSlow.Play();
 				}
 			}
-			else if (audioDriveSlow.isPlaying == flag)
+			else if (audioDriveSlow.isPlaying == true)
 			{
 				audioDriveSlow.Stop();
 			}
