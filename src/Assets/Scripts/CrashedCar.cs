@@ -14,7 +14,6 @@ public class CrashedCar : MonoBehaviour {
 	public GameObject explosion;
 
 	void Start () {
-        bool on=true;
 		rando=Random.Range(0,2);
 		if (rando==0)
 			rend1.SetActive(true);
@@ -23,9 +22,9 @@ public class CrashedCar : MonoBehaviour {
 
 		rando=Random.Range(0,colors.Length);
 		carColor=colors[rando];
-		if (rend1.activeSelf==on)
+		if (rend1.activeSelf==true)
 			rendColor1.material=carColor;
-		else if (rend2.activeSelf==on)
+		else if (rend2.activeSelf==true)
 			rendColor2.material=carColor;
 	}
 
