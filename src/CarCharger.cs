@@ -15,7 +15,7 @@ public class CarCharger : MonoBehaviour
 
 	public virtual void OnTriggerStay(Collider other)
 	{
-		if ((other.gameObject.GetComponent("Car")))
+		if (other.gameObject.GetComponent("Car"))
 		{
 			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(other.gameObject.GetComponent("Car"), "fuel"), 100)))
 			{
@@ -33,7 +33,7 @@ public class CarCharger : MonoBehaviour
 
 	public virtual void OnTriggerExit(Collider other)
 	{
-		if ((other.gameObject.GetComponent("Car")))
+		if (other.gameObject.GetComponent("Car"))
 		{
 			UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(other.gameObject.GetComponent("Car"), "fuelBorderDark"), "SetActive", new object[]{true}, typeof(MonoBehaviour));
 			UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(other.gameObject.GetComponent("Car"), "fuelBorderLight"), "SetActive", new object[]{false}, typeof(MonoBehaviour));
