@@ -293,8 +293,8 @@ using UnityEngine;
 			acceleration2 = 1500;
 			acceleration3 = 1750;
 			
-			GameObject clone2 = Instantiate(cyborgStickers, rendTrans.position, rendTrans.rotation);
-			clone2.transform.parent = rendTrans;
+			GameObject stickersClone = Instantiate(cyborgStickers, rendTrans.position, rendTrans.rotation);
+			stickersClone.transform.parent = rendTrans;
 			
 			GameObject clone = Instantiate(accessories[2], rendTrans.position, rendTrans.rotation);
 			clone.transform.parent = rendTrans;
@@ -360,8 +360,7 @@ using UnityEngine;
 	}
 	
 	public virtual void SpawnGhostFx() {
-		GameObject item2 = Instantiate(ghostFxPrefab, new Vector3(trans.position.x-5000, trans.position.y, trans.position.z), trans.rotation);
-	 	ghostFx = item2;
+		ghostFx = Instantiate(ghostFxPrefab, new Vector3(trans.position.x-5000, trans.position.y, trans.position.z), trans.rotation);
 	 	ghostFxTrans = ghostFx.transform;
 	 	ghostFxTrans.parent = trans.parent;
 	 	
@@ -370,8 +369,7 @@ using UnityEngine;
 	}
 	
 	public virtual void SpawnDetailCollider() {
-		GameObject item3 = Instantiate(detailColliderPrefab, trans.position, trans.rotation);
-		detailCollider = item3;
+		detailCollider = Instantiate(detailColliderPrefab, trans.position, trans.rotation);
 		detailColliderTrans = detailCollider.transform;
 		detailColliderTrans.parent = trans.parent;
 		
@@ -427,9 +425,8 @@ using UnityEngine;
 			audioDrive3.SetActive(false);
 		}
 		
-		float fuelDec = fuel*0.01f;
 		Vector3 fuelScale = fuelBar.localScale;
-		fuelScale.x = fuelDec;
+		fuelScale.x = fuel*0.01f;
 		fuelBar.localScale = fuelScale;
 		
 		if(fuel > 50)
@@ -556,44 +553,44 @@ using UnityEngine;
 				
 				if(rb.velocity.magnitude >= 50) {
 					if(drivingForward) {
-						var emission11 = dustBack.emission;
-						emission11.enabled = true;
+						var backEmission = dustBack.emission;
+						backEmission.enabled = true;
 						
-						var emission12 = dustFront.emission;
-						emission12.enabled = false;
+						var frontEmission = dustFront.emission;
+						frontEmission.enabled = false;
 						
-						var emission13 = dustBackGhost.emission;
-						emission13.enabled = true;
+						var backGhostEmission = dustBackGhost.emission;
+						backGhostEmission.enabled = true;
 						
-						var emission14 = dustFrontGhost.emission;
-						emission14.enabled = false;
+						var frontGhostEmission = dustFrontGhost.emission;
+						frontGhostEmission.enabled = false;
 					}
 					else {
-						var emission15 = dustFront.emission;
-						emission15.enabled = true;
+						var frontEmission = dustFront.emission;
+						frontEmission.enabled = true;
 						
-						var emission16 = dustBack.emission;
-						emission16.enabled = false;
+						var backEmission = dustBack.emission;
+						backEmission.enabled = false;
 						
-						var emission17 = dustFrontGhost.emission;
-						emission17.enabled = true;
+						var frontGhostEmission = dustFrontGhost.emission;
+						frontGhostEmission.enabled = true;
 						
-						var emission18 = dustBackGhost.emission;
-						emission18.enabled = false;
+						var backGhostEmission = dustBackGhost.emission;
+						backGhostEmission.enabled = false;
 					}
 				}
 				else {
-					var emission19 = dustBack.emission;
-					emission19.enabled = false;
+					var backEmission = dustBack.emission;
+					backEmission.enabled = false;
 					
-					var emission20 = dustFront.emission;
-					emission20.enabled = false;
+					var frontEmission = dustFront.emission;
+					frontEmission.enabled = false;
 					
-					var emission21 = dustBackGhost.emission;
-					emission21.enabled = false;
+					var backGhostEmission = dustBackGhost.emission;
+					backGhostEmission.enabled = false;
 					
-					var emission22 = dustFrontGhost.emission;
-					emission22.enabled = false;
+					var frontGhostEmission = dustFrontGhost.emission;
+					frontGhostEmission.enabled = false;
 				}
 			
 			}
@@ -603,14 +600,14 @@ using UnityEngine;
 				wheelPivot1.localRotation = wheelRefDefault.localRotation;
 				wheelPivot2.localRotation = wheelRefDefault.localRotation;
 				steeringWheel.localRotation = wheelRefDefault.localRotation;
-				var emission9 = dustBack.emission;
-				emission9.enabled = false;
-				var emission10 = dustFront.emission;
-				emission10.enabled = false;
-				var emission1 = dustBackGhost.emission;
-				emission1.enabled = false;
-				var emission2 = dustFrontGhost.emission;
-				emission2.enabled = false;
+				var backEmission = dustBack.emission;
+				backEmission.enabled = false;
+				var frontEmission = dustFront.emission;
+				frontEmission.enabled = false;
+				var backGhostEmission = dustBackGhost.emission;
+				backGhostEmission.enabled = false;
+				var frontGhostEmission = dustFrontGhost.emission;
+				frontGhostEmission.enabled = false;
 			}
 		
 		}
