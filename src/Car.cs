@@ -670,8 +670,8 @@ using UnityEngine;
 		}
 	}
 	
-	public virtual void GearShift(bool direction) {
-		if(direction == true) {
+	public virtual void GearShift(bool shiftUp) {
+		if(shiftUp == true) {
 			gear++;
 			if(gear == 2) {
 				gearMin = gearMax1;
