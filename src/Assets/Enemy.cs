@@ -122,12 +122,12 @@ public class Enemy : MonoBehaviour
 	public virtual void Start()
 	{
 		manager = GameObject.Find("Canvas");
-		player1 = (GameObject) manager.GetComponent<Manager>().player1;
-		player2 = (GameObject) manager.GetComponent<Manager>().player2;
-		player3 = (GameObject) manager.GetComponent<Manager>().player3;
-		player1Trans = (Transform) manager.GetComponent<Manager>().player1Trans;
-		player2Trans = (Transform) manager.GetComponent<Manager>().player2Trans;
-		player3Trans = (Transform) manager.GetComponent<Manager>().player3Trans;
+		player1 = manager.GetComponent<Manager>().player1;
+		player2 = manager.GetComponent<Manager>().player2;
+		player3 = manager.GetComponent<Manager>().player3;
+		player1Trans = manager.GetComponent<Manager>().player1Trans;
+		player2Trans = manager.GetComponent<Manager>().player2Trans;
+		player3Trans = manager.GetComponent<Manager>().player3Trans;
 		aud = GameObject.Find("AudioManager").GetComponent<AudioSource>();
 		accel = nav.acceleration;
 		stopDistance = nav.stoppingDistance;
