@@ -106,9 +106,9 @@ public class EnemyCrab : MonoBehaviour
 	public virtual void Start()
 	{
 		manager = GameObject.Find("Canvas");
-		player1Trans = (Transform)manager.GetComponent<Manager>().player1Trans;
-		player2Trans = (Transform)manager.GetComponent<Manager>().player2Trans;
-		player3Trans = (Transform)manager.GetComponent<Manager>().player3Trans;
+		player1Trans = manager.GetComponent<Manager>().player1Trans;
+		player2Trans = manager.GetComponent<Manager>().player2Trans;
+		player3Trans = manager.GetComponent<Manager>().player3Trans;
 		
 		aud = GameObject.Find("AudioManager").GetComponent<AudioSource>();
 	}
@@ -120,11 +120,9 @@ public class EnemyCrab : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
-		
 		if (GetComponent<Enemy>().idle == false || (GetComponent<Enemy>().idle == true && GetComponent<Enemy>().spawnDistance > 0.1f))
 		{
-			if (legDirection == flag)
+			if (legDirection == true)
 			{
 				if (legTimer > 0)
 				{
@@ -173,7 +171,7 @@ public class EnemyCrab : MonoBehaviour
 			legR3.rotation = Quaternion.LookRotation(Vector3.RotateTowards(legR3.forward, refLegR3a.forward, legSpeed * Time.deltaTime, 0));
 		}
 		
-		if (attacking == flag)
+		if (attacking == true)
 		{
 			if (attackTimer > 0)
 			{
@@ -204,11 +202,11 @@ public class EnemyCrab : MonoBehaviour
 		GameObject rocketObjR1 = (GameObject)Instantiate(rocket, shooterR1.position, shooterR1.rotation);
 		GameObject rocketObjR2 = (GameObject)Instantiate(rocket, shooterR2.position, shooterR2.rotation);
 		
-		Physics.IgnoreCollision(coll, (Collider)rocketObj0.GetComponent<RocketCrystal>().coll, true);
-		Physics.IgnoreCollision(coll, (Collider)rocketObjL1.GetComponent<RocketCrystal>().coll, true);
-		Physics.IgnoreCollision(coll, (Collider)rocketObjL2.GetComponent<RocketCrystal>().coll, true);
-		Physics.IgnoreCollision(coll, (Collider)rocketObjR1.GetComponent<RocketCrystal>().coll, true);
-		Physics.IgnoreCollision(coll, (Collider)rocketObjR2.GetComponent<RocketCrystal>().coll, true);
+		Physics.IgnoreCollision(coll, rocketObj0.GetComponent<RocketCrystal>().coll, true);
+		Physics.IgnoreCollision(coll, rocketObjL1.GetComponent<RocketCrystal>().coll, true);
+		Physics.IgnoreCollision(coll, rocketObjL2.GetComponent<RocketCrystal>().coll, true);
+		Physics.IgnoreCollision(coll, rocketObjR1.GetComponent<RocketCrystal>().coll, true);
+		Physics.IgnoreCollision(coll, rocketObjR2.GetComponent<RocketCrystal>().coll, true);
 		
 		poof0A.Emit(6);
 		poof0B.Emit(18);
