@@ -31,7 +31,7 @@ public class EnemyCyborg : MonoBehaviour
 	{
 		if (GetComponent<EnemyCyborgCar>().car != null)
 		{
-			carFuel = (float)GetComponent<EnemyCyborgCar>().car.GetComponent<Car>().fuel;
+			carFuel = GetComponent<EnemyCyborgCar>().car.GetComponent<Car>().fuel;
 		}
 		else
 		{
