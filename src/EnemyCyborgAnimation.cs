@@ -68,15 +68,13 @@ public class EnemyCyborgAnimation : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
-		
 		if (GetComponent<EnemyCyborgCar>().inCar == false)
 		{
 			if (GetComponent<Enemy>().idle == false || (GetComponent<Enemy>().idle == true && GetComponent<Enemy>().spawnDistance > 0.1f))
 			{
-				if ((double)nav.velocity.magnitude > 0)
+				if (nav.velocity.magnitude > 0)
 				{
-					if (legDirection == flag)
+					if (legDirection == true)
 					{
 						if (legTimer > 0)
 						{
