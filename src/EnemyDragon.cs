@@ -60,11 +60,8 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
             rendColor = color2;
         else if (rando == 2)
             rendColor = color3;
-        {
-            int i = default(int);
-            for (i = 0; i < rendColors.Length; i++)
-                rendColors[i].material = rendColor;
-        }
+        for (int i = 0; i < rendColors.Length; i++)
+            rendColors[i].material = rendColor;
         blade.localRotation = UnityEngine.Quaternion.Euler(UnityEngine.Random.Range(0, 360), 0f, 0f);
         UnityEngine.ParticleSystem.EmissionModule frontEmission = dustFront.emission;
         frontEmission.enabled = false;
@@ -78,15 +75,13 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
     public virtual void LateUpdate()
     {
         int corpoWaterLevel = 0;
-        UnityEngine.Vector3 pos = trans.position;
-        UnityEngine.Vector3 modPos = pos;
+        UnityEngine.Vector3 modPos = trans.position;
         modPos.y = corpoWaterLevel;
         trans.position = modPos;
     }
     
     public virtual void Update()
     {
-        bool tru = true;
         blade.Rotate((UnityEngine.Vector3.right * bladeSpeed) * UnityEngine.Time.deltaTime);
         if (bladeRayTimer > 0)
             bladeRayTimer -= UnityEngine.Time.deltaTime;
@@ -99,12 +94,12 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
         }
         if (trans.position.z > 2400 || !(trans.position.z >= -2400))
             Reverse();
-        if (turning == tru)
+        if (turning == true)
         {
             joint1.localRotation = UnityEngine.Quaternion.Slerp(joint1.localRotation, UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(neutralPose1[0], 0f, 0f)), jointSpeed * UnityEngine.Time.deltaTime);
             joint2.localRotation = UnityEngine.Quaternion.Slerp(joint2.localRotation, UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(neutralPose1[1], 0f, 0f)), jointSpeed * UnityEngine.Time.deltaTime);
             joint3.localRotation = UnityEngine.Quaternion.Slerp(joint3.localRotation, UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(neutralPose1[2], 0f, 0f)), jointSpeed * UnityEngine.Time.deltaTime);
-            if (direction == tru)
+            if (direction == true)
                 joint0.localRotation = UnityEngine.Quaternion.Slerp(joint0.localRotation, UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(-90f, 0f, 0f)), ((jointSpeed * 1) * UnityEngine.Time.deltaTime));
             else
                 joint0.localRotation = UnityEngine.Quaternion.Slerp(joint0.localRotation, UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(-90f, 180f, 0f)), ((jointSpeed * 1) * UnityEngine.Time.deltaTime));
@@ -114,7 +109,7 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
             {
                 turning = false;
                 turnTimer = turnTimerMax;
-                if (direction == tru)
+                if (direction == true)
                 {
                     joint0.localRotation = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(-90f, 0f, 0f));
                     dustHeadTrans.localRotation = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(0f, -180f, 0f));
@@ -132,7 +127,7 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
                 modeTimer -= UnityEngine.Time.deltaTime;
             else
             {
-                if (flipped == tru)
+                if (flipped == true)
                 {
                     FlipPose();
                     flipped = false;
@@ -261,12 +256,11 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
     
     public virtual void Reverse()
     {
-        bool tru = true;
         if (!turning)
         {
             turning = true;
             rb.velocity = UnityEngine.Vector3.zero;
-            if (direction == tru)
+            if (direction == true)
             {
                 rb.AddForce((-trans.forward * bumpForce), UnityEngine.ForceMode.VelocityChange);
                 direction = false;
@@ -294,16 +288,15 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
     
     public virtual void FixedUpdate()
     {
-        bool tru = true;
         if (!turning)
         {
-            if (direction == tru)
+            if (direction == true)
                 rb.AddForce((trans.forward * moveForce), UnityEngine.ForceMode.Acceleration);
             else
                 rb.AddForce((-trans.forward * moveForce), UnityEngine.ForceMode.Acceleration);
-            if (alwaysTurn == tru)
+            if (alwaysTurn == true)
             {
-                if (turnDirection == tru)
+                if (turnDirection == true)
                     rb.AddTorque((UnityEngine.Vector3.up * turnTorque), UnityEngine.ForceMode.Acceleration);
                 else
                     rb.AddTorque((-UnityEngine.Vector3.up * turnTorque), UnityEngine.ForceMode.Acceleration);
