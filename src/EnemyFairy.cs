@@ -21,14 +21,13 @@ public class EnemyFairy : MonoBehaviour
 
     public virtual void Start()
     {
-        bool fb = true;
         CheckTime();
         wingTimer = wingTimerMax * 0.5f;
         tentacleTimer = tentacleTimerMax * 0.5f;
         player1Trans = (Transform)((dynamic)GameObject.Find("Canvas").GetComponent("Manager")).player1Trans;
         player2Trans = (Transform)((dynamic)GameObject.Find("Canvas").GetComponent("Manager")).player2Trans;
         player3Trans = (Transform)((dynamic)GameObject.Find("Canvas").GetComponent("Manager")).player3Trans;
-        if (time == "night" && transforming == fb)
+        if (time == "night" && transforming == true)
         {
             rb.isKinematic = true;
             nav.speed = 0;
@@ -42,7 +41,6 @@ public class EnemyFairy : MonoBehaviour
 
     public virtual void Update()
     {
-        bool qp = true;
         if (cloudTimer <= 0)
         {
             cloudTimer = cloudTimerMax;
@@ -53,7 +51,7 @@ public class EnemyFairy : MonoBehaviour
             }
         }
         else cloudTimer -= Time.deltaTime;
-        if (wingDirection == qp)
+        if (wingDirection == true)
         {
             wingL.rotation = Quaternion.LookRotation(Vector3.RotateTowards(wingL.forward, refWingL1.forward, wingSpeed * Time.deltaTime, 0));
             wingR.rotation = Quaternion.LookRotation(Vector3.RotateTowards(wingR.forward, refWingR1.forward, wingSpeed * Time.deltaTime, 0));
@@ -70,10 +68,10 @@ public class EnemyFairy : MonoBehaviour
         if (wingTimer <= 0)
         {
             wingTimer = wingTimerMax;
-            if (wingDirection == qp) wingDirection = false; else wingDirection = true;
+            if (wingDirection == true) wingDirection = false; else wingDirection = true;
         }
         else wingTimer -= Time.deltaTime;
-        if (tentacleDirection == qp)
+        if (tentacleDirection == true)
         {
             tentacleL.rotation = Quaternion.LookRotation(Vector3.RotateTowards(tentacleL.forward, refTentacleL1.forward, tentacleSpeed * Time.deltaTime, 0));
             tentacleR.rotation = Quaternion.LookRotation(Vector3.RotateTowards(tentacleR.forward, refTentacleR1.forward, tentacleSpeed * Time.deltaTime, 0));
@@ -86,10 +84,10 @@ public class EnemyFairy : MonoBehaviour
         if (tentacleTimer <= 0)
         {
             tentacleTimer = tentacleTimerMax;
-            if (tentacleDirection == qp) tentacleDirection = false; else tentacleDirection = true;
+            if (tentacleDirection == true) tentacleDirection = false; else tentacleDirection = true;
         }
         else tentacleTimer -= Time.deltaTime;
-        if (antennaDirection == qp)
+        if (antennaDirection == true)
         {
             antennaL.rotation = Quaternion.LookRotation(Vector3.RotateTowards(antennaL.forward, refAntennaL1.forward, antennaSpeed * Time.deltaTime, 0));
             antennaR.rotation = Quaternion.LookRotation(Vector3.RotateTowards(antennaR.forward, refAntennaR1.forward, antennaSpeed * Time.deltaTime, 0));
@@ -102,7 +100,7 @@ public class EnemyFairy : MonoBehaviour
         if (antennaTimer <= 0)
         {
             antennaTimer = antennaTimerMax;
-            if (antennaDirection == qp) antennaDirection = false; else antennaDirection = true;
+            if (antennaDirection == true) antennaDirection = false; else antennaDirection = true;
         }
         else antennaTimer -= Time.deltaTime;
         if (!instructions.activeSelf)
@@ -152,7 +150,7 @@ public class EnemyFairy : MonoBehaviour
                     }
                 }
             }
-            if (time == "night" && transforming == qp)
+            if (time == "night" && transforming == true)
             {
                 if (Vector3.Distance(player1Trans.position, trans.position) > 2500 && Vector3.Distance(player2Trans.position, trans.position) > 2500 && Vector3.Distance(player3Trans.position, trans.position) > 2500) InstantFairy();
                 else
