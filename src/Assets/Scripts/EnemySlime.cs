@@ -104,8 +104,6 @@ public class EnemySlime : MonoBehaviour
 
     public virtual void Update()
     {
-        var flag = true;
-
         if (newbornTimer > 0)
         {
             newbornTimer = newbornTimer - Time.deltaTime;
@@ -165,7 +163,7 @@ public class EnemySlime : MonoBehaviour
             }
         }
 
-        if (fusing == flag && fuseLeader == flag)
+        if (fusing == true && fuseLeader == true)
         {
             if (fuseTarget == null || fuseTargetTrans == null)
             {
@@ -296,53 +294,48 @@ public class EnemySlime : MonoBehaviour
 
     public virtual IEnumerator Split()
     {
-        GameObject slime1slime3;
+        GameObject twinSlime;
         GameObject newSlime;
-        Quaternion newSlimeRot;
 
         if (size == 4)
         {
             newSlime = UnityEngine.Object.Instantiate(slime2, new Vector3(trans.position.x, 0.5f, trans.position.z), trans.rotation);
-            slime1slime3 = UnityEngine.Object.Instantiate(slime2, new Vector3(trans.position.x, 0.5f, trans.position.z), trans.rotation);
-            Physics.IgnoreCollision(slime1slime3.GetComponent<EnemySlime>().coll, newSlime.GetComponent<EnemySlime>().coll, true);
-            newSlimeRot = rendTrans.rotation;
-            newSlime.GetComponent<EnemySlime>().rendTrans.rotation = newSlimeRot;
+            twinSlime = UnityEngine.Object.Instantiate(slime2, new Vector3(trans.position.x, 0.5f, trans.position.z), trans.rotation);
+            Physics.IgnoreCollision(twinSlime.GetComponent<EnemySlime>().coll, newSlime.GetComponent<EnemySlime>().coll, true);
+            newSlime.GetComponent<EnemySlime>().rendTrans.rotation = rendTrans.rotation;
             RuntimeServices.SetProperty(newSlime.GetComponent("Enemy"), "target", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"));
             RuntimeServices.SetProperty(newSlime.GetComponent("Enemy"), "targetTrans", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetTrans"));
             RuntimeServices.SetProperty(newSlime.GetComponent("Enemy"), "idle", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "idle"));
             newSlime.GetComponent<EnemySlime>().Jump();
             newSlime.GetComponent<EnemySlime>().rb.AddForce(rendTrans.right * splitForce, ForceMode.VelocityChange);
-            newSlimeRot = rendTrans.rotation;
-            slime1slime3.GetComponent<EnemySlime>().rendTrans.rotation = newSlimeRot;
-            RuntimeServices.SetProperty(slime1slime3.GetComponent("Enemy"), "target", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"));
-            RuntimeServices.SetProperty(slime1slime3.GetComponent("Enemy"), "targetTrans", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetTrans"));
-            RuntimeServices.SetProperty(slime1slime3.GetComponent("Enemy"), "idle", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "idle"));
-            slime1slime3.GetComponent<EnemySlime>().Jump();
-            slime1slime3.GetComponent<EnemySlime>().rb.AddForce(-rendTrans.right * splitForce, ForceMode.VelocityChange);
+            twinSlime.GetComponent<EnemySlime>().rendTrans.rotation = rendTrans.rotation;
+            RuntimeServices.SetProperty(twinSlime.GetComponent("Enemy"), "target", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"));
+            RuntimeServices.SetProperty(twinSlime.GetComponent("Enemy"), "targetTrans", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetTrans"));
+            RuntimeServices.SetProperty(twinSlime.GetComponent("Enemy"), "idle", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "idle"));
+            twinSlime.GetComponent<EnemySlime>().Jump();
+            twinSlime.GetComponent<EnemySlime>().rb.AddForce(-rendTrans.right * splitForce, ForceMode.VelocityChange);
             yield return new WaitForSeconds(2.5f * Time.deltaTime);
-            Physics.IgnoreCollision(slime1slime3.GetComponent<EnemySlime>().coll, newSlime.GetComponent<EnemySlime>().coll, false);
+            Physics.IgnoreCollision(twinSlime.GetComponent<EnemySlime>().coll, newSlime.GetComponent<EnemySlime>().coll, false);
         }
         else if (size == 2)
         {
             newSlime = UnityEngine.Object.Instantiate(slime1, new Vector3(trans.position.x, 0.5f, trans.position.z), trans.rotation);
-            slime1slime3 = UnityEngine.Object.Instantiate(slime1, new Vector3(trans.position.x, 0.5f, trans.position.z), trans.rotation);
-            Physics.IgnoreCollision(slime1slime3.GetComponent<EnemySlime>().coll, newSlime.GetComponent<EnemySlime>().coll, true);
-            newSlimeRot = rendTrans.rotation;
-            newSlime.GetComponent<EnemySlime>().rendTrans.rotation = newSlimeRot;
+            twinSlime = UnityEngine.Object.Instantiate(slime1, new Vector3(trans.position.x, 0.5f, trans.position.z), trans.rotation);
+            Physics.IgnoreCollision(twinSlime.GetComponent<EnemySlime>().coll, newSlime.GetComponent<EnemySlime>().coll, true);
+            newSlime.GetComponent<EnemySlime>().rendTrans.rotation = rendTrans.rotation;
             RuntimeServices.SetProperty(newSlime.GetComponent("Enemy"), "target", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"));
             RuntimeServices.SetProperty(newSlime.GetComponent("Enemy"), "targetTrans", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetTrans"));
             RuntimeServices.SetProperty(newSlime.GetComponent("Enemy"), "idle", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "idle"));
             newSlime.GetComponent<EnemySlime>().Jump();
             newSlime.GetComponent<EnemySlime>().rb.AddForce(rendTrans.right * splitForce, ForceMode.VelocityChange);
-            newSlimeRot = rendTrans.rotation;
-            slime1slime3.GetComponent<EnemySlime>().rendTrans.rotation = newSlimeRot;
-            RuntimeServices.SetProperty(slime1slime3.GetComponent("Enemy"), "target", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"));
-            RuntimeServices.SetProperty(slime1slime3.GetComponent("Enemy"), "targetTrans", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetTrans"));
-            RuntimeServices.SetProperty(slime1slime3.GetComponent("Enemy"), "idle", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "idle"));
-            slime1slime3.GetComponent<EnemySlime>().Jump();
-            slime1slime3.GetComponent<EnemySlime>().rb.AddForce(-rendTrans.right * splitForce, ForceMode.VelocityChange);
+            twinSlime.GetComponent<EnemySlime>().rendTrans.rotation = rendTrans.rotation;
+            RuntimeServices.SetProperty(twinSlime.GetComponent("Enemy"), "target", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "target"));
+            RuntimeServices.SetProperty(twinSlime.GetComponent("Enemy"), "targetTrans", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "targetTrans"));
+            RuntimeServices.SetProperty(twinSlime.GetComponent("Enemy"), "idle", UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "idle"));
+            twinSlime.GetComponent<EnemySlime>().Jump();
+            twinSlime.GetComponent<EnemySlime>().rb.AddForce(-rendTrans.right * splitForce, ForceMode.VelocityChange);
             yield return new WaitForSeconds(2.5f * Time.deltaTime);
-            Physics.IgnoreCollision(slime1slime3.GetComponent<EnemySlime>().coll, newSlime.GetComponent<EnemySlime>().coll, false);
+            Physics.IgnoreCollision(twinSlime.GetComponent<EnemySlime>().coll, newSlime.GetComponent<EnemySlime>().coll, false);
         }
 
         UnityEngine.Object.Instantiate(splitFx, trans.position, trans.rotation);
