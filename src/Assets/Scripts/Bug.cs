@@ -49,7 +49,6 @@ public class Bug : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool on = true;
 		if (!(legTimer <= 0))
 		{
 			legTimer -= UnityEngine.Time.deltaTime;
@@ -57,7 +56,7 @@ public class Bug : UnityEngine.MonoBehaviour
 		else
 		{
 			legTimer = legTimerMax;
-			if (legDirection == on)
+			if (legDirection == true)
 			{
 				legDirection = false;
 				legL1.localRotation = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(-90, 135, 0));
