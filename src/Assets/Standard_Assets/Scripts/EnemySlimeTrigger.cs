@@ -10,6 +10,6 @@ public class EnemySlimeTrigger : MonoBehaviour
 
     public virtual void OnTriggerEnter(Collider other)
     {
-        if ((bool)other.transform.gameObject.GetComponent("EnemySlimeCollider")) UnityRuntimeServices.Invoke(slime.GetComponent("EnemySlime"), "Fuse", new object[] { ((EnemySlimeCollider)other.transform.gameObject.GetComponent("EnemySlimeCollider")).slime }, typeof(MonoBehaviour));
+        if (other.transform.gameObject.GetComponent("EnemySlimeCollider")) UnityRuntimeServices.Invoke(slime.GetComponent("EnemySlime"), "Fuse", new object[] { ((EnemySlimeCollider)other.transform.gameObject.GetComponent("EnemySlimeCollider")).slime }, typeof(MonoBehaviour));
     }
 }
