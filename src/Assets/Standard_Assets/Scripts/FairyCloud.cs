@@ -25,10 +25,10 @@ public class FairyCloud : MonoBehaviour
         {
             if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(coll, "radius"), 0.5f))) RuntimeServices.SetProperty(coll, "radius", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(coll, "radius"), 3.75f * Time.deltaTime));
             else coll.enabled = false;
-            ParticleSystem.EmissionModule a = fx1.emission;
-            a.enabled = false;
-            ParticleSystem.EmissionModule x = fx2.emission;
-            x.enabled = false;
+            ParticleSystem.EmissionModule fx1Emission = fx1.emission;
+            fx1Emission.enabled = false;
+            ParticleSystem.EmissionModule fx2Emission = fx2.emission;
+            fx2Emission.enabled = false;
             if (!(timer2 <= 0)) timer2 -= Time.deltaTime;
             else UnityEngine.Object.Destroy(gameObject);
         }
