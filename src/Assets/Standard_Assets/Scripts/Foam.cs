@@ -22,10 +22,9 @@ public class Foam : MonoBehaviour
 
     public virtual void Update()
     {
-        bool a = true;
         if (!(offset >= 1)) offset += offsetSpeed * Time.deltaTime;
         else offset = 0;
-        if (cutoffDirection == a)
+        if (cutoffDirection == true)
         {
             if (!(cutoff >= 0.875f)) cutoff += cutoffSpeed * Time.deltaTime;
             else cutoffDirection = false;
