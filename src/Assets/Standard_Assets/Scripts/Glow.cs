@@ -67,13 +67,13 @@ public class Glow : MonoBehaviour
         {
             previousMat = matNight;
             targetMat = matDay;
-            if ((bool)GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Day", new object[] {}, typeof(MonoBehaviour));
+            if (GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Day", new object[] {}, typeof(MonoBehaviour));
         }
         else if (time == "night")
         {
             previousMat = matDay;
             targetMat = matNight;
-            if ((bool)GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Night", new object[] {}, typeof(MonoBehaviour));
+            if (GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Night", new object[] {}, typeof(MonoBehaviour));
         }
         SetMats();
         var manager_component = GameObject.Find("Canvas").GetComponent("Manager");
@@ -84,7 +84,6 @@ public class Glow : MonoBehaviour
 
     public virtual void Update()
     {
-        bool a = true;
         if (!instructions.activeSelf)
         {
             if (time == "night")
@@ -93,7 +92,7 @@ public class Glow : MonoBehaviour
                 {
                     if (!nightLightObject.activeSelf) nightLightObject.SetActive(true);
                 }
-                else if (nightLightObject.activeSelf == a) nightLightObject.SetActive(false);
+                else if (nightLightObject.activeSelf == true) nightLightObject.SetActive(false);
             }
             if (!(timer <= 0)) timer -= Time.deltaTime;
             else
@@ -104,7 +103,7 @@ public class Glow : MonoBehaviour
                     time = "night";
                     previousMat = matDay;
                     targetMat = matNight;
-                    if ((bool)GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Night", new object[] {}, typeof(MonoBehaviour));
+                    if (GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Night", new object[] {}, typeof(MonoBehaviour));
                 }
                 else if (time == "night")
                 {
@@ -112,7 +111,7 @@ public class Glow : MonoBehaviour
                     time = "day";
                     previousMat = matNight;
                     targetMat = matDay;
-                    if ((bool)GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Day", new object[] {}, typeof(MonoBehaviour));
+                    if (GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Day", new object[] {}, typeof(MonoBehaviour));
                 }
                 if (player1Distance <= 2500 || player2Distance <= 2500 || !(player3Distance > 2500)) lerping = true;
             }
@@ -122,7 +121,7 @@ public class Glow : MonoBehaviour
             if (player1Distance <= 2500 || player2Distance <= 2500 || player3Distance <= 2500)
             {
                 rendObject.SetActive(true);
-                if (lerping == a)
+                if (lerping == true)
                 {
                     if (!(lerpTimer >= 1))
                     {
@@ -184,13 +183,13 @@ public class Glow : MonoBehaviour
         {
             nightLight.intensity = 0;
             currentMat = "day";
-            if ((bool)GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Day", new object[] {}, typeof(MonoBehaviour));
+            if (GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Day", new object[] {}, typeof(MonoBehaviour));
         }
         else if (time == "night")
         {
             nightLight.intensity = nightLightIntensity;           
             currentMat = "night";
-            if ((bool)GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Night", new object[] {}, typeof(MonoBehaviour));
+            if (GetComponent("EnemySlime")) UnityRuntimeServices.Invoke(GetComponent("EnemySlime"), "Night", new object[] {}, typeof(MonoBehaviour));
         }
     }
 }
