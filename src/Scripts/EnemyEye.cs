@@ -38,42 +38,41 @@ public class EnemyEye : MonoBehaviour
 	{
 		if (attacking == true)
 		{
-			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "health"), 0)))
+			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "health"), 0)))
 			{
-				UnityRuntimeServices.Invoke(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "Damage", new object[2] { 0, true }, typeof(MonoBehaviour));
-				RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "attackedByEye", true);
-				if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerWeapons" }, typeof(MonoBehaviour)), "aiming"), true))
+				UnityRuntimeServices.Invoke(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "Damage", new object[2] { 0, true }, typeof(MonoBehaviour));
+				RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "attackedByEye", true);
+				if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerWeapons" }, typeof(MonoBehaviour)), "aiming"), true))
 				{
-					UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "damageOverlay"), "SetActive", new object[1] { true }, typeof(MonoBehaviour));
+					UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "damageOverlay"), "SetActive", new object[1] { true }, typeof(MonoBehaviour));
 				}
 				else
 				{
-					UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "damageOverlay"), "SetActive", new object[1] { false }, typeof(MonoBehaviour));
+					UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "damageOverlay"), "SetActive", new object[1] { false }, typeof(MonoBehaviour));
 				}
-				RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "health", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "health"), attackRate * Time.deltaTime));
+				RuntimeServices.SetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "health", RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerHealth" }, typeof(MonoBehaviour)), "health"), attackRate * Time.deltaTime));
 			}
 			irisAttack.SetActive(true);
 			irisDefault.SetActive(false);
 			laser.SetActive(true);
-			float num = Vector3.Distance(trans.position, (Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "point")) / trans.localScale.y;
-			Vector3 val = laserTrans.localScale;
-			val.z = num;
-			laserTrans.localScale = val;
-			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerWeapons" }, typeof(MonoBehaviour)), "aiming"), true) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerMove" }, typeof(MonoBehaviour)), "playerId"), 1))
+			Vector3 laserScale = laserTrans.localScale;
+			laserScale.z = Vector3.Distance(trans.position, (Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "point")) / trans.localScale.y;
+			laserTrans.localScale = laserScale;
+			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerWeapons" }, typeof(MonoBehaviour)), "aiming"), true) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerMove" }, typeof(MonoBehaviour)), "playerId"), 1))
 			{
 				beam1.SetActive(true);
 				beam0.SetActive(false);
 				beam2.SetActive(false);
 				beam3.SetActive(false);
 			}
-			else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerWeapons" }, typeof(MonoBehaviour)), "aiming"), true) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerMove" }, typeof(MonoBehaviour)), "playerId"), 2))
+			else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerWeapons" }, typeof(MonoBehaviour)), "aiming"), true) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerMove" }, typeof(MonoBehaviour)), "playerId"), 2))
 			{
 				beam2.SetActive(true);
 				beam0.SetActive(false);
 				beam1.SetActive(false);
 				beam3.SetActive(false);
 			}
-			else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerWeapons" }, typeof(MonoBehaviour)), "aiming"), true) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(((Component)this).GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerMove" }, typeof(MonoBehaviour)), "playerId"), 3))
+			else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerWeapons" }, typeof(MonoBehaviour)), "aiming"), true) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(GetComponent("Enemy"), "hitAttack"), "transform"), "gameObject"), "GetComponent", new object[1] { "PlayerMove" }, typeof(MonoBehaviour)), "playerId"), 3))
 			{
 				beam3.SetActive(true);
 				beam0.SetActive(false);
@@ -93,10 +92,9 @@ public class EnemyEye : MonoBehaviour
 			irisDefault.SetActive(true);
 			irisAttack.SetActive(false);
 			laser.SetActive(false);
-			int num2 = 1;
-			Vector3 val = laserTrans.localScale;
-			val.z = num2;
-			laserTrans.localScale = val;
+			Vector3 laserScale = laserTrans.localScale;
+			laserScale.z = 1;
+			laserTrans.localScale = laserScale;
 			beam0.SetActive(true);
 			beam1.SetActive(false);
 			beam2.SetActive(false);
