@@ -51,15 +51,14 @@ public class Mushroom : MonoBehaviour
 	{
 CheckTime();
 manager = GameObject.Find("Canvas");
-player1Trans = (Transform)(object)UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player1Trans");
-player2Trans = (Transform)(object)UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player2Trans");
-player3Trans = (Transform)(object)UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player3Trans");
+player1Trans = (Transform)UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player1Trans");
+player2Trans = (Transform)UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player2Trans");
+player3Trans = (Transform)UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player3Trans");
 aud = GameObject.Find("AudioManager").GetComponent<AudioSource>();
 	}
 	public virtual void Update()
 	{
-		bool flag = true;
-		GameObject _gameObject;
+		GameObject newFairy;
 		if (timer > 0)
 		{
 			timer -= Time.deltaTime;
@@ -74,14 +73,14 @@ aud = GameObject.Find("AudioManager").GetComponent<AudioSource>();
 			timer = dayLength;
 			time = "day";
 		}
-		if (fairy == flag)
+		if (fairy == true)
 		{
 			if (time == "night")
 			{
 				coll.enabled = false;
-				_gameObject = Instantiate(fairyPrefab, new Vector3(trans.position.x, trans.position.y + 4, trans.position.z), trans.rotation);
-				RuntimeServices.SetProperty(_gameObject.GetComponent("EnemyFairy"), "transforming", true);
-				_gameObject.transform.parent = trans.parent;
+				newFairy = Instantiate(fairyPrefab, new Vector3(trans.position.x, trans.position.y + 4, trans.position.z), trans.rotation);
+				RuntimeServices.SetProperty(newFairy.GetComponent("EnemyFairy"), "transforming", true);
+				newFairy.transform.parent = trans.parent;
 				Destroy(gameObject);
 			}
 		}
