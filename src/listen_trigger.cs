@@ -20,28 +20,27 @@ public class ListenTrigger : MonoBehaviour
 	
 	public virtual void OnTriggerStay(Collider other)
 	{
-		bool isTrue = true;
-		if (hearMovingCar == isTrue && (bool) other.transform.gameObject.GetComponent("Car") && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(other.transform.gameObject.GetComponent("Car"), "rb"), "velocity"), "magnitude"), 50)))
+		if (hearMovingCar == true && other.transform.gameObject.GetComponent("Car") && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(other.transform.gameObject.GetComponent("Car"), "rb"), "velocity"), "magnitude"), 50)))
 		{
 			UnityRuntimeServices.Invoke(enemy.GetComponent("Enemy"), "Target", new object[] {
 				other.transform.gameObject}, typeof(MonoBehaviour));
 		}
-		if (hearCyborg == isTrue && (bool) other.transform.gameObject.GetComponent("EnemyCyborg"))
+		if (hearCyborg == true && other.transform.gameObject.GetComponent("EnemyCyborg"))
 		{
 			UnityRuntimeServices.Invoke(enemy.GetComponent("Enemy"), "Target", new object[] {
 				other.transform.gameObject}, typeof(MonoBehaviour));
 		}
-		if (hearEye == isTrue && (bool) other.transform.gameObject.GetComponent("EnemyEye"))
+		if (hearEye == true && other.transform.gameObject.GetComponent("EnemyEye"))
 		{
 			UnityRuntimeServices.Invoke(enemy.GetComponent("Enemy"), "Target", new object[] {
 				other.transform.gameObject}, typeof(MonoBehaviour));
 		}
-		if (hearFairy == isTrue && (bool) other.transform.gameObject.GetComponent("EnemyFairy"))
+		if (hearFairy == true && other.transform.gameObject.GetComponent("EnemyFairy"))
 		{
 			UnityRuntimeServices.Invoke(enemy.GetComponent("Enemy"), "Target", new object[] {
 				other.transform.gameObject}, typeof(MonoBehaviour));
 		}
-		if (hearSlime == isTrue && (bool) other.transform.gameObject.GetComponent("EnemySlime"))
+		if (hearSlime == true && other.transform.gameObject.GetComponent("EnemySlime"))
 		{
 			UnityRuntimeServices.Invoke(enemy.GetComponent("Enemy"), "Target", new object[] {
 				other.transform.gameObject}, typeof(MonoBehaviour));
