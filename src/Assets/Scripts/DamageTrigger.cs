@@ -12,9 +12,8 @@ public class DamageTrigger : MonoBehaviour {
 	}
 
 	void OnTriggerStay(Collider other) {
-		bool on=true;
-		if (continuous==on && other.transform.gameObject.GetComponent<PlayerHealth>() && other.transform.gameObject.GetComponent<PlayerHealth>().health>0) {
-			other.transform.gameObject.GetComponent<PlayerHealth>().Damage(0,on);
+		if (continuous==true && other.transform.gameObject.GetComponent<PlayerHealth>() && other.transform.gameObject.GetComponent<PlayerHealth>().health>0) {
+			other.transform.gameObject.GetComponent<PlayerHealth>().Damage(0,true);
 			other.transform.gameObject.GetComponent<PlayerHealth>().health-=damage*Time.deltaTime;
 		}
 	}
