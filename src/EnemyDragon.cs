@@ -74,9 +74,9 @@ public class EnemyDragon : UnityEngine.MonoBehaviour
     
     public virtual void LateUpdate()
     {
-        int corpoWaterLevel = 0;
+        int waterLevel = 0;
         UnityEngine.Vector3 modPos = trans.position;
-        modPos.y = corpoWaterLevel;
+        modPos.y = waterLevel;
         trans.position = modPos;
     }
     
