@@ -110,7 +110,7 @@ public class Shrine : MonoBehaviour
 			player2Distance = (int)Vector3.Distance(player2Trans.position, trans.position);
 			player3Distance = (int)Vector3.Distance(player3Trans.position, trans.position);
 
-			if((Convert.ToBoolean(player1Distance <= fxDistance || player2Distance <= fxDistance || player3Distance <= fxDistance)) == true)
+			if(player1Distance <= fxDistance || player2Distance <= fxDistance || player3Distance <= fxDistance)
 			{
 				fire.SetActive(true);
 
@@ -127,7 +127,7 @@ public class Shrine : MonoBehaviour
 						else
 							forcefieldTrans.localScale = new Vector3(1, 1, 1);
 
-						if(Convert.ToBoolean(fireFlames[0].isPlaying == false) == true)
+						if(fireFlames[0].isPlaying == false)
 						{
 							fireFlames[0].Play();
 							fireFlames[1].Play();
@@ -138,7 +138,7 @@ public class Shrine : MonoBehaviour
 							fireFlames[6].Play();
 							fireFlames[7].Play();
 						}
-						if(Convert.ToBoolean(fireLight[0].activeSelf == false) == true)
+						if(fireLight[0].activeSelf == false)
 						{
 							fireLight[0].SetActive(true);
 							fireLight[1].SetActive(true);
@@ -157,7 +157,7 @@ public class Shrine : MonoBehaviour
 						forcefield.SetActive(false);
 						smallForcefield.SetActive(false);
 
-						if(Convert.ToBoolean(fireFlames[0].isPlaying == true) == true)
+						if(fireFlames[0].isPlaying == true)
 						{
 							fireFlames[0].Stop();
 							fireFlames[1].Stop();
@@ -168,7 +168,7 @@ public class Shrine : MonoBehaviour
 							fireFlames[6].Stop();
 							fireFlames[7].Stop();
 						}
-						if(Convert.ToBoolean(fireLight[0].activeSelf == true) == true)
+						if(fireLight[0].activeSelf == true)
 						{
 							fireLight[0].SetActive(false);
 							fireLight[1].SetActive(false);
@@ -188,7 +188,7 @@ public class Shrine : MonoBehaviour
 					forcefield.SetActive(false);
 					smallForcefield.SetActive(false);
 
-					if(Convert.ToBoolean(fireFlames[0].isPlaying == true) == true)
+					if(fireFlames[0].isPlaying == true)
 					{
 						fireFlames[0].Stop();
 						fireFlames[1].Stop();
@@ -199,7 +199,7 @@ public class Shrine : MonoBehaviour
 						fireFlames[6].Stop();
 						fireFlames[7].Stop();
 					}
-					if(Convert.ToBoolean(fireLight[0].activeSelf == true) == true)
+					if(fireLight[0].activeSelf == true)
 					{
 						fireLight[0].SetActive(false);
 						fireLight[1].SetActive(false);
@@ -219,7 +219,7 @@ public class Shrine : MonoBehaviour
 				forcefield.SetActive(false);
 				smallForcefield.SetActive(false);
 
-				if(Convert.ToBoolean(fireFlames[0].isPlaying == true) == true)
+				if(fireFlames[0].isPlaying == true)
 				{
 					fireFlames[0].Stop();
 					fireFlames[1].Stop();
@@ -230,7 +230,7 @@ public class Shrine : MonoBehaviour
 					fireFlames[6].Stop();
 					fireFlames[7].Stop();
 				}
-				if(Convert.ToBoolean(fireLight[0].activeSelf == true) == true)
+				if(fireLight[0].activeSelf == true)
 				{
 					fireLight[0].SetActive(false);
 					fireLight[1].SetActive(false);
@@ -245,28 +245,28 @@ public class Shrine : MonoBehaviour
 				shrineAudio.SetActive(false);
 			}
 
-			if((Convert.ToBoolean(player1Distance <= bossDistance || player2Distance <= bossDistance || player3Distance <= bossDistance)) == true && time == "night" && timer < nightLength - nightDelay)
+			if((player1Distance <= bossDistance || player2Distance <= bossDistance || player3Distance <= bossDistance) && time == "night" && timer < nightLength - nightDelay)
 			{
 				if(trans.position.x - doom.position.x >= 625)
 					summonBoss = true;
 				else
 					summonBoss = false;
 			}
-			else if(Convert.ToBoolean(player1Distance > bossDistance * 2 && player2Distance > bossDistance * 2 && player3Distance > bossDistance * 2) == true || time == "day" || trans.position.x - doom.position.x < 625)
+			else if(player1Distance > bossDistance * 2 && player2Distance > bossDistance * 2 && player3Distance > bossDistance * 2 || time == "day" || trans.position.x - doom.position.x < 625)
 				summonBoss = false;
 
 			if(summonBoss == true)
 			{
 				boss.SetActive(true);
 
-				if(Convert.ToBoolean(fireFlames[8].isPlaying == false) == true)
+				if(fireFlames[8].isPlaying == false)
 				{
 					fireFlames[8].Play();
 					fireFlames[9].Play();
 					fireFlames[10].Play();
 					fireFlames[11].Play();
 				}
-				if(Convert.ToBoolean(fireLight[8].activeSelf == false) == true)
+				if(fireLight[8].activeSelf == false)
 				{
 					fireLight[8].SetActive(true);
 					fireLight[9].SetActive(true);
@@ -290,14 +290,14 @@ public class Shrine : MonoBehaviour
 				{
 					bossTrans.localPosition = new Vector3(bossTrans.localPosition.x, -12.5f, bossTrans.localPosition.z);
 
-					if(Convert.ToBoolean(fireFlames[8].isPlaying == true) == true)
+					if(fireFlames[8].isPlaying == true)
 					{
 						fireFlames[8].Stop();
 						fireFlames[9].Stop();
 						fireFlames[10].Stop();
 						fireFlames[11].Stop();
 					}
-					if(Convert.ToBoolean(fireLight[8].activeSelf == true) == true)
+					if(fireLight[8].activeSelf == true)
 					{
 						fireLight[8].SetActive(false);
 						fireLight[9].SetActive(false);

@@ -115,7 +115,7 @@ public class Tent : MonoBehaviour
 		itemPoint2.parent = null;
 		itemPoint2.parent = trans.parent;
 
-		GameObject spawningCd = Instantiate(alertTrigger, trans.position, trans.rotation) as GameObject;
+		Instantiate(alertTrigger, trans.position, trans.rotation);
 
 		DestroyAudio();
 
@@ -135,12 +135,12 @@ public class Tent : MonoBehaviour
 		if(player3Distance <= player1Distance && player3Distance <= player2Distance)
 			nearestPlayerDistance = player3Distance;
 
-		if(Convert.ToBoolean(nearestPlayerDistance < audioDistance) == true)
+		if(nearestPlayerDistance < audioDistance)
 			vol = volumeMax * ((audioDistance-nearestPlayerDistance)/audioDistance);
 		else
 			vol = 0;
 
-		if(Convert.ToBoolean(vol > 0) == true)
+		if(vol > 0)
 			aud.PlayOneShot(audioDestroy, vol);
 	}
 }
