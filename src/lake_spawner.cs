@@ -26,7 +26,7 @@ public class LakeSpawner : MonoBehaviour
 		Vector3 pointPosition1 = sunkenThingPoint.localPosition;
 		pointPosition1.z = UnityEngine.Random.Range(0f, 0.4f);
 		sunkenThingPoint.localPosition = pointPosition1;
-		GameObject item1 = (GameObject) GameObject.Instantiate(sunkenThingPrefab, sunkenThingPoint.position, sunkenThingPoint.rotation);
+		GameObject item1 = GameObject.Instantiate(sunkenThingPrefab, sunkenThingPoint.position, sunkenThingPoint.rotation);
 		item1.transform.parent = trans.parent;
 		point1 = sunkenThingPoint.position;
 		sunkenThingPivot.rotation = Quaternion.Euler(new Vector3(0, UnityEngine.Random.Range(0, 360), 0));
@@ -35,7 +35,7 @@ public class LakeSpawner : MonoBehaviour
 		sunkenThingPoint.localPosition = pointPosition2;
 		if (Vector3.Distance(sunkenThingPoint.position, point1) > 100)
 		{
-			GameObject item2 = (GameObject) GameObject.Instantiate(sunkenThingPrefab, sunkenThingPoint.position, sunkenThingPoint.rotation);
+			GameObject item2 = GameObject.Instantiate(sunkenThingPrefab, sunkenThingPoint.position, sunkenThingPoint.rotation);
 			item2.transform.parent = trans.parent;
 			point2 = sunkenThingPoint.position;
 		}
@@ -53,7 +53,7 @@ public class LakeSpawner : MonoBehaviour
 			{
 				return;
 			}
-			GameObject item3 = (GameObject) GameObject.Instantiate(sunkenThingPrefab, sunkenThingPoint.position, sunkenThingPoint.rotation);
+			GameObject item3 = GameObject.Instantiate(sunkenThingPrefab, sunkenThingPoint.position, sunkenThingPoint.rotation);
 			item3.transform.parent = trans.parent;
 		}
 	}

@@ -41,27 +41,27 @@ public class TileChecker : MonoBehaviour
     {
         if (trans.position.x >= worldGenerator.GetComponent<WorldGenerator>().tile0.transform.position.x - 2500 && trans.position.x <= worldGenerator.GetComponent<WorldGenerator>().tile0.transform.position.x + 2500)
         {
-            trans.parent = (Transform)worldGenerator.GetComponent<WorldGenerator>().tile0.transform;
+            trans.parent = worldGenerator.GetComponent<WorldGenerator>().tile0.transform;
         }
 
         else if (trans.position.x >= worldGenerator.GetComponent<WorldGenerator>().tile1.transform.position.x - 2500 && trans.position.x <= worldGenerator.GetComponent<WorldGenerator>().tile1.transform.position.x + 2500)
         {
-            trans.parent = (Transform)worldGenerator.GetComponent<WorldGenerator>().tile1.transform;
+            trans.parent = worldGenerator.GetComponent<WorldGenerator>().tile1.transform;
         }
 
         else if (trans.position.x >= worldGenerator.GetComponent<WorldGenerator>().tile2.transform.position.x - 2500 && trans.position.x <= worldGenerator.GetComponent<WorldGenerator>().tile2.transform.position.x + 2500)
         {
-            trans.parent = (Transform)worldGenerator.GetComponent<WorldGenerator>().tile2.transform;
+            trans.parent = worldGenerator.GetComponent<WorldGenerator>().tile2.transform;
         }
 
         else if (trans.position.x >= worldGenerator.GetComponent<WorldGenerator>().tile3.transform.position.x - 2500 && trans.position.x <= worldGenerator.GetComponent<WorldGenerator>().tile3.transform.position.x + 2500)
         {
-            trans.parent = (Transform)worldGenerator.GetComponent<WorldGenerator>().tile3.transform;
+            trans.parent = worldGenerator.GetComponent<WorldGenerator>().tile3.transform;
         }
 
         else if (trans.position.x >= worldGenerator.GetComponent<WorldGenerator>().tile4.transform.position.x - 2500 && trans.position.x <= worldGenerator.GetComponent<WorldGenerator>().tile4.transform.position.x + 2500)
         {
-            trans.parent = (Transform)worldGenerator.GetComponent<WorldGenerator>().tile4.transform;
+            trans.parent = worldGenerator.GetComponent<WorldGenerator>().tile4.transform;
         }
 
 

@@ -39,7 +39,7 @@ public class Spawner : MonoBehaviour
 		GameObject spawningObject;
 		if(spawnCdConfirm == true)
 		{
-			spawningObject = Instantiate(cdPrefab, trans.position, trans.rotation) as GameObject;
+			spawningObject = Instantiate(cdPrefab, trans.position, trans.rotation);
 			spawningObject.transform.parent = trans.parent;
 		}
 		else
@@ -66,7 +66,7 @@ public class Spawner : MonoBehaviour
 
 			if(checkCorners == false || (check1 == true && check2 == true && check3 == true && check4 == true))
 			{
-				spawningObject = Instantiate(spawnPrefab, trans.position, trans.rotation) as GameObject;
+				spawningObject = Instantiate(spawnPrefab, trans.position, trans.rotation);
 				spawningObject.transform.parent = trans.parent;
 			}
 		}
