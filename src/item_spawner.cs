@@ -34,36 +34,35 @@ public class ItemSpawner : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		bool isTrue = true;
 		rando = UnityEngine.Random.Range(1, 101);
 		if (rando <= spawnChance)
 		{
 			rando = UnityEngine.Random.Range(0, prefabs.Length);
-			if (useRange == isTrue)
+			if (useRange == true)
 			{
 				trans.localPosition = new Vector3(trans.localPosition.x + UnityEngine.Random.Range(spawnRangeX, -spawnRangeX), trans.localPosition.y, trans.localPosition.z + UnityEngine.Random.Range(spawnRangeZ, -spawnRangeZ));
 			}
 			else
 			{
-				if (usePoints == isTrue)
+				if (usePoints == true)
 				{
 					randomPoint = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Length)];
 					trans.localPosition = randomPoint.localPosition;
 					trans.localRotation = randomPoint.localRotation;
 				}
 			}
-			if (spawnCd == isTrue && UnityEngine.Random.Range(0, 5) == 0)
+			if (spawnCd == true && UnityEngine.Random.Range(0, 5) == 0)
 			{
 				spawnCdConfirm = true;
 			}
 			GameObject item;
-			if (spawnCdConfirm == isTrue)
+			if (spawnCdConfirm == true)
 			{
-				item = (GameObject) GameObject.Instantiate(cdPrefab, trans.position, trans.rotation);
+				item = GameObject.Instantiate(cdPrefab, trans.position, trans.rotation);
 			}
 			else
 			{
-				item = (GameObject) GameObject.Instantiate(prefabs[rando], trans.position, trans.rotation);
+				item = GameObject.Instantiate(prefabs[rando], trans.position, trans.rotation);
 				if (item.transform.name == "Soul(Clone)")
 				{
 					RuntimeServices.SetProperty(item.gameObject.GetComponent("Item"), "randomizeRotation", false);
