@@ -91,14 +91,12 @@ public class Instructions : MonoBehaviour {
 		if(!starting)
 		if (textDirection == true){
 			if (textStart.color.a < 1){
-				var x = textStart.color.a + fadeSpeed * Time.deltaTime;
 				Color temp = textStart.color;
-				temp.a = x;
+				temp.a = textStart.color.a + fadeSpeed * Time.deltaTime;
 				textStart.color = temp;
 				
-				x = imageStart.color.a + fadeSpeed * Time.deltaTime;
 				temp = imageStart.color;
-				temp.a = x;
+				temp.a = imageStart.color.a + fadeSpeed * Time.deltaTime;
 				imageStart.color = temp;
 			}
 			else{
@@ -113,14 +111,12 @@ public class Instructions : MonoBehaviour {
 		}
 		else if (textDirection == false){
 			if (textStart.color.a > 0){
-				var x = textStart.color.a - fadeSpeed * Time.deltaTime;
 				Color temp = textStart.color;
-				temp.a = x;
+				temp.a = textStart.color.a - fadeSpeed * Time.deltaTime;
 				textStart.color = temp;
 				
-				x = imageStart.color.a - fadeSpeed * Time.deltaTime;
 				temp = imageStart.color;
-				temp.a = x;
+				temp.a = imageStart.color.a - fadeSpeed * Time.deltaTime;
 				imageStart.color = temp;
 			}
 			else{
