@@ -66,7 +66,6 @@ public class DayNight : MonoBehaviour
 
 	void Update ()
 	{
-		bool on=true;
 		moonRend1.Rotate (-Vector3.right * (360f / daysPerMoonCycle / (dayLength + nightLength)) * Time.deltaTime);
 		moonRend2.Rotate (-Vector3.right * (360f / daysPerMoonCycle / (dayLength + nightLength)) * Time.deltaTime);
 		moonRend3.Rotate (-Vector3.right * (360f / daysPerMoonCycle / (dayLength + nightLength)) * Time.deltaTime);
@@ -87,7 +86,7 @@ public class DayNight : MonoBehaviour
 				GetComponent<DayNightBloom>().time="day";
 		}
 		
-		if (time=="day" && lerping==on) {
+		if (time=="day" && lerping==true) {
 			if (lerpTimer<1)
 			{
 				lerpTimer+=lerpSpeed;
@@ -137,7 +136,7 @@ public class DayNight : MonoBehaviour
 				dayCounter.text="DAY "+day+"";
 			}
 		}
-		if (time=="night" && lerping==on) {
+		if (time=="night" && lerping==true) {
 			if (lerpTimer<1)
 			{
 				lerpTimer+=lerpSpeed;

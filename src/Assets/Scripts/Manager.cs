@@ -743,7 +743,6 @@ public class Manager : MonoBehaviour
 	
 	public virtual void Unpause()
 	{
-		const int go = 0;
 		pause = false;
 		Time.timeScale = 1;
 		pause1 = false;
@@ -769,14 +768,13 @@ public class Manager : MonoBehaviour
 		if (dead3 == false)
 			player3.GetComponent<ControlPrompts>().UnhideAll();
 		
-		mixer.SetFloat("Volume", PlayerPrefs.GetInt("VolumeSfx", go));
+		mixer.SetFloat("Volume", PlayerPrefs.GetInt("VolumeSfx", 0));
 		GetComponent<MusicManager>().Lowpass(false);
 		musicDisplay.SetActive(true);
 	}
 	
 	public virtual void Resurrect(int resurrectId)
 	{
-		bool go = true;
 		rando1 = Random.Range(0, 2);
 		rando2 = Random.Range(0, 2);
 		if (rando1 == 0)
@@ -786,9 +784,9 @@ public class Manager : MonoBehaviour
 		if (resurrectId == 1)
 		{
 			dead1 = false;
-			if (dead3 == go)
+			if (dead3 == true)
 				player1Trans.position = player2Trans.position;
-			else if (dead2 == go)
+			else if (dead2 == true)
 				player1Trans.position = player3Trans.position;
 			else if (player2Trans.position.x > player3Trans.position.x)
 				player1Trans.position = player2Trans.position;
@@ -829,9 +827,9 @@ public class Manager : MonoBehaviour
 		if (resurrectId == 2)
 		{
 			dead2 = false;
-			if (dead3 == go)
+			if (dead3 == true)
 				player2Trans.position = player1Trans.position;
-			else if (dead1 == go)
+			else if (dead1 == true)
 				player2Trans.position = player3Trans.position;
 			else if (player1Trans.position.x > player3Trans.position.x)
 				player2Trans.position = player1Trans.position;
@@ -872,9 +870,9 @@ public class Manager : MonoBehaviour
 		if (resurrectId == 3)
 		{
 			dead3 = false;
-			if (dead2 == go)
+			if (dead2 == true)
 				player3Trans.position = player1Trans.position;
-			else if (dead1 == go)
+			else if (dead1 == true)
 				player3Trans.position = player2Trans.position;
 			else if (player1Trans.position.x > player2Trans.position.x)
 				player3Trans.position = player1Trans.position;
