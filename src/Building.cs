@@ -96,10 +96,10 @@ public class Building : MonoBehaviour
 	public virtual void Start()
 	{
 		dayNight = GameObject.Find("Canvas");
-		object obj = UnityRuntimeServices.GetProperty(dayNight.GetComponent("DayNight"), "instructions");
-		instructions = (GameObject)((!(obj is GameObject)) ? RuntimeServices.Coerce(obj, typeof(GameObject)) : obj);
-		object obj2 = UnityRuntimeServices.GetProperty(dayNight.GetComponent("DayNight"), "time");
-		time = (string)((!(obj2 is string)) ? RuntimeServices.Coerce(obj2, typeof(string)) : obj2);
+		object instructionsValue = UnityRuntimeServices.GetProperty(dayNight.GetComponent("DayNight"), "instructions");
+		instructions = (GameObject)((!(instructionsValue is GameObject)) ? RuntimeServices.Coerce(instructionsValue, typeof(GameObject)) : instructionsValue);
+		object timeValue = UnityRuntimeServices.GetProperty(dayNight.GetComponent("DayNight"), "time");
+		time = (string)((!(timeValue is string)) ? RuntimeServices.Coerce(timeValue, typeof(string)) : timeValue);
 		timer = RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(dayNight.GetComponent("DayNight"), "timer"));
 		dayLength = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(dayNight.GetComponent("DayNight"), "dayMinutes"), 60));
 		nightLength = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(dayNight.GetComponent("DayNight"), "nightMinutes"), 60));
@@ -183,7 +183,6 @@ public class Building : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		if (!instructions.activeSelf)
 		{
 			if (timer <= 0f)
@@ -210,7 +209,7 @@ public class Building : MonoBehaviour
 				SetLights();
 			}
 		}
-		if (!(time == "night") || lightsSet != flag)
+		if (!(time == "night") || lightsSet != true)
 		{
 			return;
 		}
@@ -219,7 +218,7 @@ public class Building : MonoBehaviour
 			if (timer1 <= 0f)
 			{
 				timer1 = UnityEngine.Random.Range(timerMin, timerMax);
-				if (flickering1 == flag)
+				if (flickering1 == true)
 				{
 					flickering1 = false;
 					flicker1Light.SetActive(true);
@@ -234,11 +233,11 @@ public class Building : MonoBehaviour
 			{
 				timer1 -= Time.deltaTime;
 			}
-			if (flickering1 == flag)
+			if (flickering1 == true)
 			{
 				if (flickerTimer1 <= 0f)
 				{
-					if (flicker1Light.activeSelf == flag)
+					if (flicker1Light.activeSelf == true)
 					{
 						flickerTimer1 = UnityEngine.Random.Range(flickerDarkMin, flickerDarkMax);
 						flicker1Dark.SetActive(true);
@@ -262,7 +261,7 @@ public class Building : MonoBehaviour
 			if (timer2 <= 0f)
 			{
 				timer2 = UnityEngine.Random.Range(timerMin, timerMax);
-				if (flickering2 == flag)
+				if (flickering2 == true)
 				{
 					flickering2 = false;
 					flicker2Light.SetActive(true);
@@ -276,11 +275,11 @@ public class Building : MonoBehaviour
 			{
 				timer2 -= Time.deltaTime;
 			}
-			if (flickering2 == flag)
+			if (flickering2 == true)
 			{
 				if (flickerTimer2 <= 0f)
 				{
-					if (flicker2Light.activeSelf == flag)
+					if (flicker2Light.activeSelf == true)
 					{
 						flickerTimer2 = UnityEngine.Random.Range(flickerDarkMin, flickerDarkMax);
 						flicker2Light.SetActive(false);
@@ -304,7 +303,7 @@ public class Building : MonoBehaviour
 		if (timer3 <= 0f)
 		{
 			timer3 = UnityEngine.Random.Range(timerMin, timerMax);
-			if (flickering3 == flag)
+			if (flickering3 == true)
 			{
 				flickering3 = false;
 				flicker3Light.SetActive(true);
@@ -319,11 +318,11 @@ public class Building : MonoBehaviour
 		{
 			timer3 -= Time.deltaTime;
 		}
-		if (flickering3 == flag)
+		if (flickering3 == true)
 		{
 			if (flickerTimer3 <= 0f)
 			{
-				if (flicker3Light.activeSelf == flag)
+				if (flicker3Light.activeSelf == true)
 				{
 					flickerTimer3 = UnityEngine.Random.Range(flickerDarkMin, flickerDarkMax);
 					flicker3Dark.SetActive(true);
