@@ -61,8 +61,7 @@ public class WorldGenerator : MonoBehaviour
 
 	public virtual void ShiftWorld()
 	{
-		bool ready = true;
-		if (!shifting && shiftReady == ready)
+		if (!shifting && shiftReady == true)
 		{
 			shifting = true;
 			shiftReady = false;
@@ -83,17 +82,17 @@ public class WorldGenerator : MonoBehaviour
 			tile2.transform.parent = shiftTrans;
 			tile3.transform.parent = shiftTrans;
 			tile4.transform.parent = shiftTrans;
-			if (player1.activeSelf == ready)
+			if (player1.activeSelf == true)
 			{
 				moon1.parent = shiftTrans;
 				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(player1.GetComponent("PlayerCar"), "inCar"), false)) player1Trans.parent = shiftTrans;
 			}
-			if (player2.activeSelf == ready)
+			if (player2.activeSelf == true)
 			{
 				moon2.parent = shiftTrans;
 				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(player2.GetComponent("PlayerCar"), "inCar"), false)) player2Trans.parent = shiftTrans;
 			}
-			if (player3.activeSelf == ready)
+			if (player3.activeSelf == true)
 			{
 				moon3.parent = shiftTrans;
 				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(player3.GetComponent("PlayerCar"), "inCar"), false)) player3Trans.parent = shiftTrans;
@@ -132,17 +131,17 @@ public class WorldGenerator : MonoBehaviour
 			tile2.transform.parent = null;
 			tile3.transform.parent = null;
 			tile4.transform.parent = null;
-			if (player1.activeSelf == ready)
+			if (player1.activeSelf == true)
 			{
 				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(player1.GetComponent("PlayerCar"), "inCar"), false)) player1Trans.parent = null;
 				moon1.parent = null;
 			}
-			if (player2.activeSelf == ready)
+			if (player2.activeSelf == true)
 			{
 				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(player2.GetComponent("PlayerCar"), "inCar"), false)) player2Trans.parent = null;
 				moon2.parent = null;
 			}
-			if (player3.activeSelf == ready)
+			if (player3.activeSelf == true)
 			{
 				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(player3.GetComponent("PlayerCar"), "inCar"), false)) player3Trans.parent = null;
 				moon3.parent = null;
@@ -153,9 +152,7 @@ public class WorldGenerator : MonoBehaviour
 			tile1 = tile2;
 			tile2 = tile3;
 			tile3 = tile4;
-			GameObject newTile;
-			newTile = UnityEngine.Object.Instantiate(tilePrefab, spawnPoint.position, spawnPoint.rotation);
-			tile4 = newTile;
+			tile4 = UnityEngine.Object.Instantiate(tilePrefab, spawnPoint.position, spawnPoint.rotation);
 			UnityEngine.Object.Destroy(newShift);
 			UpdateTile();
 			shifting = false;
@@ -198,7 +195,6 @@ public class WorldGenerator : MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		var ready = true;
 		if (!playing)
 		{
 			if (player1Trans.position.x < -2500 || (player1Trans.position.x > -1250 || (player2Trans.position.x < -2500 || (player2Trans.position.x > -1250 || (player3Trans.position.x < -2500 || !(player3Trans.position.x <= -1250)))))) playing = true;
@@ -213,72 +209,66 @@ public class WorldGenerator : MonoBehaviour
 			if (!(speed >= speedMax)) speed += speedUpRate * Time.deltaTime;
 			else speed = speedMax;
 		}
-		if (player1.gameObject.activeSelf == ready && (player1Trans.position.x <= player2Trans.position.x || !player2.gameObject.activeSelf) && (player1Trans.position.x <= player3Trans.position.x || !player3.gameObject.activeSelf))
+		if (player1.gameObject.activeSelf == true && (player1Trans.position.x <= player2Trans.position.x || !player2.gameObject.activeSelf) && (player1Trans.position.x <= player3Trans.position.x || !player3.gameObject.activeSelf))
 		{
 			playerNearestDoom = player1Trans;
 		}
-		else if (player2.gameObject.activeSelf == ready && (player2Trans.position.x <= player1Trans.position.x || !player1.gameObject.activeSelf) && (player2Trans.position.x <= player3Trans.position.x || !player3.gameObject.activeSelf))
+		else if (player2.gameObject.activeSelf == true && (player2Trans.position.x <= player1Trans.position.x || !player1.gameObject.activeSelf) && (player2Trans.position.x <= player3Trans.position.x || !player3.gameObject.activeSelf))
 		{
 			playerNearestDoom = player2Trans;
 		}
 		else playerNearestDoom = player3Trans;
 		if (!(player1Trans.position.x >= doomTrans.position.x + 500))
 		{
-			var a = 0.75f - (player1Trans.position.x - (doomTrans.position.x + 250)) * 0.00375f;
-			Color c = doomOverlay1.color;
-			c.a = a;
-			doomOverlay1.color = c;
+			Color overlayColor = doomOverlay1.color;
+			overlayColor.a = 0.75f - (player1Trans.position.x - (doomTrans.position.x + 250)) * 0.00375f;
+			doomOverlay1.color = overlayColor;
 		}
 		else
 		{
-			var a1 = 0;
-			Color c1 = doomOverlay1.color;
-			c1.a = a1;
-			doomOverlay1.color = c1;
+			Color overlayColor = doomOverlay1.color;
+			overlayColor.a = 0;
+			doomOverlay1.color = overlayColor;
 		}
 		if (!(player2Trans.position.x >= doomTrans.position.x + 500))
 		{
-			var b = 0.75f - (player2Trans.position.x - (doomTrans.position.x + 250)) * 0.00375f;
-			Color c2 = doomOverlay2.color;
-			c2.a = b;
-			doomOverlay2.color = c2;
+			Color overlayColor = doomOverlay2.color;
+			overlayColor.a = 0.75f - (player2Trans.position.x - (doomTrans.position.x + 250)) * 0.00375f;
+			doomOverlay2.color = overlayColor;
 		}
 		else
 		{
-			var b1 = 0;
-			Color c3 = doomOverlay2.color;
-			c3.a = b1;
-			doomOverlay2.color = c3;
+			Color overlayColor = doomOverlay2.color;
+			overlayColor.a = 0;
+			doomOverlay2.color = overlayColor;
 		}
 		if (!(player3Trans.position.x >= doomTrans.position.x + 500))
 		{
-			var c = 0.75f - (player3Trans.position.x - (doomTrans.position.x + 250)) * 0.00375f;
-			Color c4 = doomOverlay3.color;
-			c4.a = c;
-			doomOverlay3.color = c4;
+			Color overlayColor = doomOverlay3.color;
+			overlayColor.a = 0.75f - (player3Trans.position.x - (doomTrans.position.x + 250)) * 0.00375f;
+			doomOverlay3.color = overlayColor;
 		}
 		else
 		{
-			var c1 = 0;
-			Color c5 = doomOverlay3.color;
-			c5.a = c1;
-			doomOverlay3.color = c5;
+			Color overlayColor = doomOverlay3.color;
+			overlayColor.a = 0;
+			doomOverlay3.color = overlayColor;
 		}
-		if (player1.activeSelf == ready || player2.activeSelf == ready || player3.activeSelf == ready)
+		if (player1.activeSelf == true || player2.activeSelf == true || player3.activeSelf == true)
 		{
 			if (!audioDoom.isPlaying) audioDoom.Play();
-			if (playerNearestDoom.gameObject.activeSelf == ready && !(playerNearestDoom.position.x <= doomTrans.position.x + 1500))
+			if (playerNearestDoom.gameObject.activeSelf == true && !(playerNearestDoom.position.x <= doomTrans.position.x + 1500))
 			{
 				audioDoom.volume = 0.375f - (playerNearestDoom.position.x - (doomTrans.position.x + 1500)) * 0.000625f;
 			}
 			else audioDoom.volume = 0.375f;
 		}
-		else if (audioDoom.isPlaying == ready)
+		else if (audioDoom.isPlaying == true)
 		{
 			audioDoom.Stop();
 			audioDoom.volume = 0f;
 		}
-		if (player1.activeSelf == ready && player1Trans.position.x > 5000 || (player2.activeSelf == ready && player2Trans.position.x > 5000 || player3.activeSelf == ready && !(player3Trans.position.x <= 5000))) ShiftWorld();
+		if (player1.activeSelf == true && player1Trans.position.x > 5000 || (player2.activeSelf == true && player2Trans.position.x > 5000 || player3.activeSelf == true && !(player3Trans.position.x <= 5000))) ShiftWorld();
 		if (!shifting)
 		{
 			moon1.position = new Vector3(player1Trans.position.x + 500, 62.5f, player1Trans.position.z);
