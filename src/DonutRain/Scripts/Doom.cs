@@ -9,70 +9,66 @@ public class Doom : UnityEngine.MonoBehaviour
 	public UnityEngine.Transform lightningTrans1;
 	public UnityEngine.Transform lightningTrans2;
 	public UnityEngine.Transform lightningTrans3;
-	private float lightningTimer1 = (float)1;
-	private float lightningTimer2 = (float)1;
-	private float lightningTimer3 = (float)1;
+	private float lightningTimer1 = 1f;
+	private float lightningTimer2 = 1f;
+	private float lightningTimer3 = 1f;
 	public virtual void Update()
 	{
-		bool temp = (bool)true;
-		if (lightningTimer1 > (float)0)
+		if (lightningTimer1 > 0)
 		{
 			lightningTimer1 -= UnityEngine.Time.deltaTime;
 		}
 		else
 		{
 			lightningTimer1 = UnityEngine.Random.Range(0.5f, 1f);
-			if (lightning1.isPlaying == temp)
+			if (lightning1.isPlaying == true)
 			{
 				lightning1.Stop();
 			}
-			int randomZ = UnityEngine.Random.Range((int)-2250, (int)2250);
-			UnityEngine.Vector3 temp1 = (UnityEngine.Vector3)lightningTrans1.position;
-			float temp_float = (float)randomZ;
-			temp1[2] = (float)temp_float;
-			lightningTrans1.position = (UnityEngine.Vector3)temp1;
+			int randomZ = UnityEngine.Random.Range(-2250, 2250);
+			UnityEngine.Vector3 position = lightningTrans1.position;
+			position[2] = randomZ;
+			lightningTrans1.position = position;
 			if (!lightning1.isPlaying)
 			{
 				lightning1.Play();
 			}
 		}
-		if (lightningTimer2 > (float)0)
+		if (lightningTimer2 > 0)
 		{
 			lightningTimer2 -= UnityEngine.Time.deltaTime;
 		}
 		else
 		{
 			lightningTimer2 = UnityEngine.Random.Range(0.5f, 1f);
-			if (lightning2.isPlaying == temp)
+			if (lightning2.isPlaying == true)
 			{
 				lightning2.Stop();
 			}
-			int randomZ1 = UnityEngine.Random.Range((int)-2250, (int)2250);
-			UnityEngine.Vector3 temp2 = (UnityEngine.Vector3)lightningTrans2.position;
-			float temp_float1 = (float)randomZ1;
-			temp2[2] = (float)temp_float1;
-			lightningTrans2.position = (UnityEngine.Vector3)temp2;
+			int randomZ = UnityEngine.Random.Range(-2250, 2250);
+			UnityEngine.Vector3 position = lightningTrans2.position;
+			position[2] = randomZ;
+			lightningTrans2.position = position;
 			if (!lightning2.isPlaying)
 			{
 				lightning2.Play();
 			}
 		}
-		if (lightningTimer3 > (float)0)
+		if (lightningTimer3 > 0)
 		{
 			lightningTimer3 -= UnityEngine.Time.deltaTime;
 		}
 		else
 		{
 			lightningTimer3 = UnityEngine.Random.Range(0.5f, 1f);
-			if (lightning3.isPlaying == temp)
+			if (lightning3.isPlaying == true)
 			{
 				lightning3.Stop();
 			}
-			int randomZ2 = UnityEngine.Random.Range((int)-2250, (int)2250);
-			UnityEngine.Vector3 temp3 = (UnityEngine.Vector3)lightningTrans3.position;
-			float temp_float2 = (float)randomZ2;
-			temp3[2] = (float)temp_float2;
-			lightningTrans3.position = (UnityEngine.Vector3)temp3;
+			int randomZ = UnityEngine.Random.Range(-2250, 2250);
+			UnityEngine.Vector3 position = lightningTrans3.position;
+			position[2] = randomZ;
+			lightningTrans3.position = position;
 			if (!lightning3.isPlaying)
 			{
 				lightning3.Play();
@@ -81,45 +77,45 @@ public class Doom : UnityEngine.MonoBehaviour
 	}
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"PlayerHealth")))
+		if (other.transform.gameObject.GetComponent("PlayerHealth"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"PlayerHealth")), (System.String)"Die", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("PlayerHealth"), "Die", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Enemy")))
+		if (other.transform.gameObject.GetComponent("Enemy"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Enemy"), (System.String)"Die", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Enemy"), "Die", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Mine")))
+		if (other.transform.gameObject.GetComponent("Mine"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Mine"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Mine"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Barrel")))
+		if (other.transform.gameObject.GetComponent("Barrel"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Barrel"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Barrel"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Bomb")))
+		if (other.transform.gameObject.GetComponent("Bomb"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Bomb"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Bomb"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Rocket")))
+		if (other.transform.gameObject.GetComponent("Rocket"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Rocket"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Rocket"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Tent")))
+		if (other.transform.gameObject.GetComponent("Tent"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Tent"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Tent"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Mushroom")))
+		if (other.transform.gameObject.GetComponent("Mushroom"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Mushroom"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Mushroom"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Tumbleweed")))
+		if (other.transform.gameObject.GetComponent("Tumbleweed"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Tumbleweed"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Tumbleweed"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Bug")))
+		if (other.transform.gameObject.GetComponent("Bug"))
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject);
+			UnityEngine.Object.Destroy(other.transform.gameObject);
 		}
 	}
 	public virtual void Main()
