@@ -5,30 +5,30 @@ public class DoomWind : UnityEngine.MonoBehaviour
 {
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Tent")))
+		if (other.transform.gameObject.GetComponent("Tent"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Tent")), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Tent"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Mushroom")))
+		if (other.transform.gameObject.GetComponent("Mushroom"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Mushroom"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Mushroom"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Balloon")))
+		if (other.transform.gameObject.GetComponent("Balloon"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Balloon"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Balloon"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Tumbleweed")))
+		if (other.transform.gameObject.GetComponent("Tumbleweed"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Tumbleweed"), (System.String)"Blow", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Tumbleweed"), "Blow", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"EnemyFairy")))
+		if (other.transform.gameObject.GetComponent("EnemyFairy"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"Enemy"), (System.String)"Die", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(other.transform.gameObject.GetComponent("Enemy"), "Die", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"EnemySlimeCollider")))
+		if (other.transform.gameObject.GetComponent("EnemySlimeCollider"))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)UnityScript.Lang.UnityRuntimeServices.Invoke((object)UnityScript.Lang.UnityRuntimeServices.GetProperty((object)((UnityEngine.Component)((UnityEngine.Component)other).transform).gameObject.GetComponent((System.String)"EnemySlimeCollider"), (System.String)"slime"), (System.String)"GetComponent", (object[])new object[1]{
-(System.String)"Enemy"}, typeof(UnityEngine.MonoBehaviour)), (System.String)"Die", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+			UnityScript.Lang.UnityRuntimeServices.Invoke(UnityScript.Lang.UnityRuntimeServices.Invoke(UnityScript.Lang.UnityRuntimeServices.GetProperty(other.transform.gameObject.GetComponent("EnemySlimeCollider"), "slime"), "GetComponent", new object[1]{
+"Enemy"}, typeof(UnityEngine.MonoBehaviour)), "Die", new object[0], typeof(UnityEngine.MonoBehaviour));
 		}
 	}
 	public virtual void Main()

@@ -6,67 +6,67 @@ public class DragonDestroyTrigger : UnityEngine.MonoBehaviour
 	public UnityEngine.GameObject parentObject;
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if (((UnityEngine.Object)((UnityEngine.Component)other).transform).name == (System.String)"DragonCollider" || ((UnityEngine.Object)((UnityEngine.Component)other).transform).name == (System.String)"EnemyDragon" || ((UnityEngine.Object)((UnityEngine.Component)other).transform).name == (System.String)"EnemyDragon(Clone)")
+		if (other.transform.name == "DragonCollider" || other.transform.name == "EnemyDragon" || other.transform.name == "EnemyDragon(Clone)")
 		{
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"PlayerHealth")))
+			if (parentObject.GetComponent("PlayerHealth"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"PlayerHealth"), (System.String)"Die", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("PlayerHealth"), "Die", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Item")))
+			if (parentObject.GetComponent("Item"))
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)parentObject);
+				UnityEngine.Object.Destroy(parentObject);
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Enemy")))
+			if (parentObject.GetComponent("Enemy"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Enemy"), (System.String)"Die", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Enemy"), "Die", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Mushroom")))
+			if (parentObject.GetComponent("Mushroom"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Mushroom"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Mushroom"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Mine")))
+			if (parentObject.GetComponent("Mine"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Mine"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Mine"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Barrel")))
+			if (parentObject.GetComponent("Barrel"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Barrel"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Barrel"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Tent")))
+			if (parentObject.GetComponent("Tent"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Tent"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Tent"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Car")))
+			if (parentObject.GetComponent("Car"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Car"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Car"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"CrashedCar")))
+			if (parentObject.GetComponent("CrashedCar"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"CrashedCar"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("CrashedCar"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"TreeScript")))
+			if (parentObject.GetComponent("TreeScript"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"TreeScript"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("TreeScript"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Ufo")))
+			if (parentObject.GetComponent("Ufo"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Ufo"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Ufo"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Billboard")))
+			if (parentObject.GetComponent("Billboard"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Billboard"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Billboard"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Windmill")))
+			if (parentObject.GetComponent("Windmill"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Windmill"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Windmill"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Balloon")))
+			if (parentObject.GetComponent("Balloon"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Balloon"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Balloon"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
-			if ((bool)((UnityEngine.Object)parentObject.GetComponent((System.String)"Destructible")))
+			if (parentObject.GetComponent("Destructible"))
 			{
-				UnityScript.Lang.UnityRuntimeServices.Invoke((object)parentObject.GetComponent((System.String)"Destructible"), (System.String)"Explode", (object[])new object[0], typeof(UnityEngine.MonoBehaviour));
+				UnityScript.Lang.UnityRuntimeServices.Invoke(parentObject.GetComponent("Destructible"), "Explode", new object[0], typeof(UnityEngine.MonoBehaviour));
 			}
 		}
 	}
