@@ -11,8 +11,8 @@ public class Donut3 : UnityEngine.MonoBehaviour
 	{
 		for (int i = 0; i < UnityScript.Lang.Extensions.get_length(rends); i++)
 		{
-			pivotsC[i].localRotation = UnityEngine.Quaternion.Euler((UnityEngine.Vector3)new UnityEngine.Vector3((float)0, (float)0, (float)UnityEngine.Random.Range(-90, 90)));
-			rends[i].material = colors[UnityEngine.Random.Range((int)0, UnityScript.Lang.Extensions.get_length(colors))];
+			pivotsC[i].localRotation = UnityEngine.Quaternion.Euler(new UnityEngine.Vector3(0, 0, UnityEngine.Random.Range(-90, 90)));
+			rends[i].material = colors[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(colors))];
 		}
 	}
 	public virtual void Main()
