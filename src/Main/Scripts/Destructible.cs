@@ -10,27 +10,27 @@ public class Destructible : UnityEngine.MonoBehaviour
 	public UnityEngine.AudioClip audioDestroy3;
 	public UnityEngine.AudioClip audioDestroy;
 	private UnityEngine.AudioSource aud;
-	public int audioDistance = (int)100;
-	public float volumeMax = (float)0.1;
+	public int audioDistance = 100;
+	public float volumeMax = 0.1f;
 	private UnityEngine.GameObject manager;
 	private UnityEngine.Transform player1Trans;
 	private UnityEngine.Transform player2Trans;
 	private UnityEngine.Transform player3Trans;
-	private float player1Distance = (float)1000;
-	private float player2Distance = (float)1000;
-	private float player3Distance = (float)1000;
-	private float nearestPlayerDistance = (float)1000;
+	private float player1Distance = 1000;
+	private float player2Distance = 1000;
+	private float player3Distance = 1000;
+	private float nearestPlayerDistance = 1000;
 	private float vol;
 	public virtual void Start()
 	{
-		manager = UnityEngine.GameObject.Find((System.String)"Canvas");
-		this.player1Trans = ((UnityEngine.Transform)UnityScript.Lang.UnityRuntimeServices.GetProperty((object)manager.GetComponent((System.String)"Manager"), (System.String)"player1Trans"));
-		this.player2Trans = ((UnityEngine.Transform)UnityScript.Lang.UnityRuntimeServices.GetProperty((object)manager.GetComponent((System.String)"Manager"), (System.String)"player2Trans"));
-		this.player3Trans = ((UnityEngine.Transform)UnityScript.Lang.UnityRuntimeServices.GetProperty((object)manager.GetComponent((System.String)"Manager"), (System.String)"player3Trans"));
-		aud = UnityEngine.GameObject.Find((System.String)"AudioManager").GetComponent<UnityEngine.AudioSource>();
+		manager = UnityEngine.GameObject.Find("Canvas");
+		this.player1Trans = (UnityEngine.Transform)UnityScript.Lang.UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player1Trans");
+		this.player2Trans = (UnityEngine.Transform)UnityScript.Lang.UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player2Trans");
+		this.player3Trans = (UnityEngine.Transform)UnityScript.Lang.UnityRuntimeServices.GetProperty(manager.GetComponent("Manager"), "player3Trans");
+		aud = UnityEngine.GameObject.Find("AudioManager").GetComponent<UnityEngine.AudioSource>();
 		if (audioDestroy1 != null)
 		{
-			int pick = UnityEngine.Random.Range((int)1, (int)4);
+			int pick = UnityEngine.Random.Range(1, 4);
 			if (pick == 1)
 			{
 				audioDestroy = audioDestroy1;
@@ -49,17 +49,17 @@ public class Destructible : UnityEngine.MonoBehaviour
 	{
 		if (destroyPrefab != null)
 		{
-			UnityEngine.GameObject debris = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(destroyPrefab, (UnityEngine.Vector3)trans.position, (UnityEngine.Quaternion)trans.rotation);
+			UnityEngine.GameObject debris = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(destroyPrefab, trans.position, trans.rotation);
 			debris.transform.parent = trans.parent;
 		}
 		DestroyAudio();
-		UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+		UnityEngine.Object.Destroy(this.gameObject);
 	}
 	public virtual void DestroyAudio()
 	{
-		player1Distance = UnityEngine.Vector3.Distance((UnityEngine.Vector3)player1Trans.position, (UnityEngine.Vector3)trans.position);
-		player2Distance = UnityEngine.Vector3.Distance((UnityEngine.Vector3)player2Trans.position, (UnityEngine.Vector3)trans.position);
-		player3Distance = UnityEngine.Vector3.Distance((UnityEngine.Vector3)player3Trans.position, (UnityEngine.Vector3)trans.position);
+		player1Distance = UnityEngine.Vector3.Distance(player1Trans.position, trans.position);
+		player2Distance = UnityEngine.Vector3.Distance(player2Trans.position, trans.position);
+		player3Distance = UnityEngine.Vector3.Distance(player3Trans.position, trans.position);
 		if (!(player1Distance > player2Distance) && !(player1Distance > player3Distance))
 		{
 			nearestPlayerDistance = player1Distance;
@@ -72,15 +72,15 @@ public class Destructible : UnityEngine.MonoBehaviour
 		{
 			nearestPlayerDistance = player3Distance;
 		}
-		if (nearestPlayerDistance < (float)audioDistance)
+		if (nearestPlayerDistance < audioDistance)
 		{
-			vol = volumeMax * (((float)audioDistance - nearestPlayerDistance) / (float)audioDistance);
+			vol = volumeMax * ((audioDistance - nearestPlayerDistance) / audioDistance);
 		}
 		else
 		{
-			vol = (float)0;
+			vol = 0;
 		}
-		if (vol > (float)0)
+		if (vol > 0)
 		{
 			aud.PlayOneShot(audioDestroy, vol);
 		}
