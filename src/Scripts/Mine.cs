@@ -23,29 +23,20 @@ public class Mine : MonoBehaviour
 	public Transform umbrella;
 	public virtual void Start()
 	{
-		float _y;
-		Vector3 position;
-		_y = Random.Range(4 - hoverAmount, 4 + hoverAmount);
-		position = trans.position;
-		float y = (position.y = _y);
-		Vector3 _position = (trans.position = position);
-		float y2 = position.y;
+		Vector3 position = trans.position;
+		position.y = Random.Range(4 - hoverAmount, 4 + hoverAmount);
+		trans.position = position;
 aud = GameObject.Find("AudioManager").GetComponent<AudioSource>();
-player1Trans = (Transform)(object)UnityRuntimeServices.GetProperty(GameObject.Find("Canvas").GetComponent("Manager"), "player1Trans");
-player2Trans = (Transform)(object)UnityRuntimeServices.GetProperty(GameObject.Find("Canvas").GetComponent("Manager"), "player2Trans");
-player3Trans = (Transform)(object)UnityRuntimeServices.GetProperty(GameObject.Find("Canvas").GetComponent("Manager"), "player3Trans");
+player1Trans = (Transform)UnityRuntimeServices.GetProperty(GameObject.Find("Canvas").GetComponent("Manager"), "player1Trans");
+player2Trans = (Transform)UnityRuntimeServices.GetProperty(GameObject.Find("Canvas").GetComponent("Manager"), "player2Trans");
+player3Trans = (Transform)UnityRuntimeServices.GetProperty(GameObject.Find("Canvas").GetComponent("Manager"), "player3Trans");
 umbrella.parent = null;
 umbrella.parent = trans.parent;
 trans.rotation = Random.rotation;
 	}
 	public virtual void Update()
 	{
-		bool flag = true;
-		float _y;
-		Vector3 position;
-		float y;
-		Vector3 position2;
-		if (dying == flag)
+		if (dying == true)
 		{
 			if (dyingTimer > 0)
 			{
@@ -56,15 +47,13 @@ trans.rotation = Random.rotation;
 				Explode();
 			}
 		}
-		if (hoverDirection == flag)
+		if (hoverDirection == true)
 		{
 			if (trans.position.y < 4 + hoverAmount)
 			{
-				_y = trans.position.y + hoverSpeed * Time.deltaTime;
-				position = trans.position;
-				float y2 = (position.y = _y);
-				Vector3 _position = (trans.position = position);
-				float y3 = position.y;
+				Vector3 position = trans.position;
+				position.y = trans.position.y + hoverSpeed * Time.deltaTime;
+				trans.position = position;
 				return;
 			}
 			else
@@ -75,11 +64,9 @@ trans.rotation = Random.rotation;
 		}
 		if (trans.position.y > 4 - hoverAmount)
 		{
-			y = trans.position.y - hoverSpeed * Time.deltaTime;
-			position2 = trans.position;
-			float y4 = (position2.y = y);
-			Vector3 _position2 = (trans.position = position2);
-			float y5 = position2.y;
+			Vector3 position = trans.position;
+			position.y = trans.position.y - hoverSpeed * Time.deltaTime;
+			trans.position = position;
 			return;
 		}
 		else
