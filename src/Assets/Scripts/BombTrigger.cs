@@ -7,7 +7,7 @@ public class BombTrigger : UnityEngine.MonoBehaviour
 
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if ((bool)other.gameObject.GetComponent("EnemyEye") || (bool)other.gameObject.GetComponent("EnemySlime") || (bool)other.gameObject.GetComponent("EnemyFairy") || (bool)other.gameObject.GetComponent("EnemyCyborg"))
+		if (other.gameObject.GetComponent("EnemyEye") || other.gameObject.GetComponent("EnemySlime") || other.gameObject.GetComponent("EnemyFairy") || other.gameObject.GetComponent("EnemyCyborg"))
 		{
 			parentObject.GetComponent<Bomb>().Explode();
 		}
