@@ -71,10 +71,9 @@ public class Bomb : UnityEngine.MonoBehaviour
 	{
 		if (!(fuse.localScale.z <= 0))
 		{
-			float tempFloat = fuse.localScale.z - rate * UnityEngine.Time.deltaTime;
-			UnityEngine.Vector3 tempStorage = fuse.localScale;
-			tempStorage.z = tempFloat;
-			fuse.localScale = tempStorage;
+			UnityEngine.Vector3 fuseScale = fuse.localScale;
+			fuseScale.z = fuse.localScale.z - rate * UnityEngine.Time.deltaTime;
+			fuse.localScale = fuseScale;
 			flame.position = fuseTop.position;
 			if (fuse.localScale.z < 0.75f)
 			{
@@ -135,10 +134,9 @@ public class Bomb : UnityEngine.MonoBehaviour
 	{
 		coll.enabled = false;
 		rb.angularVelocity = UnityEngine.Vector3.zero;
-		float tempFloat5 = rb.velocity.y * 0.1f;
-		UnityEngine.Vector3 tempStorage6 = rb.velocity;
-		tempStorage6.y = tempFloat5;
-		rb.velocity = tempStorage6;
+		UnityEngine.Vector3 velocity = rb.velocity;
+		velocity.y = rb.velocity.y * 0.1f;
+		rb.velocity = velocity;
 		rb.drag = 10f;
 		sinking = true;
 	}
