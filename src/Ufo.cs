@@ -29,7 +29,7 @@ public class Ufo : MonoBehaviour{
 		}
 	}
 	public virtual void Explode(){
-		GameObject obj = Instantiate(destroyPrefab, trans.position, trans.rotation);
+		Instantiate(destroyPrefab, trans.position, trans.rotation);
 		DestroyAudio();
 		Destroy(gameObject);
 	}

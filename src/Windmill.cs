@@ -41,8 +41,8 @@ public class Windmill : MonoBehaviour{
 		}
 	}
 	public virtual void Explode(){
-		GameObject obj = Instantiate(destroyPrefab, trans.position, trans.rotation);
-		obj.transform.parent = trans.parent;
+		GameObject debris = Instantiate(destroyPrefab, trans.position, trans.rotation);
+		debris.transform.parent = trans.parent;
 		DestroyAudio();
 		Destroy(gameObject);
 	}

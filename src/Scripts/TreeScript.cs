@@ -54,9 +54,9 @@ public class TreeScript : MonoBehaviour
         doom = GameObject.Find("Doom").transform;
 
         manager = GameObject.Find("Canvas");
-        player1Trans = (Transform)manager.GetComponent<Manager>().player1Trans;
-        player2Trans = (Transform)manager.GetComponent<Manager>().player2Trans;
-        player3Trans = (Transform)manager.GetComponent<Manager>().player3Trans;
+        player1Trans = manager.GetComponent<Manager>().player1Trans;
+        player2Trans = manager.GetComponent<Manager>().player2Trans;
+        player3Trans = manager.GetComponent<Manager>().player3Trans;
 
         aud = GameObject.Find("AudioManager").GetComponent<AudioSource>();
     }
@@ -105,8 +105,8 @@ public class TreeScript : MonoBehaviour
 
     public virtual void Explode()
     {
-        var temp = Instantiate(destroyPrefab, trans.position, trans.rotation) as GameObject;
-        temp.transform.parent = trans.parent;
+        var debris = Instantiate(destroyPrefab, trans.position, trans.rotation);
+        debris.transform.parent = trans.parent;
 
         DestroyAudio();
         Destroy(gameObject);

@@ -125,12 +125,12 @@ public class Billboard : UnityEngine.MonoBehaviour
 		if (!dead)
 		{
 			dead = true;
-			UnityEngine.GameObject temp1 = UnityEngine.Object.Instantiate(destroyPrefab, trans.position, trans.rotation);
-			temp1.GetComponent<Billboard>().imageDay1.material = imageDay1.material;
-			temp1.GetComponent<Billboard>().imageDay2.material = imageDay2.material;
-			temp1.GetComponent<Billboard>().imageNight1.material = imageNight1.material;
-			temp1.GetComponent<Billboard>().imageNight2.material = imageNight2.material;
-			temp1.transform.parent = trans.parent;
+			UnityEngine.GameObject debris = UnityEngine.Object.Instantiate(destroyPrefab, trans.position, trans.rotation);
+			debris.GetComponent<Billboard>().imageDay1.material = imageDay1.material;
+			debris.GetComponent<Billboard>().imageDay2.material = imageDay2.material;
+			debris.GetComponent<Billboard>().imageNight1.material = imageNight1.material;
+			debris.GetComponent<Billboard>().imageNight2.material = imageNight2.material;
+			debris.transform.parent = trans.parent;
 			DestroyAudio();
 			UnityEngine.Object.Destroy(gameObject);
 		}
