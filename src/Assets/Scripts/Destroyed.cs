@@ -15,13 +15,12 @@ public class Destroyed : MonoBehaviour
 
 	void Start ()
 	{
-		bool on=true;
 		for (int i = 0; i<rb.Length; i++) {
 			rb [i].AddForce ((rb [i].transform.position - explosionPoint.position) * forceOutward, ForceMode.VelocityChange);
 			rb [i].AddForce (Vector3.up * forceUpward, ForceMode.VelocityChange);
 			rb [i].AddForce (Random.onUnitSphere * forceRandom, ForceMode.VelocityChange);
 			
-			if (windmill==on && i==0)
+			if (windmill==true && i==0)
 				rb [i].AddTorque (Vector3.forward*600000, ForceMode.VelocityChange);
 			else
 				rb [i].AddTorque (Random.onUnitSphere * torqueRandom, ForceMode.VelocityChange);
