@@ -12,10 +12,9 @@ public class Hover : MonoBehaviour {
 	public void Update (){
 		if (hoverDirection == true ){
 			if (rendTrans.localPosition.y < hoverAmount){
-				var x = rendTrans.localPosition.y + hoverSpeed * Time.deltaTime;
-				Vector3 temp = rendTrans.localPosition;
-				temp.y = x;
-				rendTrans.localPosition = temp;
+				Vector3 position = rendTrans.localPosition;
+				position.y = rendTrans.localPosition.y + hoverSpeed * Time.deltaTime;
+				rendTrans.localPosition = position;
 			}
 			else{
 				hoverDirection = false;
@@ -23,10 +22,9 @@ public class Hover : MonoBehaviour {
 		}
 		else if (hoverDirection == false){
 			if (rendTrans.localPosition.y > -hoverAmount){
-				var x = rendTrans.localPosition.y - hoverSpeed * Time.deltaTime;
-				Vector3 temp = rendTrans.localPosition;
-				temp.y = x;
-				rendTrans.localPosition = temp;
+				Vector3 position = rendTrans.localPosition;
+				position.y = rendTrans.localPosition.y - hoverSpeed * Time.deltaTime;
+				rendTrans.localPosition = position;
 			}
 			else{
 				hoverDirection = true;
