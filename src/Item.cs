@@ -130,9 +130,9 @@ public class Item : MonoBehaviour {
 			newItem.GetComponent<Item>().randomizeRotation = false;
 			newItem.GetComponent<Item>().origin = origin;
 			var parent = trans.parent;
-			var x  = newItem.GetComponent<ItemRb>();
-			x.trans.parent = parent;
-			newRbRb = newItem.GetComponent<ItemRb>().rb as Rigidbody;
+			var itemRb  = newItem.GetComponent<ItemRb>();
+			itemRb.trans.parent = parent;
+			newRbRb = newItem.GetComponent<ItemRb>().rb;
 			if (itemId=="donut")
 			GetComponent<Donut>().CopySprinkles(newItem);
 			
@@ -162,9 +162,9 @@ public class Item : MonoBehaviour {
 			newItem.GetComponent<Item>().randomizeRotation = false;
 			newItem.GetComponent<Item>().origin = origin;
 			var parent = trans.parent;
-			var x  = newItem.GetComponent<ItemRb>();
-			x.trans.parent = parent;
-			newRbRb = newItem.GetComponent<ItemRb>().rb as Rigidbody;
+			var itemRb  = newItem.GetComponent<ItemRb>();
+			itemRb.trans.parent = parent;
+			newRbRb = newItem.GetComponent<ItemRb>().rb;
 			if (itemId=="donut")
 			GetComponent<Donut>().CopySprinkles(newItem);
 			

@@ -24,15 +24,15 @@ public class ItemRb : MonoBehaviour
 		}
 		else
 		{
-			GameObject item = (GameObject) GameObject.Instantiate(itemPrefab, trans.position, rendTrans.rotation);
+			GameObject item = GameObject.Instantiate(itemPrefab, trans.position, rendTrans.rotation);
 			RuntimeServices.SetProperty(item.GetComponent("Item"), "randomizeRotation", false);
 			RuntimeServices.SetProperty(item.GetComponent("Item"), "origin", UnityRuntimeServices.GetProperty(GetComponent("Item"), "origin"));
-			Transform itemTranHack = trans.parent;
-			Component item_trans_component = item.GetComponent("Item");
-			object item_trans_propValue = UnityRuntimeServices.GetProperty(item_trans_component, "trans");
-			RuntimeServices.SetProperty(item_trans_propValue, "parent", itemTranHack);
+			Transform itemParent = trans.parent;
+			Component itemComponent = item.GetComponent("Item");
+			object itemTrans = UnityRuntimeServices.GetProperty(itemComponent, "trans");
+			RuntimeServices.SetProperty(itemTrans, "parent", itemParent);
 			UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] {
-				new UnityRuntimeServices.MemberValueTypeChange(item_trans_component, "trans", item_trans_propValue)});
+				new UnityRuntimeServices.MemberValueTypeChange(itemComponent, "trans", itemTrans)});
 			if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(item.GetComponent("Item"), "itemId"), "donut"))
 			{
 				RuntimeServices.SetProperty(item.GetComponent("Donut"), "randomizeSprinkles", false);
