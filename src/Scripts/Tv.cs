@@ -35,18 +35,18 @@ public class Tv : MonoBehaviour
 
         else
         {
-            var temp = Random.Range(1, 4);
-            if (temp == 1)
+            var audioRand = Random.Range(1, 4);
+            if (audioRand == 1)
                 audioBreak = audioBreak1;
-            else if (temp == 2)
+            else if (audioRand == 2)
                 audioBreak = audioBreak2;
-            else if (temp == 3)
+            else if (audioRand == 3)
                 audioBreak = audioBreak3;
 
             manager = GameObject.Find("Canvas");
-            player1Trans = (Transform)manager.GetComponent<Manager>().player1Trans;
-            player2Trans = (Transform)manager.GetComponent<Manager>().player2Trans;
-            player3Trans = (Transform)manager.GetComponent<Manager>().player3Trans;
+            player1Trans = manager.GetComponent<Manager>().player1Trans;
+            player2Trans = manager.GetComponent<Manager>().player2Trans;
+            player3Trans = manager.GetComponent<Manager>().player3Trans;
 
             aud = GameObject.Find("AudioManager").GetComponent<AudioSource>();
         }
