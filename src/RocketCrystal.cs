@@ -118,8 +118,8 @@ public class RocketCrystal : MonoBehaviour
 		}
 		else if (!reachedTarget)
 		{
-			Quaternion quaternion = Quaternion.LookRotation(target - trans.position);
-			trans.rotation = Quaternion.Slerp(trans.rotation, quaternion, turnSpeed * Time.deltaTime);
+			Quaternion targetRotation = Quaternion.LookRotation(target - trans.position);
+			trans.rotation = Quaternion.Slerp(trans.rotation, targetRotation, turnSpeed * Time.deltaTime);
 			if (turnSpeed < turnSpeedMax)
 				turnSpeed += 12.5f * Time.deltaTime;
 			else
