@@ -148,8 +148,7 @@ public class MusicManager : MonoBehaviour
 
         rememberPreviousTrack = false;
 
-        GameObject aud = Instantiate(prefabs[trackId], Vector3.zero, Quaternion.identity);
-        currentMusic = aud;
+        currentMusic = Instantiate(prefabs[trackId], Vector3.zero, Quaternion.identity);
         currentMusicAud = currentMusic.GetComponent<AudioSource>();
 
         currentMusic.transform.name = "Music";

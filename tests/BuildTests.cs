@@ -2,8 +2,7 @@ using Boo.Lang.Runtime;
 using UnityEngine;
 using Xunit;
 
-// The build's mends join what they should: Bomb reads the player's car through PlayerCar and the
-// forward walk through PlayerMove.walkingForward.
+// Bomb reads the player's car through PlayerCar and the forward walk through PlayerMove.walkingForward.
 public class BuildTests : SceneTest
 {
     GameObject MakePlayer()

@@ -115,7 +115,7 @@ public class PlayerTests : SceneTest
         music.overlay.color = new Color(0, 0, 0, 0);
     }
 
-    // 1. Move
+    // Move
     [Fact]
     public void MoveTurnsPushesAndStrafesByThePlayersBindingsAndStaysUpright()
     {
@@ -175,7 +175,7 @@ public class PlayerTests : SceneTest
         Assert.NotEqual(0, t.eulerAngles.y, 3);
     }
 
-    // 2. Buttons
+    // Buttons
     [Fact]
     public void XboxPadSwapsAAndBAndEachButtonReachesWeaponsOrCar()
     {
@@ -228,7 +228,7 @@ public class PlayerTests : SceneTest
         Assert.True(pc.steering);
     }
 
-    // 3. Weapons
+    // Weapons
     [Fact]
     public void WeaponsCycleSkippingEmptyOnesShowTheirModelsAndAmmoAndLockOut()
     {
@@ -268,7 +268,7 @@ public class PlayerTests : SceneTest
         Assert.False(w.gun.activeSelf);
     }
 
-    // 4. Gun shot
+    // Gun shot
     [Fact]
     public void AGunShotDamagesAPlayerAndSoundsTheSurfaceItHits()
     {
@@ -332,7 +332,7 @@ public class PlayerTests : SceneTest
         Assert.True(vm.itemColl.enabled);
     }
 
-    // 5. Bomb toss and rocket launch
+    // Bomb toss and rocket launch
     [Fact]
     public void ABombIsTossedFromTheModelAndARocketLaunchesFromTheSeatAtTheBazookasHit()
     {
@@ -379,7 +379,7 @@ public class PlayerTests : SceneTest
         Assert.Equal("none", Get(w, "selectedWeapon"));
     }
 
-    // 6. Ray gun
+    // Ray gun
     [Fact]
     public void HoldingBWithTheRayGunAimedShowsTheBeamDrainsAmmoAndKeepsItsLoop()
     {
@@ -409,7 +409,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(0, manager.audioRayGun.volume);
     }
 
-    // 7. Health, hunger and loneliness
+    // Health, hunger and loneliness
     [Fact]
     public void HealthDrainsFillsTheHeartsHealsAndShowsDamageAndLoneliness()
     {
@@ -462,7 +462,7 @@ public class PlayerTests : SceneTest
         h.soul = Prefab<Item>("Soul", s => { s.itemId = "soul"; s.origin = Child(s.gameObject, "origin").transform; s.rendTrans = Child(s.gameObject, "rend").transform; });
     }
 
-    // 8. Death, resurrection and game over
+    // Death, resurrection and game over
     [Fact]
     public void ADyingPlayerLeavesACorpseAndASoulAndIsBroughtBackForSoulsUntilAllThreeDie()
     {
@@ -507,7 +507,7 @@ public class PlayerTests : SceneTest
         Assert.Equal("MainMenu", SceneManager.loadedScene);
     }
 
-    // 9. Souls
+    // Souls
     [Fact]
     public void SoulsAreCollectedAndDepositedAtTheBoss()
     {
@@ -540,7 +540,7 @@ public class PlayerTests : SceneTest
         Assert.Equal("SOULS DEPOSITED", manager.soulsText2.text);
     }
 
-    // 10. Health sharing
+    // Health sharing
     [Fact]
     public void TwoFacingPlayersHoldingBShareHealthUntilOneLetsGo()
     {
@@ -642,7 +642,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(true, Get(Of<ControlPrompts>(1), "showDepositSouls"));
     }
 
-    // 11. Pause
+    // Pause
     [Fact]
     public void StartPausesAndResumesAndLPlusRByThePauserLeaves()
     {
@@ -680,7 +680,7 @@ public class PlayerTests : SceneTest
         Assert.Equal("MainMenu", SceneManager.loadedScene);
     }
 
-    // 12. Ambient danger sounds
+    // Ambient danger sounds
     [Fact]
     public void DangerLoopsFollowDamageEyesAndLowHealth()
     {
@@ -705,7 +705,7 @@ public class PlayerTests : SceneTest
         Assert.Equal((0f, 0f), (manager.audioEyeAttack.volume, manager.audioDeathTimer.volume));
     }
 
-    // 13. Outfit perks
+    // Outfit perks
     [Fact]
     public void TheEquippedOutfitShowsAndDoublesAmmoPickups()
     {
@@ -746,7 +746,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(0, Of<PlayerWeapons>(1).ammoRayGun);
     }
 
-    // 14. Control hints
+    // Control hints
     [Fact]
     public void HintsFollowThePadAndFadeInWhileShownAndOutOnceDone()
     {
@@ -798,7 +798,7 @@ public class PlayerTests : SceneTest
         Assert.True(never.objectPrompts.activeSelf);
     }
 
-    // 15. Music
+    // Music
     [Fact]
     public void ASongPickupUnlocksATrackAndStartsTheMusicWithItsTitle()
     {
@@ -850,7 +850,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(13, PlayerPrefs.GetInt("tracks"));
     }
 
-    // 16. Body animation
+    // Body animation
     [Fact]
     public void ArmsTakeTheWeaponsPoseLegsWalkAtSpeedAndTheBodySitsInTheSeat()
     {

@@ -114,17 +114,17 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
         {
             if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "steering"), true))
             {
-                var quaternion = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(
+                var seatRotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(
                     trans.forward,
                     (UnityEngine.Vector3)UnityScript.Lang.UnityRuntimeServices
                         .GetProperty(
                             UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "carTrans"),
                             "forward"),
                     Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityScript.Lang.UnityRuntimeServices.GetProperty(this.GetComponent("PlayerCar"), "enterSpeed"), 0.5f), UnityEngine.Time.deltaTime)), 0));
-                var component = this.GetComponent("PlayerCar");
-                object seatPoint = UnityScript.Lang.UnityRuntimeServices.GetProperty(component, "seatPoint");
-                Boo.Lang.Runtime.RuntimeServices.SetProperty(seatPoint, "rotation", quaternion);
-                UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(component, "seatPoint", seatPoint) });
+                var playerCar = this.GetComponent("PlayerCar");
+                object seatPoint = UnityScript.Lang.UnityRuntimeServices.GetProperty(playerCar, "seatPoint");
+                Boo.Lang.Runtime.RuntimeServices.SetProperty(seatPoint, "rotation", seatRotation);
+                UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[] { new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(playerCar, "seatPoint", seatPoint) });
                 jointArmL.rotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(jointArmL.forward, refArmDriveL.forward, limbSpeed * UnityEngine.Time.deltaTime, 0));
                 jointArmR.rotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(jointArmR.forward, refArmDriveR.forward, limbSpeed * UnityEngine.Time.deltaTime, 0));
             }
@@ -227,8 +227,8 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
             if (!(rb.velocity.magnitude < 10))
             {
                 walking = true;
-                var parEmission2 = footprints.emission;
-                parEmission2.enabled = true;
+                var parEmission = footprints.emission;
+                parEmission.enabled = true;
                 if (legDirection == true)
                 {
                     if (legTimer <= 0)
@@ -267,8 +267,8 @@ public class PlayerAnimation : UnityEngine.MonoBehaviour
             else
             {
                 walking = false;
-                var parEmission3 = footprints.emission;
-                parEmission3.enabled = false;
+                var parEmission = footprints.emission;
+                parEmission.enabled = false;
                 jointLegL.rotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(jointLegL.forward, refLeg0.forward, limbSpeed * UnityEngine.Time.deltaTime, 0));
                 jointLegR.rotation = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.RotateTowards(jointLegR.forward, refLeg0.forward, limbSpeed * UnityEngine.Time.deltaTime, 0));
             }
